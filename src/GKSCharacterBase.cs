@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using GAF.Core;
-using GAF.Assets;
 using GAFInternal.Core;
 using MBS;
 using DBTypes;
@@ -631,4 +630,83 @@ public partial class GKSCharacterBase : MonoBehaviour
 		GKSScreenshots.CaptureScreenshot(index, false);
 	}
 	#endregion	
+
+	#region Body Parts, Weapon, Effect, Mouth
+	/// <summary>
+	/// Finds the rig's clips: characterClip is the clip on this object (else the first clip that
+	/// is no part), each part is the child clip so named, without case and an optional "_clip":
+	/// weapon, shield, helmet, body, shoulder_l, shoulder_r, mouth, head, effect.
+	/// </summary>
+	public void FindBodyParts()
+	{
+		characterClip = GetComponent<GAFMovieClip>();
+		GAFMovieClip first_other = null;
+
+		foreach (GAFMovieClip clip in GetComponentsInChildren<GAFMovieClip>(true))
+		{
+			if (clip == characterClip) continue;
+
+			switch (clip.name.ToLower().Replace("_clip", string.Empty))
+			{
+			case "weapon": weaponClip = clip; break;
+			case "shield": shieldClip = clip; break;
+			case "helmet": helmetClip = clip; break;
+			case "body": bodyClip = clip; break;
+			case "shoulder_l": shoulderLClip = clip; break;
+			case "shoulder_r": shoulderRClip = clip; break;
+			case "mouth": mouthClip = clip; break;
+			case "head": headClip = clip; break;
+			case "effect": effectClip = clip; break;
+			default: if (null == first_other) first_other = clip; break;
+			}
+		}
+
+		if (null == characterClip) characterClip = first_other;
+		SetZScale();
+	}
+
+	/// <summary>
+	/// Hides the weapon (no weapon in hand) or shows it again on the equipped weapon's frame.
+	/// </summary>
+	public void HideWeapon(bool hide)
+	{
+		if (null == weaponClip) return;
+
+		weaponClip.gameObject.SetActive(!hide);
+		if (!hide) weaponClip.gotoAndStop(weapon);
+	}
+
+	/// <summary>
+	/// Plays the weapon's element effect (FIRE, ICE, LIGHTNING, POISON: the clip's sequence of that
+	/// name) for a chain worth level stars; "none", "NONE", no name or a level under 1 hide it.
+	/// </summary>
+	public void PlayEffect(string effect, int level)
+	{
+		if (null == effectClip) return;
+
+		bool show = level > 0 && !string.IsNullOrEmpty(effect) && effect.ToLower() != "none";
+		effect_strength = show ? level : 0;
+		effectClip.gameObject.SetActive(show);
+
+		if (show)
+		{
+			effectClip.setAnimationWrapMode(GAFInternal.Core.GAFWrapMode.Loop);
+			effectClip.setSequence(effect, true);
+		}
+		else
+		{
+			effectClip.stop();
+		}
+	}
+
+	/// <summary>
+	/// Moves the mouth for the given seconds.
+	/// </summary>
+	public void SpeakFor(float seconds)
+	{
+		if (null == mouthClip || !gameObject.activeInHierarchy) return;
+
+		StartCoroutine(StopSpeaking(seconds));
+	}
+	#endregion
 }

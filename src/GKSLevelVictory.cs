@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GAF;
 using GAF.Core;
-using Prime31;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -101,7 +100,7 @@ public class GKSLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButton
 
     private void ShowShamus()
     {
-        shamus = GKSCharacterPool.Requisition(ePooledCharacters.Shamus).GetComponent<GKSShamusDialogue>();
+        shamus = GKSCharacterPool.Requisition(ePooledCharacters.Shamus, this.transform).GetComponent<GKSShamusDialogue>();
     }
 
     public void ShareReplayKitVideo()

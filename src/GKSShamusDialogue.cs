@@ -5,13 +5,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System;
-using UDEA;
 
 /// <summary>
 /// Tutorial guide overlay; only one instance is kept alive, and the static Instance and
 /// tutorial_active flag are cleared again in OnDestroy.
 /// </summary>
-public class GKSShamusDialogue : UDEA.UDEA, ISuperSonicAdHander {
+public class GKSShamusDialogue : UDEA, ISuperSonicAdHander {
     public static bool              tutorial_active = false;
     /// <summary>
     /// Read once when the class is first used; HandSlide raises it for longer paths and

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using GAF.Extras;
 using MBS;
 using TMPro;
 using UnityEngine;

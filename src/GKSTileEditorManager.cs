@@ -528,7 +528,7 @@ public class GKSTileEditorManager : MonoBehaviour
                         // Gern a normal tile
                         do
                         {
-                            tile_id = GKSLevel.getRandomTile();
+                            tile_type = GKSLevel.getRandomTile();
                         } while (tile_type.TileType != DBTypes.TILES.eTileType.NORMAL);
 
                     }

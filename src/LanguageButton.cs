@@ -6,7 +6,7 @@ using TMPro;
 /// </summary>
 public class LanguageButton : MonoBehaviour {
 
-	public DTranslation.TextStyle style = DTranslation.TextStyle.none;
+	public DTranslation.TextStyle style = DTranslation.TextStyle.Default;
 	public DTranslation.eLanguage language = DTranslation.eLanguage.en;
 	// Use this for initialization
 	void Awake () {

@@ -13,7 +13,7 @@ public class Localise : MonoBehaviour
 	public bool isNumeric;
 	public bool ignoreSystemLanguage;
 
-	public DTranslation.TextStyle style = DTranslation.TextStyle.none;
+	public DTranslation.TextStyle style = DTranslation.TextStyle.Default;
 	public DTranslation.eLanguage language = DTranslation.eLanguage.en;
 
         
@@ -38,7 +38,7 @@ public class Localise : MonoBehaviour
 				txt.font = DTranslation.normalFont;
 			}
 
-			if (DTranslation.TextStyle.none != style && DTranslation.textMaterials.ContainsKey(style))
+			if (DTranslation.TextStyle.Default != style && DTranslation.textMaterials.ContainsKey(style))
 			{
 				txt.fontSharedMaterial = DTranslation.textMaterials [style];
             }

@@ -1,5 +1,4 @@
 using System;
-using InControl;
 
 /// <summary>
 /// Used to store the col/row string from the sheets into somthing we can use in code

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using com.calsatro.gksl;
 
 public class MainMenu : MonoBehaviour, IBackButton {
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using GAF.Core;
-using GAF.Events.Bridges.TweenEngine;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GAF.Core;
-using GAF.MiddleMen;
 using MBS;
 using TMPro;
 using UnityEngine;

@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using DBTypes;
-using TELROZO;
 using GAF.Core;
 using GAFInternal.Core;
 using GAME;
-using GAF.Extras;
 
 public class TELROZOCharacterEnemy : TELROZOCharacterBase {
     [NonSerialized]
@@ -435,7 +433,7 @@ public class TELROZOCharacterEnemy : TELROZOCharacterBase {
 			return;
 		}
 		this.performing_special_move = false;
-		if (this.enemyType.SpecialAttacks != AttackType.None) {
+		if (this.enemyType.SpecialAttacks != ENEMIES.eSpecialAttacks.NONE) {
 			TELROZOLevelData currentLevelInfo = TELROZOLevel.CurrentLevelInfo;
 			int levelIndex = this.level_index;
 			int specialRateIndex = this.current_special_rate;

@@ -419,7 +419,7 @@ public class TELROZOCharacterHero : MonoBehaviour {
       );
       // hold dead tint
       if(new_state == eAnimationState.Die) {
-        char_base.HitTints(tint_time: 0.15f);
+        char_base.HitTints(hitDuration: 0.15f);
       }
     } // if not hit override
   } // change state

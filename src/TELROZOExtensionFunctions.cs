@@ -5,7 +5,6 @@ using UnityEngine;
 using MBS;
 using UnityEngine.UI;
 using GAF.Core;
-using GAF.Assets;
 
 public static class TELROZOExtensionFunctions {
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using MBS;
 using UnityEngine.UI;
 using GAF.Core;
-using GAF.Assets;
 
 public static class TELROZOExtentionCharacters {
     //--extending the character class with general attributres

@@ -4,7 +4,6 @@ using UnityEngine;
 using MBS;
 using UnityEngine.UI;
 using GAF.Core;
-using GAF.Assets;
 
 //--placing extention functions here for dealing with powerups
 public static class TELROZOExtentionPOWERUPS {

@@ -4,7 +4,6 @@ using UnityEngine;
 using MBS;
 using UnityEngine.UI;
 using GAF.Core;
-using GAF.Assets;
 
 public static class TELROZOExtentionWEAPONS {
     

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using System;
 using DBTypes;
-using java.util;
-using M3;
 
 public class TELROZOLevelLoader : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
-using EventSystem;
 using UnityEngine.SceneManagement;
-using TELROZO;
 using UnityEngine.EventSystems;
 
 public class TELROZOSheetAudio : MonoBehaviour, IPointerClickHandler

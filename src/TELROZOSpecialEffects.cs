@@ -1,7 +1,6 @@
 using UnityEngine;
 using GAF.Core;
 using DBTypes;
-using EventSystem;
 using System.Collections.Generic;
 
 public partial class TELROZOSpecialEffects : MonoBehaviour
@@ -186,6 +185,48 @@ public partial class TELROZOSpecialEffects : MonoBehaviour
 		}
 	}
 	
+	/// <summary> Set once the effect has ended, so a second end does nothing </summary>
+	private bool disabled;
+
+	/// <summary> Ends the effect: stops its clip and triggers, hides it and removes it from its character; OnDestroy then clears its view and tint </summary>
+	public void DisableEffect()
+	{
+		if (disabled)
+		{
+			return;
+		}
+		disabled = true;
+
+		if (null != active_clip)
+		{
+			active_clip.removeAllTriggers();
+			active_clip.stop();
+		}
+
+		if (null != effects)
+		{
+			for (int i = 0; i < effects.Length; i++)
+			{
+				if (null != effects[i])
+				{
+					effects[i].gameObject.SetActive(false);
+				}
+			}
+		}
+
+		// The game waits on powerup_in_play only while some other looping effect still plays.
+		powerup_in_play = false;
+		foreach (TELROZOSpecialEffects other in FindObjectsOfType<TELROZOSpecialEffects>())
+		{
+			if (other != this && !other.disabled && null != other.powerup && other.powerup.LoopBeforeDestroy > 1)
+			{
+				powerup_in_play = true;
+			}
+		}
+
+		Destroy(gameObject);
+	}
+
 	private void OnDestroy()
 	{
 		// Undoes the hero tint used while BERSERKER is active.

@@ -1,4 +1,3 @@
-using GameDataEditor; 
 
 namespace DBTypes
 {

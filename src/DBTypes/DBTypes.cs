@@ -3,7 +3,7 @@ namespace DBTypes {
 /// Read-only view over an array of dialogue rows with index access and foreach support. _rows is
 /// never assigned in this class, so Length, the indexer and enumeration all need it set before use.
 /// </summary>
-public class SheetDIALOGUE : System.Collections.IEnumerable {
+public partial class SheetDIALOGUE : System.Collections.IEnumerable {
 	private DIALOGUE[] _rows;
 	public System.Collections.IEnumerator GetEnumerator() {
 		return new SheetEnumerator(this);

@@ -1,7 +1,4 @@
-using GKS;
 using MBS;
-using AudioPoly;
-using GAF.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,0 +1,35 @@
+// The game's classes are referred to under two prefixes (GKS... and TELROZO...); each pair names one class.
+global using GKSAchievements = TELROZOAchievements;
+global using GKSAudioLoader = TELROZOAudioLoader;
+global using GKSAudioManager = TELROZOAudioManager;
+global using GKSCharacterEnemy = TELROZOCharacterEnemy;
+global using GKSCharacterHero = TELROZOCharacterHero;
+global using GKSEvents = TELROZOEvents;
+global using GKSExtensionFunctions = TELROZOExtensionFunctions;
+global using GKSExtentionPOWERUPS = TELROZOExtentionPOWERUPS;
+global using GKSExtentionWEAPONS = TELROZOExtentionWEAPONS;
+global using GKSJewelsPanel = TELROZOJewelsPanel;
+global using GKSLevelData = TELROZOLevelData;
+global using GKSLevelLoader = TELROZOLevelLoader;
+global using GKSSettingsWindow = TELROZOSettingsWindow;
+global using GKSStarAward = TELROZOStarAward;
+global using GKSSuperSonic = TELROZOSuperSonic;
+global using TELROZOCharacterBase = GKSCharacterBase;
+global using TELROZOCharacterPool = GKSCharacterPool;
+global using TELROZOEnemyProjectile = GKSEnemyProjectile;
+global using TELROZOLevelObjectives = GKSLevelObjectives;
+global using TELROZOLevelVictory = GKSLevelVictory;
+global using TELROZOModalBackground = GKSModalBackground;
+global using TELROZOShamusDialogue = GKSShamusDialogue;
+global using TELROZOTavern = GKSTavern;
+global using TELROZOTile = GKSTile;
+global using TELROZOTween = GKSTween;
+global using eLanguageCode = DTranslation.eLanguage;
+global using eLanguages = DTranslation.eLanguage;
+global using GKSLevel = TELROZOLevel;
+global using eGKSLevelNames = eTELROZOLevelNames;
+global using eGKSAudioChannels = eTELROZOAudioChannels;
+global using GKSGoogleAnalithics = TELROZOGoogleAnalithics;
+global using GKSScreenshots = TELROZOScreenshots;
+// The screen fader of the MBS plug-in, which five files use without importing MBS.
+global using mbsScreenFader = MBS.mbsScreenFader;

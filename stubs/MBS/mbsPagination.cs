@@ -1,0 +1,46 @@
+// Stands in for MBS's pagination bar: a page count, the selected page, and back/continue buttons
+// whose clicks (or a tab's SelectPage message) call the game's handlers.
+using System;
+using UnityEngine;
+
+namespace MBS
+{
+    public class mbsPagination : MonoBehaviour
+    {
+        public GameObject back_button;
+        public GameObject continue_button;
+
+        public Action<int> onClickedPage;
+        public Action onClickedBack;
+        public Action onClickedContinue;
+
+        [NonSerialized] int page_count;
+        public int CurrentPage { get; private set; }
+
+        public bool show_back_button
+        {
+            get => back_button != null && back_button.activeSelf;
+            set { if (back_button != null) back_button.SetActive(value); }
+        }
+
+        public bool show_continue_button
+        {
+            get => continue_button != null && continue_button.activeSelf;
+            set { if (continue_button != null) continue_button.SetActive(value); }
+        }
+
+        public void __createTabs(int count) { page_count = Math.Max(0, count); }
+
+        // Selects a page (kept within the tabs made) and tells the game.
+        public void OnPageSelected(int page)
+        {
+            CurrentPage = Math.Max(0, Math.Min(page, page_count - 1));
+            onClickedPage?.Invoke(CurrentPage);
+        }
+
+        // Sent upwards by a tab (PaginationPage) and called by the buttons.
+        public void SelectPage(int page) { OnPageSelected(page); }
+        public void OnBackClicked() { onClickedBack?.Invoke(); }
+        public void OnContinueClicked() { onClickedContinue?.Invoke(); }
+    }
+}
