@@ -1,19 +1,41 @@
-// The host's blank placeholders of the game's prefabs, which Resources.Load asks for by path.
+// The host's blank placeholders of the game's prefabs, which Resources.Load asks for by path: a
+// template holding the asked-for component with its references filled, then shaped by the
+// [Prefab("path")] methods (in Scenes/*.cs) that take that component, where a prefab needs more.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
+[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+public sealed class PrefabAttribute : Attribute
+{
+    public readonly string Path;
+    public PrefabAttribute(string path) { Path = path; }
+}
+
 public static class Prefabs
 {
+    static readonly Dictionary<string, MethodInfo> shapers =
+        (from t in typeof(Prefabs).Assembly.GetTypes()
+         from m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+         from a in m.GetCustomAttributes<PrefabAttribute>()
+         select (a.Path, m)).ToDictionary(p => p.Path, p => p.m);
+
     static readonly Dictionary<string, Object> made = new Dictionary<string, Object>();
+
+    public static void Clear() => made.Clear();
 
     public static Object Load(string path, Type type)
     {
+        shapers.TryGetValue(path, out var shape);
+        if (shape != null && type == typeof(Object) || type == typeof(GameObject)) type = shape?.GetParameters()[0].ParameterType ?? type;
         if (!typeof(Component).IsAssignableFrom(type)) return null;
-        if (made.TryGetValue(path + "|" + type.Name, out var hit) && hit) return hit;
+        if (made.TryGetValue(path, out var hit) && hit && ((GameObject)hit).GetComponent(type)) return hit;
         var prefab = Host.MakePrefab(type, path.Substring(path.LastIndexOf('/') + 1));
-        made[path + "|" + type.Name] = prefab;
-        return prefab;
+        shape?.Invoke(null, new object[] { prefab });
+        made[path] = prefab.gameObject;
+        return prefab.gameObject;
     }
 }
