@@ -30,7 +30,9 @@ public static class Prefabs
     public static Object Load(string path, Type type)
     {
         shapers.TryGetValue(path, out var shape);
-        if (shape != null && type == typeof(Object) || type == typeof(GameObject)) type = shape?.GetParameters()[0].ParameterType ?? type;
+        // an untyped load, or a load by another component of the prefab (its Transform, a base class), makes the shaper's type
+        var shaped = shape?.GetParameters()[0].ParameterType;
+        if (shaped != null && !shaped.IsAssignableFrom(type) || type == typeof(GameObject)) type = shaped ?? type;
         if (!typeof(Component).IsAssignableFrom(type)) return null;
         if (made.TryGetValue(path, out var hit) && hit && ((GameObject)hit).GetComponent(type)) return hit;
         var prefab = Host.MakePrefab(type, path.Substring(path.LastIndexOf('/') + 1));

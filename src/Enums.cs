@@ -12,7 +12,8 @@ public enum eTELROZOLevelNames
     _6_PostLast,
     Config_0_WeaponEquip,
     Config_1_MagicSelect,
-    PopupLevelStart
+    PopupLevelStart,
+    LanguageSelect
 }
 
 /// <summary> The channel a TELROZOAudio source plays on. </summary>

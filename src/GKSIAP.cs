@@ -47,6 +47,17 @@ public class GKSIAP : MonoBehaviour, IBackButton {
     }
 
 	void Start () {
+        // From here purchases are the shop's: a consumed product raises OnItemPurchaseSuccess instead of the startup award.
+        startup_function_still_loaded = false;
+        TELROZOEvents.Instance.onItemPurchaseFailed += OnItemPurchaseFailed;
+        TELROZOEvents.Instance.onItemPurchaseSuccess += OnItemPurchaseSuccess;
+        _buttons = GetComponentsInChildren<Button>(true);
+        for (int i = 0; i < coins.Length; i++) { coins[i].label_text.text = DB.IAP[i].copy; coins[i].reward_text.text = DB.IAP[i].reward.FormattedCurrency(); coins[i].price.text = "$" + DB.IAP[i].price; }
+        PreviousFocus = BackButtonScanner.current_focus;
+        BackButtonScanner.current_focus = Focus;
+        RegisterBackButton();
+        LoadShamus();
+        slider.SlideIn();
 	}
 
     void OnDestroy()

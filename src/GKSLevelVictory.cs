@@ -468,6 +468,8 @@ public class GKSLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButton
             }
             GKSLevel.remainingMoves = 0;
             gold_bonus += down_to;
+            // The moves bonus can add stars after AddPoint saved them, so they are saved again here.
+            if (star_count > Inventory.LevelStars(GKSLevel.CurrentLevelInfo.ID)) Inventory.SetLevelStars(GKSLevel.CurrentLevelInfo.ID, star_count);
             GKSAudioLoader.Instance.StopPlaying();
         }
 		SetState(eProgressState.ShowRewardsBanner);

@@ -315,6 +315,7 @@ public class GKSTile : MonoBehaviour {
             case eTileActiveState.Active:
                 if (new_state == eTileActiveState.Inactive)
                 {
+                    StopAllCoroutines();
                     StartCoroutine(FadeTile(-1f, "SetTileState:"+new_state));
                     tile_state.SetState(new_state);
                 }
@@ -322,6 +323,7 @@ public class GKSTile : MonoBehaviour {
             case eTileActiveState.Inactive:
                 if (new_state == eTileActiveState.Active || new_state == eTileActiveState.OverrideInactive)
                 {
+                    StopAllCoroutines();
                     StartCoroutine(FadeTile(1f, "SetTileState:" + new_state));
                     tile_state.SetState(new_state);
                 }
@@ -341,13 +343,15 @@ public class GKSTile : MonoBehaviour {
         }
 
         tile_state.SetState(mode);
+        StopAllCoroutines();
         StartCoroutine(FadeTile((mode == eTileActiveState.Active) ? 1f : -1f, "OnRevertFromOverride:"+mode));
     }
 
     /// <summary>
     /// Steps the alpha of every child image toward 1 (direction positive) or down to fade_opacity
     /// (direction negative), once per frame. It starts from the first image's alpha. The loop ends
-    /// on an exact match, which the clamps make sure of.
+    /// on an exact match, which the clamps make sure of. Callers stop the fade still running first,
+    /// or two fades in opposite directions would hold the alpha between them for good.
     /// </summary>
     public IEnumerator FadeTile(float direction, string source)
     {

@@ -398,6 +398,8 @@ public static class TELROZOLevel
             enemy.first_wave = 0 == currentWave;
             enemy.IsChest = type.IsChest();
             enemy.IsNPC = type.attackFrames.Length == 0;
+            // Like the hero, an enemy carries its own powerups bar (its Start lays it out).
+            enemy.load_powerups_prefab = true;
             enemy.startPosition = new Vector3(slot_x[slot], slot_y, TELROZOCharacterBase.z_depth);
             if (null != parent)
             {

@@ -6,7 +6,8 @@ namespace DBTypes
     /// </summary>
     public class ACHIEVEMENTS
     {
-        public enum eID { Bezerke, Carnivore, Crisy_Skin, Dragon_Slayer, Feel_the_Power, First_Blood, Fists_Of_Fury, Flash_Back, Freshly_Squeezed_Orc_Juice, Game_Over_Man, Grinder, I_like_new_toys, I_love_to_make_money, Legend, Lets_make_some_money, Life_Savings, Live_Die_Repeat, Live_Fast_Die_Young, Magicians_Apprentice, Meaty_Treat, Money_Bags, Mummies_Kiss, Never_Give_Up, Ogre_before_you_know_it, The_Conqueror, The_Conquistador, The_Game_Developer_Thanks, The_Merchant, The_Veteran, Thirst_Quench, Thirst_Quench_and_Stagger, To_the_Victor, Tremble_before_me, Who_wants_to_be_a_Millionaire, Yes_Comrade, You_are_AWESOME, You_are_EPIC, You_are_GREAT, You_are_just_Showing_Off, You_dont_make_friend_with_Salad, You_got_some_skills, You_got_the_Mad_Skills, Your_Highness }
+        // First_Blood comes first: TELROZOAchievements.AwardAchievements checks the ids from it to the last.
+        public enum eID { First_Blood, Bezerke, Carnivore, Crisy_Skin, Dragon_Slayer, Feel_the_Power, Fists_Of_Fury, Flash_Back, Freshly_Squeezed_Orc_Juice, Game_Over_Man, Grinder, I_like_new_toys, I_love_to_make_money, Legend, Lets_make_some_money, Life_Savings, Live_Die_Repeat, Live_Fast_Die_Young, Magicians_Apprentice, Meaty_Treat, Money_Bags, Mummies_Kiss, Never_Give_Up, Ogre_before_you_know_it, The_Conqueror, The_Conquistador, The_Game_Developer_Thanks, The_Merchant, The_Veteran, Thirst_Quench, Thirst_Quench_and_Stagger, To_the_Victor, Tremble_before_me, Who_wants_to_be_a_Millionaire, Yes_Comrade, You_are_AWESOME, You_are_EPIC, You_are_GREAT, You_are_just_Showing_Off, You_dont_make_friend_with_Salad, You_got_some_skills, You_got_the_Mad_Skills, Your_Highness }
         public eID ID;
         public string GoogleID;
 
@@ -25,12 +26,12 @@ namespace DBTypes
         /// One row per eID, in enum order.
         /// </summary>
         private ACHIEVEMENTS[] _rows = new ACHIEVEMENTS[] {
+            new ACHIEVEMENTS(ACHIEVEMENTS.eID.First_Blood, "gks_achievement_first_blood"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Bezerke, "gks_achievement_bezerke"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Carnivore, "gks_achievement_carnivore"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Crisy_Skin, "gks_achievement_crisy_skin"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Dragon_Slayer, "gks_achievement_dragon_slayer"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Feel_the_Power, "gks_achievement_feel_the_power"),
-            new ACHIEVEMENTS(ACHIEVEMENTS.eID.First_Blood, "gks_achievement_first_blood"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Fists_Of_Fury, "gks_achievement_fists_of_fury"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Flash_Back, "gks_achievement_flash_back"),
             new ACHIEVEMENTS(ACHIEVEMENTS.eID.Freshly_Squeezed_Orc_Juice, "gks_achievement_freshly_squeezed_orc_juice"),

@@ -2,8 +2,19 @@ namespace GAME
 {
     /// <summary>
     /// States of the level's state machine. SOLDEZATATE registers RUNON..TURN_ENDS as one range,
-    /// so RUNON stays first and TURN_ENDS last. Idle is the base class's name for IDLE: the board
-    /// takes input only while IsIdle, so the two are one state.
+    /// so RUNON stays first and TURN_ENDS last. Other files name some states otherwise; each alias
+    /// is the registered state its caller leads into. Idle: the board takes input only while
+    /// IsIdle. HeroRun: the fade-in starts the run-on. RunOnShop: set without its entry action once
+    /// the hero has run on, so RUN_TO_WAVE's per-frame work brings the spawned wave in;
+    /// RunToNextWave: a kill moved the wave on. ENEMY_NEXT_ANIMATION: the hero's attack clip ended
+    /// and he turned to walk, which RETURN_TO_HOME does, ending in OnHeroReachesHome's
+    /// LOAD_DICE_ROLL (RETURNED_HOME). ENEMYDIED: an enemy back home from its attack. Dialogue: a
+    /// trigger set StartAtTurn, which SHOW_DIALOGUE reads. ComicStrip: the reward popup, whose
+    /// close calls OnAfterShowingGift. OVERWORLD: a spell's tutorial ended, the scrolls are checked
+    /// again. CHECK_MOVES (a spell done, a revive) and LEVEL_COMPLETE (objectives cleared): the
+    /// test that ends a won level and otherwise returns to IDLE. The names after them have no
+    /// action: NukeExplode holds until DO_NUKES' own timer moves on; the rest are set by code
+    /// nothing reaches.
     /// </summary>
     public enum GameState
     {
@@ -24,7 +35,6 @@ namespace GAME
         RUN_TO_WAVE,
         RUN_TO_WAVE_END,
         IDLE,
-        Idle = IDLE,
         TEST_IF_CAN_ATTACK,
         PRE_ENEMY_TURN,
         TEST_IF_ENEMY_CAN_ATTACK,
@@ -34,23 +44,26 @@ namespace GAME
         RETURNED_HOME,
         ENEMY_RUN_TO_TARGET,
         ENEMY_RETURNED_HOME,
-        CHECK_MOVES,
-        ENEMY_NEXT_ANIMATION,
-        LOAD_DICE_ROLL,
-        ENEMYDIED,
-        LEVEL_COMPLETE,
-        OVERWORLD,
-        SpAWN_NEXT_WAVE,
+        TURN_ENDS,
+
+        Idle = IDLE,
+        HeroRun = RUNON,
+        RunOnShop = RUN_TO_WAVE,
+        RunToNextWave = RUN_TO_WAVE,
+        ENEMY_NEXT_ANIMATION = RETURN_TO_HOME,
+        LOAD_DICE_ROLL = RETURNED_HOME,
+        ENEMYDIED = ENEMY_RETURNED_HOME,
+        Dialogue = SHOW_DIALOGUE,
+        ComicStrip = SHOW_GIFT,
+        OVERWORLD = CHECK_POWERUP_TUTORIAL,
+        CHECK_MOVES = TEST_FOR_GAME_OVER,
+        LEVEL_COMPLETE = TEST_FOR_GAME_OVER,
+
+        SpAWN_NEXT_WAVE = TURN_ENDS + 1,
         ScanAfterAttackDone,
-        Dialogue,
-        ComicStrip,
-        HeroRun,
         HeroRunOn,
         EnemyAttack,
-        NukeExplode,
-        RunToNextWave,
-        RunOnShop,
-        TURN_ENDS
+        NukeExplode
     }
 }
 

@@ -1,10 +1,11 @@
 // Stands in for the GAF animation plug-in. A clip plays named sequences (frame ranges of one
 // timeline, frames numbered from 1) on the player loop at settings.targetFPS, fires the triggers
 // added on a frame when that frame plays, loops or stops by its wrap mode, and raises on_stop_play
-// when a non-looping sequence ends. The art asset is not here: `sequences` holds its ranges (the
-// host or a test may fill it). A clip with none gets "Default" = frames 1..30; a name the clip does
-// not know is added as a blank sequence of 30 frames after the timeline's end, and "Default" spans
-// the timeline as it is when first asked for. A clip nobody has driven plays "Default" from Start.
+// when a sequence ends (a looping one at the end of each pass). The art asset is not here:
+// `sequences` holds its ranges (the host or a test may fill it). A clip with none gets "Default" =
+// frames 1..30; a name the clip does not know is added as a blank sequence of 30 frames after the
+// timeline's end, and "Default" spans the timeline as it is when first asked for. A clip nobody has
+// driven plays "Default" from Start.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -130,7 +131,15 @@ namespace GAFInternal.Core
             GAFSequence s = sequences[sequence];
             if (!frame_played) frame_played = true;
             else if (frame < s.endFrame) frame++;
-            else if (wrap == GAFWrapMode.Loop) frame = s.startFrame;
+            else if (wrap == GAFWrapMode.Loop)
+            {
+                // a looping sequence reports the end of each pass too (the characters' attacks loop
+                // and end on it); a handler that sets another sequence or stops the clip goes on from there
+                int seq = sequence;
+                on_stop_play?.Invoke(this);
+                if (seq != sequence || !playing || !frame_played) return;
+                frame = s.startFrame;
+            }
             else
             {
                 playing = false;

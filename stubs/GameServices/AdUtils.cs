@@ -1,13 +1,14 @@
 // Stands in for the game's native ad service (AdUtils, reached over the Android bridge). Interstitials "show" at
 // once; a rewarded video plays to the end and answers the screen that registered last (the name passed to
 // loadInterstitialAdBetweenScreens) by message, as the native side did: rewardadgameoversuccess for the game-over
-// revive, rewardadsuccess for the double-coins video. The remove-ads entitlement is never owned.
+// revive, rewardadsuccess for the double-coins video; the default placement raises the game's ad event instead.
+// The remove-ads entitlement is never owned.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class AdUtils
 {
-    public enum AdType { Restart, X2Coin }
+    public enum AdType { Restart, X2Coin, DefaultRewardedVideo }
 
     public static AdType type;
 
@@ -44,6 +45,8 @@ public static class AdUtils
     private static void PlayRewardVideo(string callback)
     {
         Shown.Add("reward:" + type);
-        GameHook.Send(receiver, callback, "ok");
+        // the default placement (the tavern's and Shamus' videos) answers through the game's ad event, as the video plug-in's closed event did
+        if (type == AdType.DefaultRewardedVideo) GameHook.Static("TELROZOEvents", "OnAdDisplayed");
+        else GameHook.Send(receiver, callback, "ok");
     }
 }

@@ -155,10 +155,11 @@ namespace MBS
             if (imbed_header) ImbedCMLData();
         }
 
-        // Appends the nodes written in text (see the format at the top of the file).
+        // Replaces the nodes with those written in text (see the format at the top of the file).
         public bool ParseFile(string text)
         {
             if (string.IsNullOrEmpty(text)) return false;
+            Clear(false);
             cmlData node = null;
             foreach (string raw in text.Split('\n'))
             {

@@ -133,7 +133,9 @@ namespace UnityEngine
     // keeps what the game sets: the state played, parameters, speed and controller; plays nothing
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        // runtime state, not part of the asset: a clone starts with its own, empty
+        [NonSerialized] Dictionary<int, object> _parameters;
+        Dictionary<int, object> parameters => _parameters ??= new Dictionary<int, object>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
         public string currentState { get; private set; }
@@ -162,7 +164,8 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
-    // real HTTP through System.Net.Http; yield it to wait until the request has finished
+    // real HTTP through System.Net.Http; yielded, the frame waits for the answer (bounded by the client's timeout),
+    // so a run repeats exactly whatever the network's speed
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -194,7 +197,7 @@ namespace UnityEngine
             catch (AggregateException e) { err = e.InnerException?.Message ?? e.Message; }
         }
         public bool isDone { get { Check(); return finished; } }
-        public override bool keepWaiting => !isDone;
+        public override bool keepWaiting { get { Wait(); return false; } }
         public string error { get { Check(); return err; } }
         public byte[] bytes { get { Wait(); return data ?? new byte[0]; } }
         public string text { get { Wait(); return data == null ? "" : System.Text.Encoding.UTF8.GetString(data); } }

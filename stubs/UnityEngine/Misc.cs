@@ -192,7 +192,7 @@ namespace UnityEngine
     public static class GUI
     {
         public delegate void WindowFunction(int id);
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { func?.Invoke(id); return clientRect; }
         public static void DragWindow() { }
         public static void DragWindow(Rect position) { }
         public static void Label(Rect position, string text) { }

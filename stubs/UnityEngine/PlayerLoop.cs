@@ -364,6 +364,8 @@ namespace UnityEngine
                 ResumeCoroutines(1);
                 foreach (var mb in behaviours.ToArray())
                     if (mb.started && Live(mb)) Message(mb, "LateUpdate");
+                foreach (var mb in behaviours.ToArray())
+                    if (mb.started && Live(mb)) Message(mb, "OnGUI");
                 ResumeCoroutines(2);
                 foreach (var p in pendingDestroy.ToArray())
                     if (p.due <= Time.time + 1e-4f) { pendingDestroy.Remove(p); DestroyNow(p.obj); }

@@ -1,0 +1,149 @@
+// The battle scene `_3_GameScene` (its base: the level controller, the board, the bars, the canvases
+// the game's code finds by name) and the prefabs its board and characters load.
+using System.Collections.Generic;
+using System.Linq;
+using GAF.Core;
+using GAFInternal.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Battle
+{
+    // a UI object: its transform is a RectTransform
+    static T UI<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        if (parent != null) go.transform.SetParent(parent, false);
+        var c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        Host.Wire(c);
+        return c;
+    }
+
+    static Sprite[] Sprites(string name, int n) => Enumerable.Range(1, n).Select(i => Resources.Load<Sprite>(name + i)).ToArray();
+
+    [Part("_3_GameScene")]
+    static IEnumerable<Component> Scene()
+    {
+        var events = Host.Make<TELROZOEvents>("Events");
+        var overlay = UI<Canvas>("OverlayCanvas");
+        UI<Transform>("Interface", overlay.transform);
+        UI<Transform>("PreGamePopups", overlay.transform);
+        UI<Transform>("Objectives", overlay.transform);
+        var background = UI<Canvas>("BackgroundCanvas");
+        var gaf = UI<Canvas>("GAFCanvas");
+        foreach (var layer in new[] { "GAFFloor", "GAFLayer", "GAFLayerAttack", "GAFDead" }) UI<Transform>(layer, gaf.transform);
+
+        // the bottom bar's four powerup slots; the manager starts before the level controller reads them
+        var manager = Host.Make<GPPowerupManager>("BottomBar");
+        manager.bottom_scrolls = Enumerable.Range(0, 4).Select(i => Host.Make<GPBottomScroll>("Scroll" + i, manager.transform).Set("_id", i)).ToArray();
+        var stats = Host.Make<PlayerStatsView>("PlayerStats");
+        var enemy_stats = Host.Make<EnemyStatsView>("EnemyStats");
+        enemy_stats.bars = new[] { "Enemy1Bar", "Enemy2Bar" }.Select(n => UI<Transform>(n, enemy_stats.transform).gameObject).ToArray();
+        enemy_stats.health_fills = enemy_stats.bars.Select(b => UI<Image>("Fill", b.transform)).ToArray();
+        enemy_stats.move_counters = enemy_stats.bars.Select(b => UI<TMPro.TextMeshProUGUI>("Moves", b.transform)).ToArray();
+        var damage = Host.Make<GKSDamageTextDisplay>("DamageText", overlay.transform);
+
+        var level = Host.Make<GAME.SOLDEZATATE>("GameLogic");
+        level.background_canvas = background;
+        level.gaf_canvas = gaf;
+        level.nuke_prefab = Host.MakePrefab<GAME.NukeBehavior>("NukePrefab");
+        level.nuke_prefab.nuke_screen_fader.fade_in_on_start = false;
+        level.nuke_prefab.gameObject.AddComponent<NukeFall>();
+        level.speed_line_gradients = Sprites("speed_lines_", 6);
+        level.anime_speed_lines.SetActive(false);
+
+        var grid = UI<Transform>("GridSection");
+        var board = UI<BOARD.GKSBOARDSTATE>("Board", grid.transform);
+        board.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 700);
+        board.tile_audio = Enumerable.Range(1, 7).Select(i => Resources.Load<AudioClip>("Audio/tile_" + i)).ToArray();
+        board.floating_item_prefab = FloatingItem("FloatingItem");
+        board.floating_text_prefab = Resources.Load<GameObject>("Prefabs/FloatingText");
+        return new Component[] { events, overlay, background, gaf, manager, stats, enemy_stats, damage, level, grid };
+    }
+
+    /// <summary>The nuke prefab's fall animation, whose events drop it, blow it up and flash the screen white.</summary>
+    class NukeFall : MonoBehaviour
+    {
+        System.Collections.IEnumerator Start()
+        {
+            var nuke = GetComponent<GAME.NukeBehavior>();
+            nuke.PlayFallingAudioClip();
+            yield return new WaitForSeconds(1f);
+            nuke.PlayExplodingAudioClip();
+            nuke.DoWhiteFlash();
+        }
+    }
+
+    static GameObject FloatingItem(string name)
+    {
+        var item = Host.MakePrefab<RiseToTarget>(name);
+        item.gameObject.AddComponent<Image>();
+        return item.gameObject;
+    }
+
+    [Prefab("Prefabs/FloatingText")]
+    static void FloatingText(RiseToTarget text) => text.gameObject.AddComponent<Text>();
+
+    [Prefab("Prefabs/TELROZOTilePrefab")]
+    static void Tile(GKSTile tile)
+    {
+        tile.rectTransform = tile.gameObject.AddComponent<RectTransform>();
+        tile.gameObject.AddComponent<BoxCollider2D>();
+        tile.gkstile_anim.gameObject.AddComponent<RectTransform>();
+        foreach (var fx in new[] { tile.explosion_prefab, tile.dust_animation_prefab, tile.breaking_ice_animation, tile.breaking_rock_animation })
+            fx.AddComponent<RectTransform>();
+        tile.speed_lines.AddComponent<RawImage>();
+        tile.soft_rock_sprites = Sprites("softrock_", 4);
+        tile.ice_sprites = Sprites("ice_", 3);
+        foreach (var part in new[] { tile.slime_monster, tile.slime_monster_splat }) part.SetActive(false);
+    }
+
+    [Prefab("Prefabs/FireTileOverlay")]
+    static void FireTile(UIFireTile fire) => fire.flame_sprites = Sprites("flame_", 3);
+
+    [Prefab("Prefabs/ActivePowerupsPrefab")]
+    static void ActivePowerups(GKSActivePowerups powerups) => powerups.gameObject.AddComponent<GridLayoutGroup>();
+
+    [Prefab("Prefabs/CollectablePrefab")]
+    static void Collectable(GKSCollectible collectible) { }
+
+    /// <summary>A GAF rig: the character's clip on the root with named sequences, and the part clips as children.</summary>
+    static void Rig(GKSCharacterBase character, IEnumerable<GAFSequence> sequences, params string[] parts)
+    {
+        var clip = character.gameObject.AddComponent<GAFMovieClip>();
+        clip.sequences.AddRange(sequences);
+        foreach (var part in parts) EngineHost.CreatePrefab(part, character.gameObject).AddComponent<GAFMovieClip>();
+    }
+
+    [Prefab("Heroes/Knight")]
+    static void Hero(TELROZOCharacterHero hero)
+    {
+        hero.char_base = hero.gameObject.AddComponent<GKSCharacterBase>();
+        Host.Wire(hero.char_base);
+        // the attacks' blows fall on the hero's AttackFrames (12, 24, 36), the other poses after them
+        var attacks = DB.HEROES.KNIGHT.AttackNames.Select(a => new GAFSequence(a, 1, 40));
+        Rig(hero.char_base, attacks, "weapon", "shield", "helmet", "body", "mouth", "effect");
+    }
+
+    [Prefab("Enemies/enemy-spider/enemy-spider"), Prefab("Enemies/enemy-blob/enemy-blob"), Prefab("Enemies/enemy-troll/enemy-troll"),
+     Prefab("Enemies/enemy-angry-bird/enemy-angry-bird"), Prefab("Enemies/enemy-skeleton/enemy_skeleton"), Prefab("Enemies/enemy-zombie0/enemy-zombie0"),
+     Prefab("Enemies/enemy-dwarf/enemy_dwarf"), Prefab("Enemies/enemy-yeti/enemy-yeti"), Prefab("Enemies/enemy-imp/enemy-imp"),
+     Prefab("Enemies/enemy-dragon/enemy-dragon")]
+    static void Enemy(TELROZOCharacterEnemy enemy)
+    {
+        // the attack sequences hold the type's attackFrames
+        var type = DB.ENEMIES.ToArray().First(e => e.Prefab.EndsWith("/" + enemy.name));
+        uint last = type.attackFrames.Length > 0 ? (uint)type.attackFrames.Max() + 10 : 30;
+        var attacks = new[] { "Attack", "Special", "SpecialAlt" }.Select(a => new GAFSequence(a, 1, last));
+        Rig(enemy, attacks, "effect");
+    }
+
+    [Prefab("Backgrounds/Forest"), Prefab("Backgrounds/Tavern"), Prefab("Backgrounds/Plains"), Prefab("Backgrounds/Mountains"), Prefab("Backgrounds/Castle")]
+    static void Background(TELROZOParalaxController paralax)
+    {
+        var floor = new ParalaxLayer { bytes = paralax.name + "_floor", speed = 0.5f };
+        floor.img = EngineHost.CreatePrefab("Floor", paralax.gameObject).AddComponent<RawImage>();
+        paralax.layers = new[] { floor };
+    }
+}

@@ -1,0 +1,67 @@
+// The battle's flow on top of the base scene (Battle.cs): the pause button and the bottom scrolls'
+// taps as the scene asset wires them, the level controller's back-button focus, and the prefabs the
+// flow loads: the spells' and nukes' effects, the pause window.
+using System.Collections.Generic;
+using GAF.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The pause window's animator: the window slides in when it appears and out when FadeIn
+/// turns false, each in frames (its clips play while time is stopped), then sends the clip's event.</summary>
+public class PauseSlide : MonoBehaviour
+{
+    public Animator animator;
+    public int frames = 20;
+    int shown, closing;
+
+    void Start() => animator.SetBool("FadeIn", true);
+
+    void Update()
+    {
+        if (++shown == frames) SendMessage("SlidingWindowOpened");
+        if (!animator.GetBool("FadeIn") && ++closing == frames) SendMessage("SlidingWindowClosed");
+    }
+}
+
+static class BattleFlow
+{
+    [Part("_3_GameScene", Order = 1)]
+    static IEnumerable<Component> Flow()
+    {
+        Object.FindObjectOfType<GAME.SOLDEZATATE>().Focus = eBackButtonFocus.GamePlay;
+        // a scroll's tap casts its spell, its store button opens the magic shop for that slot
+        var manager = Object.FindObjectOfType<GPPowerupManager>();
+        for (int i = 0; i < manager.bottom_scrolls.Length; i++)
+        {
+            var scroll = manager.bottom_scrolls[i];
+            ClickCall.On(scroll.open_tile, scroll, "UsePowerup");
+            ClickCall.On(scroll.store_button.gameObject, manager, "OpenShop", i);
+        }
+        var pause = Host.Make<PauseButton>("PauseButton", GameObject.Find("OverlayCanvas").transform);
+        ClickCall.On(pause.button.gameObject, pause, "OnPause");
+        return new Component[] { pause, Host.Make<UIPowerupIcons>("PowerupIcons", manager.transform) };
+    }
+
+    /// <summary>One child per effect (a GAF object whose clip is its child "name_clip"), found by the
+    /// names in the spells' EffectName; the nuke's is fx_nuke.</summary>
+    [Prefab("Effects/Effects")]
+    static void Effects(TELROZOSpecialEffects effects)
+    {
+        foreach (var name in new[] { "fx_fireball_2", "fx_blizzard_2", "fx_lightning_storm_2", "fx_poisonrain_2", "fx_lightningshield", "fx_freeze", "fx_beserker", "fx_nuke" })
+        {
+            var fx = EngineHost.CreatePrefab(name, effects.gameObject);
+            fx.AddComponent<GAF.Objects.GAFObject>();
+            EngineHost.CreatePrefab(name + "_clip", fx).AddComponent<GAFMovieClip>();
+        }
+    }
+
+    [Prefab("Prefabs/Pause")]
+    static void Pause(TELROZOPauseWindow window)
+    {
+        window.Focus = eBackButtonFocus.Background;
+        window.pause_quit_fader.color = new Color(0, 0, 0, 0);
+        window.gameObject.AddComponent<PauseSlide>().animator = window.animator;
+        ClickCall.On(EngineHost.CreatePrefab("Close", window.gameObject), window, "CloseOptionsPanel");
+        ClickCall.On(EngineHost.CreatePrefab("QuitToMap", window.gameObject), window, "OnQuitToMap");
+    }
+}

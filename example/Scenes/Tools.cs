@@ -1,0 +1,71 @@
+// The developer tools' scenes: the save editor "InGameDBFetching" (DebugDBAccess, with the save upload StoreDebugInfo),
+// the board layout editor "TileEditor" and the render-layer debug "SortingLayers", and the tile editor's prefab; and
+// the splash's ad service object (TELROZOSuperSonic, kept across scenes).
+using System.Linq;
+using GAF.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Tools
+{
+    // The game's debug server is not here: its loopback stand-in, started with the first save editor scene.
+    static DebugServer server;
+
+    [Part(Host.FirstScene)]
+    static Component Ads() => Host.Make<TELROZOSuperSonic>("SuperSonic");
+
+    [Part("InGameDBFetching")]
+    static Component[] DBFetching()
+    {
+        if (server == null || !server.IsRunning) server = new DebugServer(StoreDebugInfo.security_string);
+        DB.GAMEDATA[0].DebugURL = server.Url;
+        var dba = Host.Make<DebugDBAccess>("DebugDBAccess");
+        dba.stages_slider.maxValue = DB.LEVEL_DATA.Length - 1;
+        dba.level_slider.minValue = 1;
+        dba.level_slider.maxValue = DB.HERO_LEVELS.Length;
+        foreach (var s in new[] { dba.att_slider, dba.def_slider, dba.hp_slider }) s.maxValue = 25;
+        dba.fetch_button.onClick.AddListener(dba.FetchFromOnline);
+        dba.backup_fetch_button.onClick.AddListener(dba.BackupCurrentAndFetch);
+        return new Component[] { dba, Host.Make<StoreDebugInfo>("StoreDebugInfo") };
+    }
+
+    [Part("TileEditor")]
+    static Component TileEditor()
+    {
+        var go = new GameObject("TileEditorPanel");
+        go.AddComponent<RectTransform>().sizeDelta = new Vector2(700, 700);
+        var editor = go.AddComponent<GKSTileEditorManager>();
+        Host.Wire(editor);
+        editor.tile_prefab = Resources.Load<GKSTileEditor>("Prefabs/GKSTileEditorPrefab");
+        editor.levelSlider.maxValue = DB.LEVEL_DATA.Length - 1;
+        return editor;
+    }
+
+    [Prefab("Prefabs/GKSTileEditorPrefab")]
+    static void EditorTile(GKSTileEditor tile)
+    {
+        tile.rectTransform = tile.gameObject.AddComponent<RectTransform>();
+        tile.gameObject.AddComponent<BoxCollider2D>();
+        tile.gkstile_anim.gameObject.AddComponent<RectTransform>();
+        tile.soft_rock_sprites = Enumerable.Range(1, 4).Select(i => Resources.Load<Sprite>("soft_rock_" + i)).ToArray();
+        tile.ice_sprites = Enumerable.Range(1, 3).Select(i => Resources.Load<Sprite>("ice_" + i)).ToArray();
+    }
+
+    [Part("SortingLayers")]
+    static Component[] SortingLayers()
+    {
+        var test = Host.Make<TestSortingLayersOnGaf>("SortingTest");
+        test.enemy_scale = new[] { 1f, 1.2f, 0.8f };
+        test.enemy_character.AddComponent<SpriteRenderer>();
+        foreach (var fx in new[] { "fx_fireball", "fx_blizzard" })
+        {
+            var clip = Host.Make<GAFMovieClip>(fx, test.effects.transform);
+            clip.gameObject.AddComponent<MeshRenderer>();
+            clip.gameObject.SetActive(false);
+        }
+        var layers = Host.Make<ShowSortingLayers>("Character");
+        foreach (var clip in layers.GetComponentsInChildren<GAFMovieClip>(true))
+            new GameObject(clip.name + "_clip", typeof(MeshRenderer)).transform.SetParent(clip.transform, false);
+        return new Component[] { test, layers, Host.Make<SpriteContents>("SpriteContents") };
+    }
+}

@@ -1,0 +1,272 @@
+using System.Linq;
+using System.Reflection;
+using MBS;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The world map's tavern, mystery gift, reward popup, armoury, magic shop and coin shop.</summary>
+public class MetaTests : GameTest
+{
+    // the map as the player reaches it: the main menu's Start on a save with these stages and coins
+    static WMap OpenMap(int stages, int coins = 0, System.Action save = null)
+    {
+        Inventory.LoadInventory();
+        Inventory.StagesUnlocked = stages;
+        Inventory.Coins = coins;
+        Inventory.ShamusFirstWeapon = Inventory.ShamusFirstWUpgrade = false;
+        save?.Invoke();
+        EngineHost.LoadScene("_1_WorldMap");
+        EngineHost.Run(5);
+        GameObject.Find("ButtonStart").GetComponent<Button>().onClick.Invoke();
+        WMap map = null;
+        Assert.True(RunUntil(() => (map = Object.FindObjectOfType<WMap>()) != null && Object.FindObjectsOfType<WMapTavern>().Any()));
+        EngineHost.Run(2);
+        return map;
+    }
+
+    static T Find<T>(System.Func<T, bool> which = null) where T : Object
+    {
+        T found = null;
+        Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().FirstOrDefault(which ?? (_ => true))) != null, 600), typeof(T).Name + " not found");
+        return found;
+    }
+
+    static GKSTavern EnterTavern(int level)
+    {
+        Assert.True(PointerInput.Click(Find<WMapTavern>(t => t.GetComponentInParent<WMapArea>().level == level).gameObject));
+        return Find<GKSTavern>(t => t.CurrentLine != null);
+    }
+
+    // waits until the line waits for the player: a barkeep's line typed out in the bubble, a choice slid in
+    static void Shown(GKSTavern tavern, int id)
+    {
+        Assert.True(RunUntil(() => tavern.CurrentLine?.id == id && (tavern.WhoIsSpeaking == "BARK"
+            ? !tavern.bubble.teletyping && tavern.bubble.bubblestate.CompareState(eDialogueBubbleState.ShowText) && tavern.bubble.bubble_text.text == tavern.CurrentText
+            : tavern.hero_responses_obj[0].anchoredPosition.x == 0), 600), "line " + id + " not shown; on " + tavern.CurrentLine?.id);
+    }
+
+    [Fact]
+    public void TavernSpeaksInBubblesPaysForTheBardsShowAndTheClosedBarReturnsToTheMapWithTheNextStageOpen()
+    {
+        var map = OpenMap(2);
+        var tavern = EnterTavern(2);
+        Assert.Equal(3, Inventory.StagesUnlocked);
+        Shown(tavern, 601);
+        Assert.Equal(DB.DIALOGUE.ToArray().First(l => l.id == 600).Text, tavern.bubble.bubble_text.text);
+        Assert.Equal(new[] { "An orc juice, please.", "Heard of any trouble?", "Just passing through." }, tavern.hero_responses_text.Select(t => t.text));
+        tavern.MakeChoice(0);
+        Shown(tavern, 610);
+        Assert.True(Inventory.HasAchievement(DBTypes.ACHIEVEMENTS.eID.Freshly_Squeezed_Orc_Juice));
+        tavern.ContinueSpeaking();
+        Shown(tavern, 612);
+        Assert.Equal(new[] { true, true, false }, tavern.hero_responses_obj.Select(r => r.gameObject.activeSelf));
+        tavern.MakeChoice(0);
+        // the bard's show is a rewarded video; its end awards the line's 500 coins in the reward popup
+        Shown(tavern, 614);
+        Assert.Contains("reward:DefaultRewardedVideo", AdUtils.Shown);
+        Assert.Equal(500, Inventory.Coins);
+        var popup = Find<PopupMysteryGiftReceive>();
+        popup.OnCloseClicked();
+        Assert.True(RunUntil(() => !popup.gameObject.activeSelf));
+        int ended = 0;
+        tavern.OnDialogueEnded += (o, e) => ended++;
+        tavern.ContinueSpeaking();
+        Assert.True(RunUntil(() => !GKSTavern.tavern_open));
+        Assert.True(tavern.HasEnded);
+        Assert.Equal(1, ended);
+        Assert.Equal(eUDEAState.Idle, UDEA.State);
+        Assert.True(Inventory.LevelWon(2));
+        Assert.True(map.gameObject.activeInHierarchy);
+        Inventory.LoadInventory();
+        Assert.Equal((3, 500), (Inventory.StagesUnlocked, Inventory.Coins));
+    }
+
+    [Fact]
+    public void TavernChoiceWaitsForAnOptionAndGoesOnWithItTheBattleLineLeadsThroughTheLoaderToTheBattle()
+    {
+        OpenMap(2);
+        var tavern = EnterTavern(2);
+        Shown(tavern, 601);
+        Assert.Equal(eUDEAState.Active, UDEA.State);
+        tavern.SpeakNext();
+        EngineHost.Run(30);
+        Assert.Equal(601, tavern.CurrentLine.id);
+        tavern.MakeChoice(1);
+        Shown(tavern, 621);
+        tavern.MakeChoice(0);
+        Assert.True(tavern.HasEnded);
+        Assert.Equal(eUDEAState.Idle, UDEA.State);
+        Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
+        Assert.Equal(new[] { "_1_WorldMap", "_2_LoadScene", "_3_GameScene" }, EngineHost.ScenesLoaded);
+    }
+
+    [Fact]
+    public void MysteryGiftIsClaimedOnceTheTimerHasRunOutThenRefusedUntilItRunsOutAgain()
+    {
+        OpenMap(2);
+        var box = Find<TELROZOMysterboxSelect>();
+        EngineHost.Run(2);
+        Assert.Equal(DB.COPY.map_mysterygift.copy, box.chest_text.text);
+        Assert.True(PointerInput.Click(box.gameObject));
+        // the first gift is coins: 2500 at level 0
+        var popup = Find<PopupMysteryGiftReceive>();
+        Assert.Equal((2500, 1), (Inventory.Coins, Inventory.GiftCount));
+        Assert.InRange(Inventory.MysteryTimer - GKSNTP.Instance.CurrentTime, DB.GAMEDATA[0].BonusBoxTimer - 2, DB.GAMEDATA[0].BonusBoxTimer);
+        EngineHost.Run(2);
+        Assert.Matches(@"^0(3:59:5\d|4:00:00)$", box.chest_text.text);
+        popup.OnCloseClicked();
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.True(PointerInput.Click(box.gameObject));
+        EngineHost.Run(10);
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal((2500, 1), (Inventory.Coins, Inventory.GiftCount));
+        Inventory.LoadInventory();
+        Assert.Equal((2500, 1), (Inventory.Coins, Inventory.GiftCount));
+    }
+
+    [Fact]
+    public void GiftWeightsFollowTheTierOfTheGiftsAlreadyGiven()
+    {
+        OpenMap(2);
+        var box = Find<TELROZOMysterboxSelect>();
+        MethodInfo Private(string name) => typeof(TELROZOMysterboxSelect).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
+        foreach (var (gifts, stat_percent) in new[] { (0, 0), (5, 10), (12, 15), (20, 40), (500, 50) })
+        {
+            Inventory.GiftCount = gifts;
+            Private("FetchProbabilityList").Invoke(box, null);
+            int stats = Enumerable.Range(0, 2000).Count(_ => (TELROZOMysterboxSelect.eTELROZOProbabilityOrder)Private("SelectGiftByprobability").Invoke(box, null) == TELROZOMysterboxSelect.eTELROZOProbabilityOrder.STAT);
+            Assert.InRange(stats / 20.0, stat_percent - 3, stat_percent + 3);
+        }
+    }
+
+    [Fact]
+    public void RewardPopupAddsEachKindOfRewardToTheSaveAndClosingHidesIt()
+    {
+        OpenMap(2);
+        Assert.Equal(2500, PopupMysteryGiftReceive.GetCoins());
+        Inventory.Level = 75;
+        Assert.Equal(4500, PopupMysteryGiftReceive.GetCoins());
+        Inventory.Level = 0;
+        int hp = Inventory.LevelHP;
+        foreach (var (reward, qty) in new[] { ("coins", 500), ("hp", 2), ("FIREBALLSTORM", 1), ("MACE", 1) })
+        {
+            var data = new cmlData();
+            data.Set("reward", reward);
+            data.Seti("qty", qty);
+            var popup = PopupMysteryGiftReceive.SpawnInstance(data, false, false);
+            Assert.True(popup.gameObject.activeSelf);
+            popup.OnCloseClicked();
+            Assert.False(popup.gameObject.activeSelf);
+        }
+        Inventory.LoadInventory();
+        Assert.Equal(500, Inventory.Coins);
+        Assert.True(Inventory.LevelHP >= hp + 2);
+        Assert.Equal(1, Inventory.Powerups.Int("FIREBALLSTORM"));
+        Assert.Equal(1, Inventory.Weapons.Int("MACE"));
+    }
+
+    static HEquipmentItem Card(string id) => Find<HEquipmentItem>(c => c.item?.ID == id);
+
+    [Fact]
+    public void ArmouryBuysEquipsUpgradesSellsAndUnequipsWeaponsChargingOrPayingCoinsAndShortCoinsOpenTheCoinShop()
+    {
+        var map = OpenMap(3, 8000, () => { Inventory.Level = 3; Inventory.Weapons.Seti("RUSTYSWORD", 3); Inventory.ShamusFirstLvlUp = false; });
+        map.button_weapons.GetComponent<Button>().onClick.Invoke();
+        var armoury = Find<HEquipment>();
+        Card("MACE").OnBuyClicked();
+        Assert.Equal((500, 1), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
+        Assert.Equal("MACE", HEquipment.equipped_weapon.ID);
+        // RUSTYSWORD at level 3 sells for 500 + 4600 / 2
+        Card("RUSTYSWORD").OnSellClicked();
+        Find<HEquipSell>().SellWeapon();
+        Assert.Equal((3300, 0), (Inventory.Coins, Inventory.Weapons.Int("RUSTYSWORD")));
+        armoury.upgrade_button.OnClicked();
+        Assert.Equal(eEquipmentMode.Upgrade, armoury.state);
+        Card("MACE").OnUpgradeClicked();
+        Assert.Equal((950, 2), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
+        Card("MACE").OnUpgradeClicked();
+        Assert.Equal((950, 2), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
+        Find<GKSIAP>().OnCloseClicked();
+        armoury.equip_button.OnClicked();
+        Card("MACE").OnUnequip();
+        Assert.Equal("FISTS", HEquipment.equipped_weapon.ID);
+        Card("MACE").OnEquip();
+        armoury.pagination.OnBackClicked();
+        Assert.True(RunUntil(() => EngineHost.ScenesLoaded.Count == 3 && SceneIs("_1_WorldMap")));
+        Inventory.LoadInventory();
+        Assert.Equal(("MACE", 2, 950), (Inventory.SelectedWeapon, Inventory.Weapons.Int("MACE"), Inventory.Coins));
+    }
+
+    [Fact]
+    public void WeaponSellValueAddsHalfTheLastUpgradeAndUpgradesStopAtTheMaximumOrWhenNotOwned()
+    {
+        Inventory.LoadInventory();
+        var sword = DB.WEAPONS["RUSTYSWORD"];
+        foreach (var (level, value, upgraded) in new[] { (0, 500, 0), (1, 500, 2), (2, 1650, 3), (3, 2800, 4), (5, 5075, 5) })
+        {
+            Inventory.Weapons.Seti(sword.ID, level);
+            Assert.Equal(value, sword.SellValue());
+            sword.Upgrade();
+            Assert.Equal(upgraded, sword.Level());
+        }
+    }
+
+    [Fact]
+    public void SpellCostGrowsWithTheHerosLevelRoundedToFiveHundred()
+    {
+        Inventory.LoadInventory();
+        foreach (var (level, cost) in new[] { (0, 2000), (1, 2000), (3, 2500), (10, 3000), (13, 3500), (40, 6000) })
+        {
+            Inventory.Level = level;
+            Assert.Equal(cost, DB.POWERUPS.FIREBALLSTORM.Cost());
+        }
+    }
+
+    [Fact]
+    public void MagicShopBuysSpellsIntoTheSlotsAndContinueSavesThemAndLeavesForTheBattle()
+    {
+        OpenMap(3, 6000, () => { Inventory.Add("Powerups", 1, "FIREBALLSTORM"); Inventory.Add("Powerups", 1, "BLIZZARD"); Inventory.Stock.Seti("FREEZE", 2); Inventory.ShamusPowerupGuidance = 4; });
+        Find<WMapArea>(a => a.level == 1).GetComponent<Button>().onClick.Invoke();
+        var start = Find<GKSSLevelStart>();
+        Assert.True(RunUntil(() => start.parchment_animator.CurrentState == UIPanelSlide.eSlideState.Stay));
+        start.OnToBattle();
+        var shop = Find<HPowerup>(h => h.gameObject.activeInHierarchy && h.powerup_item_view[0].powerup != null);
+        var items = shop.powerup_item_view.Where(v => v.gameObject.activeSelf).ToArray();
+        Assert.Equal(new[] { "BLIZZARD", "FIREBALLSTORM" }, items.Select(v => v.powerup.ID));
+        items[1].Equip();
+        items[1].Equip();
+        items[0].Equip();
+        Assert.Equal(0, Inventory.Coins);
+        Assert.Equal((2, 1), (Inventory.GetPowerupStock("FIREBALLSTORM"), Inventory.GetPowerupStock("BLIZZARD")));
+        items[0].Equip();
+        Assert.NotNull(Find<GKSIAP>());
+        shop.pagination.OnContinueClicked();
+        Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
+        Assert.Equal(new[] { "FIREBALLSTORM", "BLIZZARD" }, HPowerup.LoadPowerupsFromInventory().Select(p => p.ID));
+        Assert.Equal(0, Inventory.GetPowerupStock("FREEZE"));
+    }
+
+    [Fact]
+    public void CoinShopListsThePacksAnUnpaidPurchaseAddsNoCoinsAndSaysSoAPaidOneAddsThePacksCoins()
+    {
+        OpenMap(2, 1000);
+        GKSIAPAndroid.init();
+        Assert.True(Inventory.PayOrDoIAP(500));
+        Assert.False(Inventory.PayOrDoIAP(2000));
+        Assert.Equal(500, Inventory.Coins);
+        var shop = Find<GKSIAP>();
+        EngineHost.Run(2);
+        Assert.Equal(DB.IAP.ToArray().Select(p => p.copy), shop.coins.Select(c => c.label_text.text));
+        shop.OnPurchaseClicked(1);
+        var shamus = Find<GKSShamusDialogue>();
+        Assert.True(RunUntil(() => shamus.CurrentLine?.id == DB.SHAMUSDATA[0].AppStoreError, 600));
+        Assert.Equal(500, Inventory.Coins);
+        AndroidInAppPurchaseManager.TestApprovesPurchases = true;
+        shop.OnPurchaseClicked(1);
+        Assert.True(RunUntil(() => !shop, 1200));
+        Inventory.LoadInventory();
+        Assert.Equal(500 + DB.IAP[1].reward, Inventory.Coins);
+    }
+}
