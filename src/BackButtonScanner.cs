@@ -19,7 +19,19 @@ public interface IBackButton
 {
 }
 
-public static class BackButtonScanner
+/// <summary>
+/// Scans for the device's back button (Escape) and raises the back event; only the screen whose
+/// Focus is current_focus answers it.
+/// </summary>
+public class BackButtonScanner : UnityEngine.MonoBehaviour
 {
     public static eBackButtonFocus current_focus = eBackButtonFocus.NONE;
+
+    void Update()
+    {
+        if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
+        {
+            TELROZOEvents.OnBackEvent();
+        }
+    }
 }

@@ -21,12 +21,7 @@ public class BattleFlowTests : GameTest
     static void EnterBattle(int level, bool from_map = true)
     {
         if (from_map) { EngineHost.LoadScene("_1_WorldMap"); EngineHost.Run(150); }
-        Inventory.LoadInventory();
-        TELROZOLevel.ClearLevelData();
-        TELROZOLevel.selected_map = level;
-        TELROZOLevel.ParseLevel();
-        TELROZOLevelLoader.level_to_load = eTELROZOLevelNames._3_GameScene;
-        EngineHost.LoadScene("_2_LoadScene");
+        LoadLevel(level);
         Assert.True(Play(() => Ready, 1500));
     }
 

@@ -27,12 +27,7 @@ public class BoardTests : GameTest
     /// <summary>Enters the battle as the map does (level selected and parsed, then the loading scene), tapping through any dialogue.</summary>
     static void EnterBattle(int level)
     {
-        Inventory.LoadInventory();
-        TELROZOLevel.ClearLevelData();
-        TELROZOLevel.selected_map = level;
-        TELROZOLevel.ParseLevel();
-        TELROZOLevelLoader.level_to_load = eTELROZOLevelNames._3_GameScene;
-        EngineHost.LoadScene("_2_LoadScene");
+        LoadLevel(level);
         Settle();
     }
 

@@ -28,6 +28,17 @@ public abstract class GameTest : IDisposable
 
     protected static bool SceneIs(string name) => Host.ActiveScene == name;
 
+    /// <summary>Leads into level's battle as the map does: the level chosen and parsed, then the loading scene.</summary>
+    protected static void LoadLevel(int level)
+    {
+        Inventory.LoadInventory();
+        TELROZOLevel.ClearLevelData();
+        TELROZOLevel.selected_map = level;
+        TELROZOLevel.ParseLevel();
+        TELROZOLevelLoader.level_to_load = eTELROZOLevelNames._3_GameScene;
+        EngineHost.LoadScene("_2_LoadScene");
+    }
+
     public void Dispose()
     {
         EngineHost.Reset();

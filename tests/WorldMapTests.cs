@@ -154,29 +154,21 @@ public class WorldMapTests : GameTest
     [Fact]
     public void BackKeyIsAnsweredOnlyByTheScreenWithFocus()
     {
-        // the menu quits the game; over it the options window closes alone; the map goes back to the menu
+        // the back key: the menu quits the game (while it shows, its own Update quits on the key too); over it the
+        // options window closes alone; the map goes back to the menu
         foreach (var (menu, options) in new[] { (true, false), (true, true), (false, false) })
         {
             EngineHost.QuitRequested = false;
             OpenWorldMap(3, menu);
             var window = options ? OpenOptions() : null;
-            TELROZOEvents.OnBackEvent();
-            EngineHost.Step();
-            Assert.Equal(menu && !options, EngineHost.QuitRequested);
-            Assert.True(Menu.gameObject.activeSelf);
-            Assert.False(Map.gameObject.activeSelf);
-            if (options) Assert.False(window.animator.GetBool("Open"));
-            Assert.Equal(options ? eBackButtonFocus.Background : eBackButtonFocus.MainMenu, BackButtonScanner.current_focus);
-        }
-        // the device's back key (Escape) is read by the menu alone, which quits through the ad service
-        foreach (var menu in new[] { false, true })
-        {
-            EngineHost.QuitRequested = false;
-            OpenWorldMap(3, menu);
             Input.SetKey(KeyCode.Escape, true);
             EngineHost.Step();
             Input.SetKey(KeyCode.Escape, false);
             Assert.Equal(menu, EngineHost.QuitRequested);
+            Assert.True(Menu.gameObject.activeSelf);
+            Assert.False(Map.gameObject.activeSelf);
+            if (options) Assert.False(window.animator.GetBool("Open"));
+            Assert.Equal(options ? eBackButtonFocus.Background : eBackButtonFocus.MainMenu, BackButtonScanner.current_focus);
         }
     }
 

@@ -9,39 +9,28 @@ using UnityEngine.UI;
 
 static class Battle
 {
-    // a UI object: its transform is a RectTransform
-    static T UI<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent, false);
-        var c = go.GetComponent<T>() ?? go.AddComponent<T>();
-        Host.Wire(c);
-        return c;
-    }
-
     static Sprite[] Sprites(string name, int n) => Enumerable.Range(1, n).Select(i => Resources.Load<Sprite>(name + i)).ToArray();
 
     [Part("_3_GameScene")]
     static IEnumerable<Component> Scene()
     {
-        var events = Host.Make<TELROZOEvents>("Events");
-        var overlay = UI<Canvas>("OverlayCanvas");
-        UI<Transform>("Interface", overlay.transform);
-        UI<Transform>("PreGamePopups", overlay.transform);
-        UI<Transform>("Objectives", overlay.transform);
-        var background = UI<Canvas>("BackgroundCanvas");
-        var gaf = UI<Canvas>("GAFCanvas");
-        foreach (var layer in new[] { "GAFFloor", "GAFLayer", "GAFLayerAttack", "GAFDead" }) UI<Transform>(layer, gaf.transform);
+        var events = Host.Hub("Events");
+        var overlay = Host.UI<Canvas>("OverlayCanvas");
+        Host.UI<Transform>("Interface", overlay.transform);
+        Host.UI<Transform>("PreGamePopups", overlay.transform);
+        Host.UI<Transform>("Objectives", overlay.transform);
+        var background = Host.UI<Canvas>("BackgroundCanvas");
+        var gaf = Host.UI<Canvas>("GAFCanvas");
+        foreach (var layer in new[] { "GAFFloor", "GAFLayer", "GAFLayerAttack", "GAFDead" }) Host.UI<Transform>(layer, gaf.transform);
 
         // the bottom bar's four powerup slots; the manager starts before the level controller reads them
         var manager = Host.Make<GPPowerupManager>("BottomBar");
         manager.bottom_scrolls = Enumerable.Range(0, 4).Select(i => Host.Make<GPBottomScroll>("Scroll" + i, manager.transform).Set("_id", i)).ToArray();
         var stats = Host.Make<PlayerStatsView>("PlayerStats");
         var enemy_stats = Host.Make<EnemyStatsView>("EnemyStats");
-        enemy_stats.bars = new[] { "Enemy1Bar", "Enemy2Bar" }.Select(n => UI<Transform>(n, enemy_stats.transform).gameObject).ToArray();
-        enemy_stats.health_fills = enemy_stats.bars.Select(b => UI<Image>("Fill", b.transform)).ToArray();
-        enemy_stats.move_counters = enemy_stats.bars.Select(b => UI<TMPro.TextMeshProUGUI>("Moves", b.transform)).ToArray();
+        enemy_stats.bars = new[] { "Enemy1Bar", "Enemy2Bar" }.Select(n => Host.UI<Transform>(n, enemy_stats.transform).gameObject).ToArray();
+        enemy_stats.health_fills = enemy_stats.bars.Select(b => Host.UI<Image>("Fill", b.transform)).ToArray();
+        enemy_stats.move_counters = enemy_stats.bars.Select(b => Host.UI<TMPro.TextMeshProUGUI>("Moves", b.transform)).ToArray();
         var damage = Host.Make<GKSDamageTextDisplay>("DamageText", overlay.transform);
 
         var level = Host.Make<GAME.SOLDEZATATE>("GameLogic");
@@ -53,8 +42,8 @@ static class Battle
         level.speed_line_gradients = Sprites("speed_lines_", 6);
         level.anime_speed_lines.SetActive(false);
 
-        var grid = UI<Transform>("GridSection");
-        var board = UI<BOARD.GKSBOARDSTATE>("Board", grid.transform);
+        var grid = Host.UI<Transform>("GridSection");
+        var board = Host.UI<BOARD.GKSBOARDSTATE>("Board", grid.transform);
         board.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 700);
         board.tile_audio = Enumerable.Range(1, 7).Select(i => Resources.Load<AudioClip>("Audio/tile_" + i)).ToArray();
         board.floating_item_prefab = FloatingItem("FloatingItem");

@@ -6,23 +6,6 @@ using GAF.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>The pause window's animator: the window slides in when it appears and out when FadeIn
-/// turns false, each in frames (its clips play while time is stopped), then sends the clip's event.</summary>
-public class PauseSlide : MonoBehaviour
-{
-    public Animator animator;
-    public int frames = 20;
-    int shown, closing;
-
-    void Start() => animator.SetBool("FadeIn", true);
-
-    void Update()
-    {
-        if (++shown == frames) SendMessage("SlidingWindowOpened");
-        if (!animator.GetBool("FadeIn") && ++closing == frames) SendMessage("SlidingWindowClosed");
-    }
-}
-
 static class BattleFlow
 {
     [Part("_3_GameScene", Order = 1)]
@@ -34,11 +17,11 @@ static class BattleFlow
         for (int i = 0; i < manager.bottom_scrolls.Length; i++)
         {
             var scroll = manager.bottom_scrolls[i];
-            ClickCall.On(scroll.open_tile, scroll, "UsePowerup");
-            ClickCall.On(scroll.store_button.gameObject, manager, "OpenShop", i);
+            PersistentCall.On(scroll.open_tile, scroll, "UsePowerup");
+            PersistentCall.On(scroll.store_button.gameObject, manager, "OpenShop", i);
         }
         var pause = Host.Make<PauseButton>("PauseButton", GameObject.Find("OverlayCanvas").transform);
-        ClickCall.On(pause.button.gameObject, pause, "OnPause");
+        PersistentCall.On(pause.button.gameObject, pause, "OnPause");
         return new Component[] { pause, Host.Make<UIPowerupIcons>("PowerupIcons", manager.transform) };
     }
 
@@ -60,8 +43,10 @@ static class BattleFlow
     {
         window.Focus = eBackButtonFocus.Background;
         window.pause_quit_fader.color = new Color(0, 0, 0, 0);
-        window.gameObject.AddComponent<PauseSlide>().animator = window.animator;
-        ClickCall.On(EngineHost.CreatePrefab("Close", window.gameObject), window, "CloseOptionsPanel");
-        ClickCall.On(EngineHost.CreatePrefab("QuitToMap", window.gameObject), window, "OnQuitToMap");
+        // the window slides in as it appears and out when FadeIn turns false, in frames (its clips play while time is stopped)
+        ClipEvents.On(window.animator, "+FadeIn", -20, "SlidingWindowOpened", window.gameObject);
+        ClipEvents.On(window.animator, "-FadeIn", -20, "SlidingWindowClosed", window.gameObject);
+        PersistentCall.On(EngineHost.CreatePrefab("Close", window.gameObject), window, "CloseOptionsPanel");
+        PersistentCall.On(EngineHost.CreatePrefab("QuitToMap", window.gameObject), window, "OnQuitToMap");
     }
 }

@@ -8,56 +8,35 @@ using UnityEngine.UI;
 
 static class Meta
 {
-    // a UI object: its transform is a RectTransform
-    static T UI<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent, false);
-        var c = go.GetComponent<T>() ?? go.AddComponent<T>();
-        Host.Wire(c);
-        return c;
-    }
-
-    // a UI child of a prefab template
-    static T Child<T>(string name, Component parent) where T : Component
-    {
-        var go = EngineHost.CreatePrefab(name, parent.gameObject);
-        go.AddComponent<RectTransform>();
-        var c = go.GetComponent<T>() ?? go.AddComponent<T>();
-        Host.Wire(c);
-        return c;
-    }
-
     static Sprite[] Sprites(string name, int n) => Enumerable.Range(0, n).Select(i => Resources.Load<Sprite>(name + i)).ToArray();
 
     // after the map's part, whose overlay canvas holds the popups
     [Part("_1_WorldMap", Order = 1)]
     static Component[] Scene()
     {
-        UI<RectTransform>("PreGamePopups", GameObject.Find("OverlayCanvas").transform);
+        Host.UI<RectTransform>("PreGamePopups", GameObject.Find("OverlayCanvas").transform);
         var pool = Host.Make<GKSCharacterPool>("CharacterPool");
-        var stores = UI<Canvas>("StoreCanvas");
+        var stores = Host.UI<Canvas>("StoreCanvas");
 
         // the gift box sits on the map
-        var box = UI<TELROZOMysterboxSelect>("MysteryBox", GameObject.Find(eTELROZOLevelNames._1_WorldMap.ToString()).transform);
+        var box = Host.UI<TELROZOMysterboxSelect>("MysteryBox", GameObject.Find(eTELROZOLevelNames._1_WorldMap.ToString()).transform);
         box.mb = Host.Make<UIMysteryBoxReveal>("Reveal", box.transform);
 
         // the armoury: four weapon cards under the item area, its two mode tabs
-        var armoury = UI<HEquipment>(eTELROZOLevelNames.Config_0_WeaponEquip.ToString(), stores.transform);
+        var armoury = Host.UI<HEquipment>(eTELROZOLevelNames.Config_0_WeaponEquip.ToString(), stores.transform);
         armoury.Focus = eBackButtonFocus.Undefined;
-        armoury.items = Enumerable.Range(0, 4).Select(i => UI<HEquipmentItem>("Item" + i, armoury.itemParent.transform)).ToArray();
+        armoury.items = Enumerable.Range(0, 4).Select(i => Host.UI<HEquipmentItem>("Item" + i, armoury.itemParent.transform)).ToArray();
         armoury.weapon_icons = Sprites("WeaponIcons/weapon_", DB.WEAPONS.ToArray().Max(w => w.WeaponClipId) + 1);
-        armoury.equip_button = UI<UIEquipUpgradeSelect>("EquipTab", armoury.transform);
-        armoury.upgrade_button = UI<UIEquipUpgradeSelect>("UpgradeTab", armoury.transform);
+        armoury.equip_button = Host.UI<UIEquipUpgradeSelect>("EquipTab", armoury.transform);
+        armoury.upgrade_button = Host.UI<UIEquipUpgradeSelect>("UpgradeTab", armoury.transform);
         (armoury.equip_button.mode, armoury.upgrade_button.mode) = (eEquipmentMode.Equip, eEquipmentMode.Upgrade);
         (armoury.equip_button.partner, armoury.upgrade_button.partner) = (armoury.upgrade_button, armoury.equip_button);
 
-        var level_start = UI<GKSSLevelStart>(eTELROZOLevelNames.PopupLevelStart.ToString(), stores.transform);
-        level_start.parchment_animator = UI<UIPanelSlide>("Parchment", level_start.transform);
+        var level_start = Host.UI<GKSSLevelStart>(eTELROZOLevelNames.PopupLevelStart.ToString(), stores.transform);
+        level_start.parchment_animator = Host.UI<UIPanelSlide>("Parchment", level_start.transform);
         level_start.parchment_animator.start_hidden = true;
 
-        var fade = UI<UIFastFadeToScene>("FastFade", stores.transform);
+        var fade = Host.UI<UIFastFadeToScene>("FastFade", stores.transform);
         return new Component[] { pool, stores, armoury, level_start, fade };
     }
 
@@ -65,12 +44,12 @@ static class Meta
     static void Tavern(GKSTavern tavern)
     {
         tavern.gameObject.AddComponent<RectTransform>();
-        Child<MBS.mbsPagination>("Pagination", tavern);
+        Host.UI<MBS.mbsPagination>("Pagination", tavern.transform);
         tavern.hero_text_obj.AddComponent<RectTransform>();
-        Child<TextMeshProUGUI>("Text", tavern.hero_text_obj.transform);
+        Host.UI<TextMeshProUGUI>("Text", tavern.hero_text_obj.transform);
         // three response slides, each with its text
-        tavern.hero_responses_obj = Enumerable.Range(0, 3).Select(i => Child<RectTransform>("Response" + i, tavern.hero_response_obj.transform)).ToArray();
-        foreach (var slide in tavern.hero_responses_obj) Child<TextMeshProUGUI>("Text", slide);
+        tavern.hero_responses_obj = Enumerable.Range(0, 3).Select(i => Host.UI<RectTransform>("Response" + i, tavern.hero_response_obj.transform)).ToArray();
+        foreach (var slide in tavern.hero_responses_obj) Host.UI<TextMeshProUGUI>("Text", slide);
         tavern.top_level_modal.color = new Color(0, 0, 0, 0);
         tavern.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
         tavern.Focus = eBackButtonFocus.Undefined;
@@ -114,7 +93,7 @@ static class Meta
         shop.gameObject.AddComponent<RectTransform>();
         shop.Focus = eBackButtonFocus.Undefined;
         shop.elements_prefab = Host.MakePrefab<UIPowerupElement>("PowerupElement");
-        shop.powerup_icons = Child<UIPowerupIcons>("Icons", shop);
+        shop.powerup_icons = Host.UI<UIPowerupIcons>("Icons", shop.transform);
         shop.powerup_item_parent.name = "ItemArea";
         // saved inactive: the map activates the copy it spawns, whose Awake then hides it on the map
         shop.gameObject.SetActive(false);
@@ -138,7 +117,7 @@ static class Meta
         shop.coins = DB.IAP.ToArray().Select(p => new GKSIAPDATA()).ToArray();
         for (int i = 0; i < shop.coins.Length; i++)
         {
-            var offer = Child<Button>("Pack" + i, shop);
+            var offer = Host.UI<Button>("Pack" + i, shop.transform);
             Host.Wire(shop.coins[i], offer.gameObject);
         }
     }

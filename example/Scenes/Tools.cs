@@ -32,10 +32,8 @@ static class Tools
     [Part("TileEditor")]
     static Component TileEditor()
     {
-        var go = new GameObject("TileEditorPanel");
-        go.AddComponent<RectTransform>().sizeDelta = new Vector2(700, 700);
-        var editor = go.AddComponent<GKSTileEditorManager>();
-        Host.Wire(editor);
+        var editor = Host.UI<GKSTileEditorManager>("TileEditorPanel");
+        editor.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 700);
         editor.tile_prefab = Resources.Load<GKSTileEditor>("Prefabs/GKSTileEditorPrefab");
         editor.levelSlider.maxValue = DB.LEVEL_DATA.Length - 1;
         return editor;
@@ -65,7 +63,7 @@ static class Tools
         }
         var layers = Host.Make<ShowSortingLayers>("Character");
         foreach (var clip in layers.GetComponentsInChildren<GAFMovieClip>(true))
-            new GameObject(clip.name + "_clip", typeof(MeshRenderer)).transform.SetParent(clip.transform, false);
+            Host.Child(clip.name + "_clip", clip.transform).AddComponent<MeshRenderer>();
         return new Component[] { test, layers, Host.Make<SpriteContents>("SpriteContents") };
     }
 }

@@ -13,7 +13,7 @@ public static class WorldMapScene
     // the scene's event hub, made after every other part: the unload destroys it last, so that the
     // screens' OnDestroy still find it
     [Part("_1_WorldMap", Order = 1)]
-    static Component Hub() => Host.Make<TELROZOEvents>("TELROZOEvents");
+    static Component Hub() => Host.Hub();
 
     [Part("_1_WorldMap")]
     static Component[] WorldMap()
@@ -36,8 +36,8 @@ public static class WorldMapScene
         Label("ButtonStart", buttons, "home_start").gameObject.AddComponent<Button>().onClick.AddListener(menu.LoadLevel);
         Label("ButtonOptions", buttons, "options_title").gameObject.AddComponent<Button>().onClick.AddListener(menu.LoadOptionsPanel);
         Button("ButtonCredits", buttons).onClick.AddListener(menu.ShowCredits);
-        Child("Logo", buttons);
-        Child("Extra", buttons);
+        Host.Child("Logo", buttons);
+        Host.Child("Extra", buttons);
         menu.developerMenu.AddComponent<Button>().onClick.AddListener(menu.EnterDeveloperMenu);
         menu.CreditsScreen = Credits();
 
@@ -59,7 +59,7 @@ public static class WorldMapScene
     {
         var area = Host.Make<WMapArea>("Node", map.grid.transform);
         area.level = level;
-        area.star_rating_sprite = Enumerable.Range(0, 4).Select(s => Child("Stars" + s, area.transform)).ToArray();
+        area.star_rating_sprite = Enumerable.Range(0, 4).Select(s => Host.Child("Stars" + s, area.transform)).ToArray();
         foreach (var g in area.star_rating_sprite.Append(area.tavern_object).Append(area.level_text_alt.gameObject)) g.SetActive(false);
         area.gameObject.AddComponent<Button>().onClick.AddListener(area.OnPlayClicked);
         area.gameObject.AddComponent<MatchLevelNames>().map_area = area;
@@ -84,26 +84,27 @@ public static class WorldMapScene
         w.Focus = eBackButtonFocus.Background;
         w.language_select_scene = eTELROZOLevelNames.LanguageSelect;
         w.animator.transform.SetAsFirstSibling();
-        w.animator.gameObject.AddComponent<WindowClip>();
-        var panel = Child("Panel", w.animator.transform).transform;
+        // its closing slide plays for 20 frames once "Open" goes off
+        ClipEvents.On(w.animator, "-Open", -20, "SlidingWindowClosed", w.gameObject);
+        var panel = Host.Child("Panel", w.animator.transform).transform;
         Label("Title", panel, "options_title");
         foreach (var s in new[] { w.music_vol, w.sound_effects_vol }) s.transform.SetParent(panel, false);
-        Call(w.music_vol, w, nameof(w.OnBGVolumeChanged));
-        Call(w.sound_effects_vol, w, nameof(w.OnSFXVolumeChanged));
-        var language = Call(Button("ButtonLanguage", panel), w, nameof(w.LoadLanguageSelectScene));
-        var achievements = Call(Button("ButtonAchievements", panel), w, nameof(w.ShowAchievements));
-        var login = Call(Button("ButtonLoginOut", panel), w, nameof(w.LogInOrOut));
+        PersistentCall.On(w.music_vol.gameObject, w, nameof(w.OnBGVolumeChanged));
+        PersistentCall.On(w.sound_effects_vol.gameObject, w, nameof(w.OnSFXVolumeChanged));
+        var language = PersistentCall.On(Host.Child("ButtonLanguage", panel), w, nameof(w.LoadLanguageSelectScene));
+        var achievements = PersistentCall.On(Host.Child("ButtonAchievements", panel), w, nameof(w.ShowAchievements));
+        var login = PersistentCall.On(Host.Child("ButtonLoginOut", panel), w, nameof(w.LogInOrOut));
         login.gameObject.AddComponent<Image>();
         w.login_text = Label("Text", login.transform, "options_button_login_achieve");
         w.login_text.id2 = "options_button_logout_achieve";
-        Child("ToggleControl", panel).AddComponent<Toggle>();
+        Host.Child("ToggleControl", panel).AddComponent<Toggle>();
         w.version.transform.SetParent(panel, false);
         var restart = Button("ButtonRestart", panel);
         restart.gameObject.AddComponent<Image>();
         Label("Text", restart.transform, "options_button_restart");
-        var movie = Call(Button("ButtonIntroMovie", panel), w, nameof(w.ShowIntroMovieAllowSkip));
+        var movie = PersistentCall.On(Host.Child("ButtonIntroMovie", panel), w, nameof(w.ShowIntroMovieAllowSkip));
         Label("TextIntroMovie", movie.transform, "options_button_watchmovie");
-        Call(Button("ButtonClose", panel), w, nameof(w.CloseOptionsPanel));
+        PersistentCall.On(Host.Child("ButtonClose", panel), w, nameof(w.CloseOptionsPanel));
         TELROZOSettingsWindow.ButtonLayoutArray Layout(params Button[] buttons) => new TELROZOSettingsWindow.ButtonLayoutArray
         {
             Buttons = buttons.Select((b, i) => new TELROZOSettingsWindow.ButtonLayout { button_obj = (RectTransform)b.transform, y = -120 * i }).ToArray(),
@@ -123,68 +124,20 @@ public static class WorldMapScene
         foreach (DTranslation.eLanguage l in Enum.GetValues(typeof(DTranslation.eLanguage)))
         {
             var select = Host.Make<TELROZOLanguageSelect>("Language_" + l, screen.transform);
-            var text = Child("Label", select.transform).AddComponent<TextMeshProUGUI>();
+            var text = Host.Child("Label", select.transform).AddComponent<TextMeshProUGUI>();
             text.gameObject.AddComponent<LanguageButton>().language = l;
         }
-        return new Component[] { camera, screen, Host.Make<TELROZOEvents>("TELROZOEvents") };
+        return new Component[] { camera, screen, Host.Hub() };
     }
 
-    static GameObject Child(string name, Transform parent)
-    {
-        var root = parent.root.gameObject;
-        var g = !root.activeInHierarchy && root.activeSelf ? EngineHost.CreatePrefab(name, parent.gameObject) : new GameObject(name);
-        g.transform.SetParent(parent, false);
-        return g;
-    }
-
-    static Button Button(string name, Transform parent) => Child(name, parent).AddComponent<Button>();
+    static Button Button(string name, Transform parent) => Host.Child(name, parent).AddComponent<Button>();
 
     static Localise Label(string name, Transform parent, string id)
     {
-        var g = Child(name, parent);
+        var g = Host.Child(name, parent);
         g.AddComponent<TextMeshProUGUI>();
         var l = g.AddComponent<Localise>();
         l.id = id;
         return l;
-    }
-
-    static T Call<T>(T control, Component target, string method) where T : Component
-    {
-        var c = control.gameObject.AddComponent<PersistentCall>();
-        c.target = target;
-        c.method = method;
-        return control;
-    }
-}
-
-/// <summary>A call a button or slider of a prefab makes, set in the inspector (the engine keeps such calls
-/// in the asset, so that they survive Instantiate): calls target's method when clicked or changed.</summary>
-public class PersistentCall : MonoBehaviour
-{
-    public Component target;
-    public string method;
-
-    void Awake()
-    {
-        if (GetComponent<Button>() is Button b && b) b.onClick.AddListener(Call);
-        else if (GetComponent<Slider>() is Slider s && s) s.onValueChanged.AddListener(_ => Call());
-    }
-
-    void Call() => target.GetType().GetMethod(method).Invoke(target, null);
-}
-
-/// <summary>The options window's open/close clip: once "Open" goes off, the closing slide plays for
-/// 20 frames and ends with its event SlidingWindowClosed.</summary>
-public class WindowClip : MonoBehaviour
-{
-    bool open;
-    int closing;
-
-    void Update()
-    {
-        bool now = GetComponent<Animator>().GetBool("Open");
-        if (open && !now) closing = 20;
-        open = now;
-        if (closing > 0 && --closing == 0) SendMessageUpwards("SlidingWindowClosed");
     }
 }

@@ -1,7 +1,7 @@
 namespace DBTypes {
 /// <summary>
 /// Read-only view over an array of dialogue rows with index access and foreach support. _rows is
-/// never assigned in this class, so Length, the indexer and enumeration all need it set before use.
+/// set by the constructor in the class's other part, which holds the dialogue lines.
 /// </summary>
 public partial class SheetDIALOGUE : System.Collections.IEnumerable {
 	private DIALOGUE[] _rows;
