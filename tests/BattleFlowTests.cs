@@ -148,6 +148,26 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
+    public void AStormCastInIdleIsSpentHitsTheSpiderOnItsFramesAndItsKillBringsTheNextWaveIn()
+    {
+        Inventory.LoadInventory();
+        DB.POWERUPS.FIREBALLSTORM.Unlock(); // owned, with one in stock
+        Inventory.SetPowerupStock("FIREBALLSTORM", 2);
+        Inventory.SetPowerup(0, "FIREBALLSTORM");
+        EnterBattle(0);
+        var spider = TELROZOLevel.currentWaveEnemies[0];
+        Click(GPPowerupManager.scrolls[0].open_tile);
+        Assert.Equal(1, Inventory.GetPowerupStock("FIREBALLSTORM"));
+        // its damage is split over the clip's two attack frames and three loops; the spider of 60 falls on the third hit
+        var hits = new List<int>();
+        for (int i = 0; i < 300 && !spider.isDead; i++) { int h = spider.currentHealth; EngineHost.Step(); if (spider.currentHealth != h) hits.Add(h - spider.currentHealth); }
+        int hit = (int)(DB.POWERUPS.FIREBALLSTORM.DamageValue() / 6);
+        Assert.Equal(new[] { hit, hit, 60 - 2 * hit }, hits);
+        // the wave cleared while idle, the next one runs in and the board takes input again
+        Assert.True(Play(() => Ready && TELROZOLevel.currentWave == 1 && TELROZOLevel.LivingEnemies > 0, 1500));
+    }
+
+    [Fact]
     public void PauseStopsTimeKeepsTheVolumesResumesOnBackAndQuitsThroughTheLoaderToTheMap()
     {
         EnterBattle(1, false);

@@ -5,16 +5,18 @@ namespace GAME
     /// so RUNON stays first and TURN_ENDS last. Other files name some states otherwise; each alias
     /// is the registered state its caller leads into. Idle: the board takes input only while
     /// IsIdle. HeroRun: the fade-in starts the run-on. RunOnShop: set without its entry action once
-    /// the hero has run on, so RUN_TO_WAVE's per-frame work brings the spawned wave in;
-    /// RunToNextWave: a kill moved the wave on. ENEMY_NEXT_ANIMATION: the hero's attack clip ended
+    /// the hero has run on, so RUN_TO_WAVE's per-frame work brings the spawned wave in.
+    /// ENEMY_NEXT_ANIMATION: the hero's attack clip ended
     /// and he turned to walk, which RETURN_TO_HOME does, ending in OnHeroReachesHome's
     /// LOAD_DICE_ROLL (RETURNED_HOME). ENEMYDIED: an enemy back home from its attack. Dialogue: a
     /// trigger set StartAtTurn, which SHOW_DIALOGUE reads. ComicStrip: the reward popup, whose
     /// close calls OnAfterShowingGift. OVERWORLD: a spell's tutorial ended, the scrolls are checked
     /// again. CHECK_MOVES (a spell done, a revive) and LEVEL_COMPLETE (objectives cleared): the
     /// test that ends a won level and otherwise returns to IDLE. The names after them have no
-    /// action: NukeExplode holds until DO_NUKES' own timer moves on; the rest are set by code
-    /// nothing reaches.
+    /// action: NukeExplode holds until DO_NUKES' own timer moves on; RunToNextWave (a kill while
+    /// idle moved the wave on) holds until DoState_IDLE's TEST_FOR_END_OF_WAVE, queued in the same
+    /// frame, brings the next wave in (RUN_TO_WAVE entered here would be overwritten by it); the
+    /// rest are set by code nothing reaches.
     /// </summary>
     public enum GameState
     {
@@ -49,7 +51,6 @@ namespace GAME
         Idle = IDLE,
         HeroRun = RUNON,
         RunOnShop = RUN_TO_WAVE,
-        RunToNextWave = RUN_TO_WAVE,
         ENEMY_NEXT_ANIMATION = RETURN_TO_HOME,
         LOAD_DICE_ROLL = RETURNED_HOME,
         ENEMYDIED = ENEMY_RETURNED_HOME,
@@ -63,7 +64,8 @@ namespace GAME
         ScanAfterAttackDone,
         HeroRunOn,
         EnemyAttack,
-        NukeExplode
+        NukeExplode,
+        RunToNextWave
     }
 }
 
