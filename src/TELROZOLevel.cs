@@ -224,6 +224,8 @@ public static class TELROZOLevel
                 goal.UpdateCounter(0);
             }
         }
+        // A kill that meets the objectives hands the finished level to the level controller.
+        _ = LevelObjectivesDone;
     }
     #endregion
 

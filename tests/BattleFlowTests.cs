@@ -148,7 +148,7 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void AStormCastInIdleIsSpentHitsTheSpiderOnItsFramesAndItsKillBringsTheNextWaveIn()
+    public void AStormCastInIdleIsSpentHitsTheSpiderOnItsFramesItsKillBringsTheNextWaveInAndTheLastKillWins()
     {
         Inventory.LoadInventory();
         DB.POWERUPS.FIREBALLSTORM.Unlock(); // owned, with one in stock
@@ -165,6 +165,9 @@ public class BattleFlowTests : GameTest
         Assert.Equal(new[] { hit, hit, 60 - 2 * hit }, hits);
         // the wave cleared while idle, the next one runs in and the board takes input again
         Assert.True(Play(() => Ready && TELROZOLevel.currentWave == 1 && TELROZOLevel.LivingEnemies > 0, 1500));
+        // the last in stock kills the last wave's spider too, which wins the level
+        Click(GPPowerupManager.scrolls[0].open_tile);
+        Assert.True(Play(() => Find<VictoryScreen>() != null, 1500));
     }
 
     [Fact]
