@@ -7,28 +7,23 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-        public byte[] imageBytes { get; private set; }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { this.width = width; this.height = height; format = textureFormat; }
-        // keeps the bytes; a PNG's header gives the new size
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { this.width = width; this.height = height; }
+        // a PNG's header gives the new size
         public bool LoadImage(byte[] data) => LoadImage(data, false);
         public bool LoadImage(byte[] data, bool markNonReadable)
         {
             if (data == null || data.Length == 0) return false;
-            imageBytes = data;
             if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
             {
                 width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
@@ -38,9 +33,6 @@ namespace UnityEngine
         }
         public void ReadPixels(Rect source, int destX, int destY) { }   // nothing is rendered, so nothing to read
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public byte[] EncodeToPNG() => imageBytes;
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
     }
 
     public class Sprite : Object
@@ -49,54 +41,30 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
         public Vector2 textureRectOffset => Vector2.zero;
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+            new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
     }
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader { get; set; }
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; name = source.name; foreach (var kv in source.props) props[kv.Key] = kv.Value; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetInt(string name, int value) => props[name] = (float)value;
-        public void SetVector(string name, Vector4 value) => props[name] = value;
-        public Vector4 GetVector(string name) => props.TryGetValue(name, out var v) && v is Vector4 x ? x : Vector4.zero;
-        public void SetColor(string name, Color value) => props[name] = (Vector4)value;
-        public Color GetColor(string name) => props.TryGetValue(name, out var v) && v is Vector4 x ? x : Color.white;
-        public void SetTexture(string name, Texture value) => props[name] = value;
-        public Texture GetTexture(string name) => props.TryGetValue(name, out var v) ? v as Texture : null;
-        public bool HasProperty(string name) => props.ContainsKey(name);
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
+        public Material(Material source) { shader = source.shader; name = source.name; }
+        // nothing is drawn, so a material keeps no properties
+        public void SetFloat(string name, float value) { }
+        public void SetVector(string name, Vector4 value) { }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Shader : Object { }
 
     public class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
     }
 
     public class AudioClip : Object
     {
         public float length { get; set; }
-        public int samples => (int)(length * frequency);
-        public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 2;
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = (float)lengthSamples / frequency, channels = channels, frequency = frequency };
     }
 
     public class TextAsset : Object
@@ -110,28 +78,16 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Bounds bounds { get; set; }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
-    }
+    public class Mesh : Object { }
 
     public class RuntimeAnimatorController : Object { }
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-        public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Activator.CreateInstance(t, true);
-    }
+    public class ScriptableObject : Object { }
 
     [Serializable]
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
         public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     // evaluated linearly between keys
@@ -140,13 +96,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys = new Keyframe[0];
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public void AddKey(float time, float value)
-        {
-            var l = new List<Keyframe>(keys) { new Keyframe(time, value) };
-            l.Sort((a, b) => a.time.CompareTo(b.time));
-            keys = l.ToArray();
-        }
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0;
@@ -159,8 +108,6 @@ namespace UnityEngine
                 }
             return keys[keys.Length - 1].value;
         }
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => Linear(t0, v0, t1, v1);
     }
 
     public static class Resources
@@ -180,8 +127,6 @@ namespace UnityEngine
         };
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
 
-        // other stand-ins register blank placeholders for their own asset types (e.g. a font asset)
-        public static void RegisterPlaceholder(Type type, Func<string, Object> make) => makers[type] = make;
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -204,7 +149,6 @@ namespace UnityEngine
             if (t.IsAbstract || t == typeof(Object) || t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) return null;
             try { return (Object)Activator.CreateInstance(t, true); } catch (MissingMethodException) { return null; }
         }
-        public static T[] LoadAll<T>(string path) where T : Object { var o = Load<T>(path); return o == null ? new T[0] : new[] { o }; }
         public static void UnloadAsset(Object assetToUnload) { foreach (var k in new List<(string, Type)>(cache.Keys)) if (ReferenceEquals(cache[k], assetToUnload)) cache.Remove(k); }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         internal static void Reset() => cache.Clear();

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+#pragma warning disable SYSLIB0050   // [NonSerialized]/[Serializable] flags: obsolete for .NET's formatters, still what the engine reads
 
 namespace UnityEngine
 {
@@ -12,7 +13,7 @@ namespace UnityEngine
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
+        internal static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -29,12 +30,6 @@ namespace UnityEngine
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
             if (position.HasValue) root.tr.localPosition = position.Value;
             if (rotation.HasValue) root.tr.localEulerAngles = rotation.Value.eulerAngles;
-            if (parent != null)
-            {
-                root.tr._parent = parent;
-                parent.children.Add(root.tr);
-                if (position.HasValue) root.tr.position = position.Value;
-            }
             // the clone is now complete: wake it as the engine does (parents before children)
             Register(root);
             if (root.activeInHierarchy) Engine.ActivationChanged(root, false);
@@ -77,12 +72,14 @@ namespace UnityEngine
             if (fieldCache.TryGetValue(type, out var l)) return l;
             l = new List<FieldInfo>();
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(All))
                 {
-                    bool engine = t.Assembly == typeof(Object).Assembly;
-                    if (((int)f.Attributes & 0x80) != 0 || f.IsInitOnly && !engine || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) if (Serializable(f.FieldType) || engine) l.Add(f);
+                    if (f.IsNotSerialized || f.IsInitOnly && !engine || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (engine || (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType)) l.Add(f);
                 }
+            }
             return fieldCache[type] = l;
         }
         static bool Serializable(Type t)
@@ -90,7 +87,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
-            return t.IsClass && ((int)t.Attributes & 0x2000) != 0 && !t.IsAbstract && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t);
+            return t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
@@ -106,7 +103,7 @@ namespace UnityEngine
                 case string _: return v;
                 case Array a:
                     var na = (Array)a.Clone();
-                    if (!a.GetType().GetElementType().IsValueType || !a.GetType().GetElementType().IsPrimitive)
+                    if (!a.GetType().GetElementType().IsPrimitive)
                         for (int i = 0; i < na.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
                     return na;
                 case IList list when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):

@@ -5,14 +5,13 @@
 //                               updated, no Awake/Start; Instantiate(template) gives a live copy whose Awake/OnEnable run
 //   Build(action)               runs action with Awake/OnEnable of the objects it creates held until it returns, so that
 //                               references can be set first (SceneBuilder is always called this way)
-//   BuildScenes                 scene names in build order (Scene.buildIndex, LoadScene(int))
+//   BuildScenes                 scene names in build order (Scene.buildIndex)
 //   DataFolder                  folder of PlayerPrefs' file;  LogSink: where Debug output goes (default Console.WriteLine)
 //   Step() / Run(n) / RunUntil(cond, max)   one frame (1/60 s x timeScale) / n frames / until cond() (true if reached)
 //   LoadScene(name)             loads a scene at once (as the engine does with the first scene)
-//   SendToAll(message, arg)     an engine message (OnApplicationPause, OnApplicationQuit) to every active object
 //   SendMouse(go, message)      OnMouseDown/OnMouseEnter/OnMouseUp/OnMouseExit... to every behaviour of go
-//   Input.SetKey/SetMouseButton, Input.mousePosition/touchCount   input state (Down/Up last one frame)
-//   Logs, ScenesLoaded, LastMovie, MoviesPlayed, LastUrlOpened, QuitRequested   what happened
+//   Input.SetKey/SetMouseButton, Input.mousePosition/touchCount  input state (Down/Up last one frame)
+//   Logs, ScenesLoaded, MoviesPlayed (LastMovie: its last), QuitRequested   what happened
 //   Reset()                     destroys everything and clears time, input, PlayerPrefs (memory), scenes, logs
 using System;
 using System.Collections.Generic;
@@ -30,7 +29,7 @@ namespace UnityEngine
         public static List<string> Logs = new List<string>();
         public static List<string> ScenesLoaded = new List<string>();
         public static List<string> MoviesPlayed = new List<string>();
-        public static string LastMovie, LastUrlOpened;
+        public static string LastMovie => MoviesPlayed.Count > 0 ? MoviesPlayed[^1] : null;
         public static bool QuitRequested;
 
         public static GameObject CreatePrefab(string name, GameObject parent = null)
@@ -49,9 +48,6 @@ namespace UnityEngine
         }
         public static void LoadScene(string name) { SceneManager.LoadScene(name); SceneManager.Process(); }
         public static void SendMouse(GameObject go, string message) { if (go != null && go.activeInHierarchy) Engine.Send(go, message, null); }
-        public static GameObject Find(string name) => GameObject.Find(name);
-        // an engine message to every live behaviour, e.g. SendToAll("OnApplicationPause", true)
-        public static void SendToAll(string message, object arg = null) { foreach (var g in Engine.LiveObjects()) Engine.Send(g, message, arg); }
 
         public static void Reset()
         {
@@ -62,9 +58,7 @@ namespace UnityEngine
             Resources.Reset();
             AudioListener.volume = 1f;
             Logs.Clear(); ScenesLoaded.Clear(); MoviesPlayed.Clear();
-            LastMovie = LastUrlOpened = null;
             QuitRequested = false;
-            Application.quitRequested = false;
             Random.InitState(0);
         }
     }

@@ -9,30 +9,18 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
-    public abstract class UnityEventBase
-    {
-        public abstract int GetListenerCount();
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
-        public void RemoveListener(UnityAction call) => calls?.Remove(call);
-        public void RemoveAllListeners() => calls?.Clear();
-        public override int GetListenerCount() => calls?.Count ?? 0;
         public void Invoke() { if (calls != null) foreach (var c in calls.ToArray()) c(); }
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => (calls ??= new List<UnityAction<T0>>()).Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls?.Remove(call);
-        public void RemoveAllListeners() => calls?.Clear();
-        public override int GetListenerCount() => calls?.Count ?? 0;
         public void Invoke(T0 arg0) { if (calls != null) foreach (var c in calls.ToArray()) c(arg0); }
     }
 }

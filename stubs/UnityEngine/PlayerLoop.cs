@@ -14,16 +14,12 @@ namespace UnityEngine
         public static float timeScale { get => _timeScale; set => _timeScale = Math.Max(0f, value); }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime;
         public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
         public static int frameCount { get; internal set; }
-        internal static void Reset() { _timeScale = 1; deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0; fixedDeltaTime = 0.02f; frameCount = 0; }
+        internal static void Reset() { _timeScale = 1; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; fixedDeltaTime = 0.02f; frameCount = 0; }
     }
 
     public class YieldInstruction { }
@@ -42,27 +38,14 @@ namespace UnityEngine
         readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; }
         public override bool keepWaiting => !p();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting => p();
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until; public WaitForSecondsRealtime(float t) { until = Time.realtimeSinceStartup + t; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until - 1e-4f;
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
-        internal Action<AsyncOperation> onComplete;
         public bool isDone => done;
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed { add { if (done) value(this); else onComplete += value; } remove { onComplete -= value; } }
-        internal void Complete() { done = true; progress = 1f; onComplete?.Invoke(this); }
+        internal void Complete() { done = true; progress = 1f; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -96,9 +79,8 @@ namespace UnityEngine
             Time.Reset();
         }
 
-        internal static void Register(GameObject g) { objects.Add(g); if (g.isAsset) return; g.sceneId = SceneManagement.SceneManager.activeId; }
+        internal static void Register(GameObject g) => objects.Add(g);
         internal static IEnumerable<GameObject> LiveObjects() { foreach (var g in objects.ToArray()) if (g.InScene) yield return g; }
-        internal static List<Transform> RootList(GameObject g) => new List<Transform> { g.tr };
 
         internal static List<Object> FindAll(Type type, bool first)
         {
@@ -245,8 +227,7 @@ namespace UnityEngine
             {
                 bool was = g.activeInHierarchy;
                 foreach (var ch in g.tr.children.ToArray()) DestroyNow(ch.gameObject);
-                foreach (var c in g.comps.ToArray())
-                    if (c is MonoBehaviour mb) { if (was) Deactivate(mb, true); if (mb.awoken) Message(mb, "OnDestroy"); }
+                foreach (var c in g.comps.ToArray()) Destroying(c, was);
                 foreach (var c in g.comps.ToArray()) Forget(c);
                 g.tr._parent?.children.Remove(g.tr);
                 g.tr._parent = null;
@@ -256,11 +237,18 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 if (c is Transform) return;
-                if (c is MonoBehaviour mb) { if (mb.gameObject.activeInHierarchy) Deactivate(mb, true); if (mb.awoken) Message(mb, "OnDestroy"); }
+                Destroying(c, c.gameObject.activeInHierarchy);
                 Forget(c);
                 c.gameObject.comps.Remove(c);
             }
             else o.destroyed = true;
+        }
+        // what a behaviour hears as it goes: OnDisable (if it was active), then OnDestroy (if it woke)
+        static void Destroying(Component c, bool wasActive)
+        {
+            if (!(c is MonoBehaviour mb)) return;
+            if (wasActive) Deactivate(mb, true);
+            if (mb.awoken) Message(mb, "OnDestroy");
         }
         static void Forget(Component c)
         {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -39,18 +38,11 @@ namespace UnityEngine
             get => _parent == null ? localEulerAngles : _parent.eulerAngles + localEulerAngles;
             set => localEulerAngles = _parent == null ? value : value - _parent.eulerAngles;
         }
-        public Quaternion localRotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.eulerAngles; }
-        public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
-        public Vector3 right => Vector3.right;
-        public Vector3 up => Vector3.up;
-        public Vector3 forward => Vector3.forward;
 
         public void Translate(Vector3 translation) => position += translation;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Translate(Vector3 translation, Space relativeTo) => Translate(translation);
         public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 eulers, Space relativeTo) => Rotate(eulers);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -71,17 +63,15 @@ namespace UnityEngine
             Engine.ActivationChanged(gameObject, was);
         }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-        List<Transform> Siblings => _parent?.children ?? Engine.RootList(gameObject);
-        public int GetSiblingIndex() => Siblings.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
-            var s = Siblings;
+            if (_parent == null) return;
+            var s = _parent.children;
             s.Remove(this);
             s.Insert(Math.Max(0, Math.Min(index, s.Count)), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
         public Transform Find(string path)
         {
@@ -95,7 +85,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) => Find(name);
 
         // moves this transform's place in the tree (and its values) to a replacement (Transform -> RectTransform)
         internal void ReplaceWith(Transform n)
@@ -118,10 +107,7 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
         // anchors are not laid out: the anchored position is the local position
         public Vector2 anchoredPosition
         {
@@ -130,16 +116,5 @@ namespace UnityEngine
         }
         public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) =>
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            Rect r = rect; Vector3 p = position, s = lossyScale;
-            corners[0] = p + Vector3.Scale(s, new Vector3(r.xMin, r.yMin));
-            corners[1] = p + Vector3.Scale(s, new Vector3(r.xMin, r.yMax));
-            corners[2] = p + Vector3.Scale(s, new Vector3(r.xMax, r.yMax));
-            corners[3] = p + Vector3.Scale(s, new Vector3(r.xMax, r.yMin));
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 }
