@@ -17,11 +17,7 @@ public sealed class PrefabAttribute : Attribute
 
 public static class Prefabs
 {
-    static readonly Dictionary<string, MethodInfo> shapers =
-        (from t in typeof(Prefabs).Assembly.GetTypes()
-         from m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-         from a in m.GetCustomAttributes<PrefabAttribute>()
-         select (a.Path, m)).ToDictionary(p => p.Path, p => p.m);
+    static readonly Dictionary<string, MethodInfo> shapers = Host.Marked<PrefabAttribute>().ToDictionary(p => p.mark.Path, p => p.method);
 
     static readonly Dictionary<string, Object> made = new Dictionary<string, Object>();
 

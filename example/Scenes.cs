@@ -16,14 +16,9 @@ public sealed class PartAttribute : Attribute
     public PartAttribute(string scene) { Scene = scene; }
 }
 
-public static partial class Scenes
+public static class Scenes
 {
-    static readonly List<(PartAttribute part, MethodInfo build)> parts =
-        (from t in typeof(Scenes).Assembly.GetTypes()
-         from m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-         from a in m.GetCustomAttributes<PartAttribute>()
-         orderby a.Order
-         select (a, m)).ToList();
+    static readonly List<(PartAttribute part, MethodInfo build)> parts = Host.Marked<PartAttribute>().OrderBy(p => p.mark.Order).ToList();
 
     public static IEnumerable<string> Names => parts.Select(p => p.part.Scene).Distinct();
 

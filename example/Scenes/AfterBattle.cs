@@ -35,8 +35,7 @@ static class AfterBattle
         screen.stars = new TELROZOStarAward[3];
         for (int i = 0; i < 3; i++)
         {
-            var star = Host.Child("Star" + i, screen.transform).AddComponent<TELROZOStarAward>();
-            Host.Wire(star);
+            var star = Host.Make<TELROZOStarAward>("Star" + i, screen.transform);
             star.gameObject.AddComponent<AudioSource>();
             star.victory_screen = screen;
             star.animator = star.gameObject.AddComponent<Animator>();

@@ -9,8 +9,6 @@ using UnityEngine.UI;
 
 static class Battle
 {
-    static Sprite[] Sprites(string name, int n) => Enumerable.Range(1, n).Select(i => Resources.Load<Sprite>(name + i)).ToArray();
-
     [Part("_3_GameScene")]
     static IEnumerable<Component> Scene()
     {
@@ -39,14 +37,14 @@ static class Battle
         level.nuke_prefab = Host.MakePrefab<GAME.NukeBehavior>("NukePrefab");
         level.nuke_prefab.nuke_screen_fader.fade_in_on_start = false;
         level.nuke_prefab.gameObject.AddComponent<NukeFall>();
-        level.speed_line_gradients = Sprites("speed_lines_", 6);
+        level.speed_line_gradients = Host.Sprites("speed_lines_", 1, 6);
         level.anime_speed_lines.SetActive(false);
 
         var grid = Host.UI<Transform>("GridSection");
         var board = Host.UI<BOARD.GKSBOARDSTATE>("Board", grid.transform);
         board.GetComponent<RectTransform>().sizeDelta = new Vector2(700, 700);
         board.tile_audio = Enumerable.Range(1, 7).Select(i => Resources.Load<AudioClip>("Audio/tile_" + i)).ToArray();
-        board.floating_item_prefab = FloatingItem("FloatingItem");
+        board.floating_item_prefab = FloatingItem();
         board.floating_text_prefab = Resources.Load<GameObject>("Prefabs/FloatingText");
         return new Component[] { events, overlay, background, gaf, manager, stats, enemy_stats, damage, level, grid };
     }
@@ -64,9 +62,9 @@ static class Battle
         }
     }
 
-    static GameObject FloatingItem(string name)
+    static GameObject FloatingItem()
     {
-        var item = Host.MakePrefab<RiseToTarget>(name);
+        var item = Host.MakePrefab<RiseToTarget>("FloatingItem");
         item.gameObject.AddComponent<Image>();
         return item.gameObject;
     }
@@ -83,26 +81,23 @@ static class Battle
         foreach (var fx in new[] { tile.explosion_prefab, tile.dust_animation_prefab, tile.breaking_ice_animation, tile.breaking_rock_animation })
             fx.AddComponent<RectTransform>();
         tile.speed_lines.AddComponent<RawImage>();
-        tile.soft_rock_sprites = Sprites("softrock_", 4);
-        tile.ice_sprites = Sprites("ice_", 3);
+        tile.soft_rock_sprites = Host.Sprites("softrock_", 1, 4);
+        tile.ice_sprites = Host.Sprites("ice_", 1, 3);
         foreach (var part in new[] { tile.slime_monster, tile.slime_monster_splat }) part.SetActive(false);
     }
 
     [Prefab("Prefabs/FireTileOverlay")]
-    static void FireTile(UIFireTile fire) => fire.flame_sprites = Sprites("flame_", 3);
+    static void FireTile(UIFireTile fire) => fire.flame_sprites = Host.Sprites("flame_", 1, 3);
 
     [Prefab("Prefabs/ActivePowerupsPrefab")]
     static void ActivePowerups(GKSActivePowerups powerups) => powerups.gameObject.AddComponent<GridLayoutGroup>();
-
-    [Prefab("Prefabs/CollectablePrefab")]
-    static void Collectable(GKSCollectible collectible) { }
 
     /// <summary>A GAF rig: the character's clip on the root with named sequences, and the part clips as children.</summary>
     static void Rig(GKSCharacterBase character, IEnumerable<GAFSequence> sequences, params string[] parts)
     {
         var clip = character.gameObject.AddComponent<GAFMovieClip>();
         clip.sequences.AddRange(sequences);
-        foreach (var part in parts) EngineHost.CreatePrefab(part, character.gameObject).AddComponent<GAFMovieClip>();
+        foreach (var part in parts) Host.Child(part, character.transform).AddComponent<GAFMovieClip>();
     }
 
     [Prefab("Heroes/Knight")]
@@ -132,7 +127,7 @@ static class Battle
     static void Background(TELROZOParalaxController paralax)
     {
         var floor = new ParalaxLayer { bytes = paralax.name + "_floor", speed = 0.5f };
-        floor.img = EngineHost.CreatePrefab("Floor", paralax.gameObject).AddComponent<RawImage>();
+        floor.img = Host.Child("Floor", paralax.transform).AddComponent<RawImage>();
         paralax.layers = new[] { floor };
     }
 }

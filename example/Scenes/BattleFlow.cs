@@ -32,9 +32,9 @@ static class BattleFlow
     {
         foreach (var name in new[] { "fx_fireball_2", "fx_blizzard_2", "fx_lightning_storm_2", "fx_poisonrain_2", "fx_lightningshield", "fx_freeze", "fx_beserker", "fx_nuke" })
         {
-            var fx = EngineHost.CreatePrefab(name, effects.gameObject);
+            var fx = Host.Child(name, effects.transform);
             fx.AddComponent<GAF.Objects.GAFObject>();
-            EngineHost.CreatePrefab(name + "_clip", fx).AddComponent<GAFMovieClip>();
+            Host.Child(name + "_clip", fx.transform).AddComponent<GAFMovieClip>();
         }
     }
 
@@ -46,7 +46,7 @@ static class BattleFlow
         // the window slides in as it appears and out when FadeIn turns false, in frames (its clips play while time is stopped)
         ClipEvents.On(window.animator, "+FadeIn", -20, "SlidingWindowOpened", window.gameObject);
         ClipEvents.On(window.animator, "-FadeIn", -20, "SlidingWindowClosed", window.gameObject);
-        PersistentCall.On(EngineHost.CreatePrefab("Close", window.gameObject), window, "CloseOptionsPanel");
-        PersistentCall.On(EngineHost.CreatePrefab("QuitToMap", window.gameObject), window, "OnQuitToMap");
+        PersistentCall.On(Host.Child("Close", window.transform), window, "CloseOptionsPanel");
+        PersistentCall.On(Host.Child("QuitToMap", window.transform), window, "OnQuitToMap");
     }
 }

@@ -8,8 +8,6 @@ using UnityEngine.UI;
 
 static class Meta
 {
-    static Sprite[] Sprites(string name, int n) => Enumerable.Range(0, n).Select(i => Resources.Load<Sprite>(name + i)).ToArray();
-
     // after the map's part, whose overlay canvas holds the popups
     [Part("_1_WorldMap", Order = 1)]
     static Component[] Scene()
@@ -26,7 +24,7 @@ static class Meta
         var armoury = Host.UI<HEquipment>(eTELROZOLevelNames.Config_0_WeaponEquip.ToString(), stores.transform);
         armoury.Focus = eBackButtonFocus.Undefined;
         armoury.items = Enumerable.Range(0, 4).Select(i => Host.UI<HEquipmentItem>("Item" + i, armoury.itemParent.transform)).ToArray();
-        armoury.weapon_icons = Sprites("WeaponIcons/weapon_", DB.WEAPONS.ToArray().Max(w => w.WeaponClipId) + 1);
+        armoury.weapon_icons = Host.Sprites("WeaponIcons/weapon_", 0, DB.WEAPONS.ToArray().Max(w => w.WeaponClipId) + 1);
         armoury.equip_button = Host.UI<UIEquipUpgradeSelect>("EquipTab", armoury.transform);
         armoury.upgrade_button = Host.UI<UIEquipUpgradeSelect>("UpgradeTab", armoury.transform);
         (armoury.equip_button.mode, armoury.upgrade_button.mode) = (eEquipmentMode.Equip, eEquipmentMode.Upgrade);
@@ -58,7 +56,7 @@ static class Meta
     [Prefab("Barkeep/barkeep")]
     static void Barkeep(Barkeep barkeep)
     {
-        barkeep.variants = Enumerable.Range(0, 3).Select(i => EngineHost.CreatePrefab("Barkeep" + i, barkeep.gameObject)).ToArray();
+        barkeep.variants = Enumerable.Range(0, 3).Select(i => Host.Child("Barkeep" + i, barkeep.transform)).ToArray();
     }
 
     [Prefab("Prefabs/UniversalBubble")]
@@ -75,16 +73,23 @@ static class Meta
         popup.Focus = eBackButtonFocus.MysteryGiftPopup;
         // slot 0 the fallback, slot 1 the coin, then the spells by ID; one weapon picture a clip
         popup.all_item_sprites = new[] { "NONE", "COIN" }.Concat(DB.POWERUPS.ToArray().Select(p => p.ID)).Select(n => Resources.Load<Sprite>("PowerupIcons/" + n)).ToArray();
-        popup.weapon_sprites = Sprites("WeaponIcons/weapon_", DB.WEAPONS.ToArray().Max(w => w.WeaponClipId));
+        popup.weapon_sprites = Host.Sprites("WeaponIcons/weapon_", 0, DB.WEAPONS.ToArray().Max(w => w.WeaponClipId));
     }
 
     [Prefab("Prefabs/HEquipSellPrefab")]
     static void Sell(HEquipSell sell)
     {
-        sell.gameObject.AddComponent<RectTransform>();
         sell.Focus = eBackButtonFocus.Background;
-        sell.slider = sell.gameObject.AddComponent<UIPanelSlide>();
-        sell.slider.start_hidden = true;
+        sell.slider = HiddenSlide(sell);
+    }
+
+    // a panel's RectTransform and its slide, hidden at first
+    static UIPanelSlide HiddenSlide(Component panel)
+    {
+        panel.gameObject.AddComponent<RectTransform>();
+        var slider = panel.gameObject.AddComponent<UIPanelSlide>();
+        slider.start_hidden = true;
+        return slider;
     }
 
     [Prefab("Screens/Config_1_MagicSelect")]
@@ -108,10 +113,8 @@ static class Meta
     [Prefab("Prefabs/GKSIAP")]
     static void CoinShop(GKSIAP shop)
     {
-        shop.gameObject.AddComponent<RectTransform>();
         shop.Focus = eBackButtonFocus.Background;
-        shop.slider = shop.gameObject.AddComponent<UIPanelSlide>();
-        shop.slider.start_hidden = true;
+        shop.slider = HiddenSlide(shop);
         shop.close_button.gameObject.AddComponent<TELROZOSheetAudio>();
         // one offer a coin pack, each with its button
         shop.coins = DB.IAP.ToArray().Select(p => new GKSIAPDATA()).ToArray();

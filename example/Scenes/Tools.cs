@@ -1,7 +1,6 @@
 // The developer tools' scenes: the save editor "InGameDBFetching" (DebugDBAccess, with the save upload StoreDebugInfo),
 // the board layout editor "TileEditor" and the render-layer debug "SortingLayers", and the tile editor's prefab; and
 // the splash's ad service object (TELROZOSuperSonic, kept across scenes).
-using System.Linq;
 using GAF.Core;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,8 +44,8 @@ static class Tools
         tile.rectTransform = tile.gameObject.AddComponent<RectTransform>();
         tile.gameObject.AddComponent<BoxCollider2D>();
         tile.gkstile_anim.gameObject.AddComponent<RectTransform>();
-        tile.soft_rock_sprites = Enumerable.Range(1, 4).Select(i => Resources.Load<Sprite>("soft_rock_" + i)).ToArray();
-        tile.ice_sprites = Enumerable.Range(1, 3).Select(i => Resources.Load<Sprite>("ice_" + i)).ToArray();
+        tile.soft_rock_sprites = Host.Sprites("soft_rock_", 1, 4);
+        tile.ice_sprites = Host.Sprites("ice_", 1, 3);
     }
 
     [Part("SortingLayers")]

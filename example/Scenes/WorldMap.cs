@@ -10,9 +10,9 @@ public static class WorldMapScene
 {
     public const string Language = "LanguageSelect";
 
-    // the scene's event hub, made after every other part: the unload destroys it last, so that the
-    // screens' OnDestroy still find it
-    [Part("_1_WorldMap", Order = 1)]
+    // the scene's event hub, made after every other part (Order 2: after Meta's, Order 1): the unload
+    // destroys it last, so that the screens' OnDestroy still find it
+    [Part("_1_WorldMap", Order = 2)]
     static Component Hub() => Host.Hub();
 
     [Part("_1_WorldMap")]
@@ -70,7 +70,7 @@ public static class WorldMapScene
     static GameObject Credits()
     {
         var root = EngineHost.CreatePrefab("Credits");
-        var panel = EngineHost.CreatePrefab("CreditsPanel", root);
+        var panel = Host.Child("CreditsPanel", root.transform);
         panel.AddComponent<GSKCreditsScreen>();
         panel.AddComponent<CreditsScreen>().parent_root = root;
         return root;

@@ -4,10 +4,11 @@
 //   ?action=Fetch&id=<n>&data=..&token=..                                                          -> success=1, inv=<save n>
 // data must be MD5("action=<action>") and token MD5(security key) + data; otherwise, and for an unknown id, the
 // answer is success=0 with a message. Saves are kept in memory (the newest MaxSaves, each at most MaxBytes).
-// It stops when disposed, or by itself after idleSeconds without a request.
+// It stops when disposed, or by itself after ten minutes without a request.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -22,16 +23,15 @@ public sealed class DebugServer : IDisposable
     readonly string key;
     readonly SortedDictionary<int, string> saves = new SortedDictionary<int, string>();
     readonly Timer idle;
-    readonly TimeSpan idleTime;
+    static readonly TimeSpan idleTime = TimeSpan.FromMinutes(10);
     int next_id = 1;
 
     // The address to put in GAMEDATA.DebugURL.
     public string Url { get; }
 
-    public DebugServer(string securityKey, double idleSeconds = 600)
+    public DebugServer(string securityKey)
     {
         key = securityKey;
-        idleTime = TimeSpan.FromSeconds(idleSeconds);
         for (int tries = 0; ; tries++)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -80,7 +80,7 @@ public sealed class DebugServer : IDisposable
                 case "SaveState":
                     string inv = Form(rq)["inv"];
                     if (string.IsNullOrEmpty(inv)) return Reply(false, "message", "No inventory sent");
-                    while (saves.Count >= MaxSaves) saves.Remove(First(saves.Keys));
+                    while (saves.Count >= MaxSaves) saves.Remove(saves.Keys.First());
                     int id = next_id++;
                     saves[id] = inv;
                     return Reply(true, "id", id.ToString());
@@ -91,8 +91,6 @@ public sealed class DebugServer : IDisposable
         }
         return Reply(false, "message", "Unknown action " + action);
     }
-
-    static int First(IEnumerable<int> keys) { foreach (int k in keys) return k; return 0; }
 
     static System.Collections.Specialized.NameValueCollection Form(HttpListenerRequest rq)
     {

@@ -1,7 +1,6 @@
 // Stands in for the game's network-time service (GKSNTP): the trusted time is this machine's UTC clock, in Unix
-// seconds, always available. On resume it re-validates and raises its events; local notifications are kept in a list.
+// seconds, always available. On resume it re-validates and raises its events; no local notification is scheduled.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class GKSNTP : MonoBehaviour
@@ -12,8 +11,6 @@ public class GKSNTP : MonoBehaviour
     private static GKSNTP _instance;
 
     public bool scheduleNotificationOnExit;
-    // Times (Unix seconds) at which an exit notification was scheduled.
-    public readonly List<long> notifications = new List<long>();
 
     public static GKSNTP Instance
     {
@@ -33,24 +30,16 @@ public class GKSNTP : MonoBehaviour
 
     public long CurrentTime { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
-    public void CancelAllNotifications() { notifications.Clear(); }
-
-    private void Awake() { if (_instance == null) _instance = this; }
+    public void CancelAllNotifications() { }
 
     private void Start() { onTimerValidated?.Invoke(); }
 
     private void OnApplicationPause(bool paused)
     {
-        if (paused)
-        {
-            if (scheduleNotificationOnExit) notifications.Add(CurrentTime);
-        }
-        else if (checkForTimeOnResume)
+        if (!paused && checkForTimeOnResume)
         {
             onPauseResumed?.Invoke();
             onTimerValidated?.Invoke();
         }
     }
-
-    private void OnApplicationQuit() { if (scheduleNotificationOnExit) notifications.Add(CurrentTime); }
 }

@@ -1,12 +1,10 @@
-// Stands in for the game's native bridge (TELROZONative): purchases go to the billing stand-in, messages are kept
-// for the host or a test, and logcat lines go to the engine log.
+// Stands in for the game's native bridge (TELROZONative): purchases go to the billing stand-in, messages are not
+// shown, and logcat lines go to the engine log.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class TELROZONative
 {
-    public static readonly List<(string title, string message, string button)> Messages = new List<(string, string, string)>();
-
     public static bool IsStoreLoaded { get { return AndroidInAppPurchaseManager.IsConnected; } }
 
     // The index is the shop's product index, in the order the products were added to the billing client.
@@ -16,7 +14,8 @@ public static class TELROZONative
         AndroidInAppPurchaseManager.Instance.Purchase(index >= 0 && index < skus.Count ? skus[index] : string.Empty);
     }
 
-    public static void ShowMessage(string title, string message, string button) { Messages.Add((title, message, button)); }
+    // A native message box: nothing is shown.
+    public static void ShowMessage(string title, string message, string button) { }
 
     public static void LogCatError(string message) { Debug.LogError(message); }
 

@@ -17,17 +17,9 @@ namespace MBS
         [NonSerialized] int page_count;
         public int CurrentPage { get; private set; }
 
-        public bool show_back_button
-        {
-            get => back_button != null && back_button.activeSelf;
-            set { if (back_button != null) back_button.SetActive(value); }
-        }
+        public bool show_back_button { set { if (back_button != null) back_button.SetActive(value); } }
 
-        public bool show_continue_button
-        {
-            get => continue_button != null && continue_button.activeSelf;
-            set { if (continue_button != null) continue_button.SetActive(value); }
-        }
+        public bool show_continue_button { set { if (continue_button != null) continue_button.SetActive(value); } }
 
         public void __createTabs(int count) { page_count = Math.Max(0, count); }
 

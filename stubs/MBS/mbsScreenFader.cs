@@ -11,7 +11,7 @@ namespace MBS
     public class mbsScreenFader : MonoBehaviour
     {
         public bool fade_in_on_start = true;
-        public int fade_frames = 30;
+        const int FadeFrames = 30;
 
         public Action onFadedIn;
         public Action onFadedOut;
@@ -31,7 +31,7 @@ namespace MBS
         void Update()
         {
             if (direction == 0) return;
-            cover = Mathf.Clamp01(cover + direction / (float)Math.Max(1, fade_frames));
+            cover = Mathf.Clamp01(cover + direction / (float)FadeFrames);
             Graphic g = GetComponent<Graphic>();
             if (g != null) { Color c = g.color; c.a = cover; g.color = c; }
             if (cover > 0f && cover < 1f) return;

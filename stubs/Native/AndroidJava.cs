@@ -1,14 +1,9 @@
 // Stands in for the engine's JNI bridge (AndroidJavaObject/AndroidJavaClass). There is no Java VM: an object is
-// a named handle, and Settings.Secure.getString reads this device's small settings table.
-using System.Collections.Generic;
-
+// a named handle, and Settings.Secure.getString answers this device's android_id, "0".
 namespace UnityEngine
 {
     public class AndroidJavaObject
     {
-        // android.provider.Settings.Secure values of this device.
-        public static readonly Dictionary<string, string> SecureSettings = new Dictionary<string, string> { ["android_id"] = "0" };
-
         protected readonly string name;
 
         public AndroidJavaObject(string className) { name = className; }
@@ -23,7 +18,7 @@ namespace UnityEngine
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name + "." + member);
             if (typeof(T) == typeof(string) && name == "android.provider.Settings$Secure" && member == "getString" && args.Length > 0
-                && SecureSettings.TryGetValue(args[args.Length - 1] as string ?? "", out string v)) return (T)(object)v;
+                && args[args.Length - 1] as string == "android_id") return (T)(object)"0";
             return default(T);
         }
     }

@@ -82,15 +82,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         public bool isOn { get; set; }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActiveAndInteractable())
-                isOn = !isOn;
-        }
     }
 
     public class InputField : Selectable
