@@ -685,7 +685,6 @@ public partial class GKSCharacterBase : MonoBehaviour
 		if (null == effectClip) return;
 
 		bool show = level > 0 && !string.IsNullOrEmpty(effect) && effect.ToLower() != "none";
-		effect_strength = show ? level : 0;
 		effectClip.gameObject.SetActive(show);
 
 		if (show)

@@ -108,8 +108,16 @@ public static class TELROZOLevel
         currentScore = level_xp = total_overkill = collected_items = KillCount = 0;
         PointsFromTiles = new int[6];
         video_revive_used = isPaused = false;
-        CurrentLevelInfo.GenerateObjectives();
-        currentTileset = LevelTileset;
+        if (null == current_level_info)
+        {
+            // Parsing builds the objectives and picks the tileset.
+            ParseLevel();
+        }
+        else
+        {
+            current_level_info.GenerateObjectives();
+            currentTileset = LevelTileset;
+        }
     }
 
     /// <summary> Each change is a move: enemies count down, the hero's display and the collectible drops follow the event. </summary>
@@ -127,29 +135,24 @@ public static class TELROZOLevel
     }
 
     #region objectives
-    /// <summary>
-    /// True when every objective is met. The level controller caches its status from the start of
-    /// the level, so a finished level is handed to it here.
-    /// </summary>
+    /// <summary> True when every objective is met; reading it marks a finished level won (MarkLevelWonIfObjectivesDone). </summary>
     public static bool LevelObjectivesDone
     {
-        get
+        get { return MarkLevelWonIfObjectivesDone(); }
+    }
+
+    /// <summary>
+    /// When the objectives exist and none is open, hands the won level to the level controller,
+    /// which caches its status from the start of the level. Returns whether it did.
+    /// </summary>
+    static bool MarkLevelWonIfObjectivesDone()
+    {
+        if (null == CurrentLevelInfo.objectives || TryGetCurrentLevelObjective(out _))
         {
-            List<TELROZOLevelObjectives> objectives = CurrentLevelInfo.objectives;
-            if (null == objectives)
-            {
-                return false;
-            }
-            foreach (TELROZOLevelObjectives goal in objectives)
-            {
-                if (null != goal && !goal.Completed)
-                {
-                    return false;
-                }
-            }
-            GAME.SOLDEZATATEBASE.level_status = LevelStatusTypes.SUCCESS;
-            return true;
+            return false;
         }
+        GAME.SOLDEZATATEBASE.level_status = LevelStatusTypes.SUCCESS;
+        return true;
     }
 
     public static LevelStatusTypes LevelStatus
@@ -224,8 +227,7 @@ public static class TELROZOLevel
                 goal.UpdateCounter(0);
             }
         }
-        // A kill that meets the objectives hands the finished level to the level controller.
-        _ = LevelObjectivesDone;
+        MarkLevelWonIfObjectivesDone();
     }
     #endregion
 
@@ -237,12 +239,8 @@ public static class TELROZOLevel
         int[] weights = { ts.Health, ts.Shield, ts.Fire, ts.Ice, ts.Lightning, ts.Poison, ts.Gem, ts.Drink, ts.Meat, ts.Key, ts.Veggies };
         TILES[] tiles = { DB.TILES.HEALTH, DB.TILES.SHIELD, DB.TILES.FIRE, DB.TILES.ICE, DB.TILES.LIGHTNING, DB.TILES.POISON,
             DB.TILES.GEM, DB.TILES.DRINK, DB.TILES.MEAT, DB.TILES.KEY, DB.TILES.VEGGIES };
-        int total = 0;
-        foreach (int w in weights)
-        {
-            total += w;
-        }
-        int roll = Random.Range(0, total);
+        // Total is stored as the sum of the eleven weights.
+        int roll = Random.Range(0, (int)ts.Total);
         for (int i = 0; i < weights.Length; i++)
         {
             roll -= weights[i];
@@ -375,7 +373,7 @@ public static class TELROZOLevel
         currentWaveEnemies = new List<TELROZOCharacterEnemy>();
 
         string[] waves = CurrentLevelInfo.EnemyWaves;
-        int pair = WavePair(currentWave);
+        int pair = WavePair(waves, currentWave);
         // Enemies share the hero's canvas.
         GAME.SOLDEZATATE level = GAME.SOLDEZATATEBASE.Instance;
         Transform parent = null != level && null != level.gaf_canvas ? level.gaf_canvas.transform : null;
@@ -383,7 +381,7 @@ public static class TELROZOLevel
         {
             int index = pair * 2 + slot;
             string id = waves[index];
-            if (string.IsNullOrEmpty(id) || id == "NONE")
+            if (id.EmptyOrNone())
             {
                 continue;
             }
@@ -419,12 +417,11 @@ public static class TELROZOLevel
     }
 
     /// <summary> Position of a non-empty wave among the EnemyWaves pairs. </summary>
-    static int WavePair(int wave)
+    static int WavePair(string[] waves, int wave)
     {
-        string[] waves = CurrentLevelInfo.EnemyWaves;
         for (int pair = 0; pair * 2 + 1 < waves.Length; pair++)
         {
-            bool empty = (waves[pair * 2] == string.Empty || waves[pair * 2] == "NONE") && (waves[pair * 2 + 1] == string.Empty || waves[pair * 2 + 1] == "NONE");
+            bool empty = waves[pair * 2].EmptyOrNone() && waves[pair * 2 + 1].EmptyOrNone();
             if (!empty && 0 == wave--)
             {
                 return pair;

@@ -27,13 +27,7 @@ public class UIEquipRustyBlade : MonoBehaviour
 
     public void OnEquipClicked()
     {
-        foreach (HEquipmentItem card in HEquipment.Instance.items)
-        {
-            if (card.gameObject.activeSelf && card.item == DB.WEAPONS.RUSTYSWORD)
-            {
-                card.OnEquip();
-            }
-        }
+        RustySwordCards.ForEachActive(card => card.OnEquip());
         GKSShamusDialogue.Instance.rusty = null;
         GKSShamusDialogue.Instance.Speak(-3);
         Destroy(gameObject);

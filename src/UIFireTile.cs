@@ -14,7 +14,6 @@ public class UIFireTile : MonoBehaviour
 
     [System.NonSerialized] public GKSTile parent_tile;
     [System.NonSerialized] public int last_updated = -1;
-    [System.NonSerialized] public int flame_level;
 
     public void ActivateTile(bool active)
     {
@@ -23,7 +22,6 @@ public class UIFireTile : MonoBehaviour
 
     public void SetFlameLevel(int level)
     {
-        flame_level = level;
         last_updated = GKSLevel.RemainingMoves;
         if (level <= 0)
         {

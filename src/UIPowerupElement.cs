@@ -41,7 +41,7 @@ public class UIPowerupElement : MonoBehaviour
     public void BuyOneItem()
     {
         int stock = Inventory.GetPowerupStock(powerup.ID) + 1;
-        Inventory.Stock.Seti(powerup.ID, stock);
+        Inventory.SetPowerupStock(powerup.ID, stock);
         counter.text = stock.ToString();
     }
 

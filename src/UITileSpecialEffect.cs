@@ -1,13 +1,10 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Glow laid over a tile while a damage-multiplying powerup of the tile's element is active.
 /// </summary>
 public class UITileSpecialEffect : MonoBehaviour
 {
-    public Image glow;
-
     [System.NonSerialized] public GKSTile tile;
 
     public void Attach(GKSTile target, DBTypes.POWERUPS.eElement element)

@@ -27,13 +27,7 @@ public class UIUpgradeRustyBlade : MonoBehaviour
 
     public void OnUpgradeClicked()
     {
-        foreach (HEquipmentItem card in HEquipment.Instance.items)
-        {
-            if (card.gameObject.activeSelf && card.item == DB.WEAPONS.RUSTYSWORD)
-            {
-                card.OnUpgradeClicked();
-            }
-        }
+        RustySwordCards.ForEachActive(card => card.OnUpgradeClicked());
         GKSShamusDialogue.Instance.Speak(-3);
         Destroy(gameObject);
     }

@@ -73,18 +73,6 @@ namespace DBTypes
         public System.Collections.IEnumerator GetEnumerator() { return _rows.GetEnumerator(); }
         public int Length { get { return _rows.Length; } }
         public ACHIEVEMENTS this[int idx] { get { return _rows[idx]; } }
-        /// <summary>
-        /// Matches the eID name, case-sensitive; null when absent.
-        /// </summary>
-        public ACHIEVEMENTS this[string id]
-        {
-            get
-            {
-                for (int i = 0; i < _rows.Length; i++)
-                    if (_rows[i].ID.ToString() == id) return _rows[i];
-                return null;
-            }
-        }
         public ACHIEVEMENTS[] ToArray() { return _rows; }
     }
 }

@@ -43,15 +43,6 @@ namespace DBTypes
         public System.Collections.IEnumerator GetEnumerator() { return _rows.GetEnumerator(); }
         public int Length { get { return _rows.Length; } }
         public HEROES this[int idx] { get { return _rows[idx]; } }
-        public HEROES this[string id]
-        {
-            get
-            {
-                for (int i = 0; i < _rows.Length; i++)
-                    if (_rows[i].ID == id) return _rows[i];
-                return null;
-            }
-        }
         public HEROES[] ToArray() { return _rows; }
         public HEROES KNIGHT { get { return _rows[0]; } }
     }

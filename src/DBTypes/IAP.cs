@@ -38,18 +38,6 @@ namespace DBTypes
         public System.Collections.IEnumerator GetEnumerator() { return _rows.GetEnumerator(); }
         public int Length { get { return _rows.Length; } }
         public IAP this[int idx] { get { return _rows[idx]; } }
-        /// <summary>
-        /// Matches ID, case-sensitive; null when absent.
-        /// </summary>
-        public IAP this[string id]
-        {
-            get
-            {
-                for (int i = 0; i < _rows.Length; i++)
-                    if (_rows[i].ID == id) return _rows[i];
-                return null;
-            }
-        }
         public IAP[] ToArray() { return _rows; }
     }
 }
