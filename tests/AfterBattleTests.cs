@@ -1,7 +1,6 @@
 using System.Linq;
 using DBTypes;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -15,7 +14,7 @@ public class AfterBattleTests : GameTest
         TELROZOLevel.load_main_menu = false;
         EngineHost.LoadScene("_1_WorldMap");
         EngineHost.Run(5);
-        Object.FindObjectOfType<WMap>().OpenLocation(level);
+        Find<WMap>().OpenLocation(level);
         UIFastFadeToScene.Instance.LeaveStore(false);
         Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
         EngineHost.Run(60);
@@ -43,23 +42,7 @@ public class AfterBattleTests : GameTest
         return results;
     }
 
-    /// <summary>A drag across the board's tiles ([col,row]) with one finger down, released at the end.</summary>
-    static void Drag(params (int col, int row)[] tiles)
-    {
-        Input.touchCount = 1;
-        Input.SetMouseButton(0, true);
-        EngineHost.SendMouse(TELROZOJewelsPanel.grid[tiles[0].col, tiles[0].row].gameObject, "OnMouseDown");
-        foreach (var (col, row) in tiles.Skip(1)) { EngineHost.Step(); EngineHost.SendMouse(TELROZOJewelsPanel.grid[col, row].gameObject, "OnMouseEnter"); }
-        EngineHost.Step();
-        Input.SetMouseButton(0, false);
-        EngineHost.Step();
-        Input.touchCount = 0;
-    }
-
     static string Line(int id) => DB.DIALOGUE.ToArray().First(d => d.id == id).Text;
-
-    static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
-    static void Click(Component screen, string button) => screen.GetComponentsInChildren<Button>(true).First(b => b.name == button).onClick.Invoke();
 
     static TELROZOLevelGameOver Die()
     {

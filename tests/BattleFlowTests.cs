@@ -5,16 +5,13 @@ using BOARD;
 using DBTypes;
 using GAME;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The battle's flow (issue 13): turns, hero and enemies, waves, triggers, spells, pause.</summary>
 public class BattleFlowTests : GameTest
 {
-    static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     static GameState? State => SOLDEZATATEBASE.Instance?.CurrentState;
     static bool Ready => State == GameState.IDLE && GKSBOARDSTATE.CurrentState == BoardState.ACCEPT_INPUT;
-    static void Click(GameObject go) => go.GetComponent<Button>().onClick.Invoke();
 
     /// <summary>The battle as the map starts it (the map keeps the guide's pool): the level is chosen,
     /// the loading scene leads in; then the hero runs on, the wave runs in and the opening talk is tapped through.</summary>
@@ -42,13 +39,13 @@ public class BattleFlowTests : GameTest
         return cond();
     }
 
-    /// <summary>The player's drag over a path of n touching tiles (diagonals count) of an element: press, move over, release.</summary>
-    static int DragAChain(int n = 3)
+    /// <summary>The player's drag over a path of three touching tiles (diagonals count) of an element: press, move over, release.</summary>
+    static int DragAChain()
     {
         var grid = TELROZOJewelsPanel.grid;
         List<GKSTile> Walk(List<GKSTile> path)
         {
-            if (path.Count == n) return path;
+            if (path.Count == 3) return path;
             var last = path[path.Count - 1];
             for (int c = last.grid_index_col - 1; c <= last.grid_index_col + 1; c++)
                 for (int r = last.grid_index_row - 1; r <= last.grid_index_row + 1; r++)

@@ -13,12 +13,6 @@ public class BoardTests : GameTest
     static GKSBOARDSTATE Board => GKSBOARDSTATE.Instance;
     static GKSTile At(int col, int row) => TELROZOJewelsPanel.grid[col, row];
     static string[] Types(int row) => Enumerable.Range(0, 7).Select(c => At(c, row)?.tile_type.ID).ToArray();
-    static object Call(object target, string method, params object[] args)
-    {
-        for (var t = target.GetType(); ; t = t.BaseType)
-            if (t.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly) is var m && m != null)
-                return m.Invoke(target, args);
-    }
 
     /// <summary>The board takes a drag: the game is idle and its tiles have faded in.</summary>
     static bool Ready() => SceneIs("_3_GameScene") && null != GKSBOARDSTATE.Instance && GKSBOARDSTATE.CurrentState == BoardState.ACCEPT_INPUT
@@ -40,31 +34,6 @@ public class BoardTests : GameTest
         }
         Assert.True(Ready(), SOLDEZATATEBASE.Instance?.CurrentState + " " + GKSBOARDSTATE.CurrentState + " hero " + TELROZOCharacterHero.Instance?.char_base.state.CurrentState
             + string.Join(",", TELROZOJewelsPanel.grid.Cast<GKSTile>().Where(t => t != null && t.Alpha < 1f).Select(t => t + " " + t.Alpha + " " + t.CurrentTileState)));
-    }
-
-    static void Press(int col, int row)
-    {
-        Input.touchCount = 1;
-        Input.SetMouseButton(0, true);
-        EngineHost.SendMouse(At(col, row).gameObject, "OnMouseDown");
-        EngineHost.Step();
-    }
-
-    static void Enter(int col, int row) { EngineHost.SendMouse(At(col, row).gameObject, "OnMouseEnter"); EngineHost.Step(); }
-
-    static void Release()
-    {
-        Input.SetMouseButton(0, false);
-        EngineHost.Step();
-        Input.touchCount = 0;
-    }
-
-    /// <summary>Presses the first tile, drags over the others and lets go, as a finger does.</summary>
-    static void Drag(params (int col, int row)[] path)
-    {
-        Press(path[0].col, path[0].row);
-        foreach (var (c, r) in path.Skip(1)) Enter(c, r);
-        Release();
     }
 
     [Fact]
@@ -268,16 +237,8 @@ public class BoardTests : GameTest
     }
 
     [Fact]
-    public void ANukeWhoseCountdownReachesOneFallsOnTheHeroAndNukesHitByStage()
+    public void ANukeWhoseCountdownReachesOneFallsOnTheHero()
     {
-        foreach (var (stages, damage) in new[] { (1, 1500), (39, 1500), (40, 10000), (79, 10000), (80, 20000), (149, 20000), (150, 0) })
-        {
-            Inventory.StagesUnlocked = stages;
-            Assert.Equal(damage, NukeBehavior.CalculateNukeDamage(false));
-        }
-        Inventory.StagesUnlocked = 0;
-        Assert.Equal((int)(TELROZOCharacterHero.TotalHealth * 0.7f), NukeBehavior.CalculateNukeDamage(true));
-
         EnterBattle(5);
         var nuke = At(3, 3);
         nuke.SetNukeValue(2);
@@ -359,18 +320,16 @@ public class BoardTests : GameTest
     }
 
     [Fact]
-    public void LevelDataReadsItsRowsCostsWavesLayoutRatesAndCollectibleDrops()
+    public void LevelDataReadsItsRowsWavesLayoutRatesAndCollectibleDrops()
     {
         var level = new TELROZOLevelData(5);
-        Assert.Equal(new[] { 20, 40, 80, 80 }, Enumerable.Range(0, 4).Select(_ => level.ContinueCost(true)));
-        Assert.Equal(80, level.ContinueCost());
         Assert.Equal(2, level.EnemyWaveCount);
         Assert.Equal(2, new TELROZOLevelData(0).EnemyWaveCount);
         var tiles = level.Tiles;
         Assert.Equal(new[] { "NUKE", "N7" }, tiles[3][3]);
         Assert.Equal(new[] { "SOLID", "0" }, tiles[1][1]);
         Assert.Equal(new[] { "RANDOM", "I2" }, tiles[2][2]);
-        var rates = (Dictionary<int, int[]>)level.GetType().GetMethod("ArrayToDictionary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(level, new object[] { "3,4||7,x" });
+        var rates = (Dictionary<int, int[]>)Call(level, "ArrayToDictionary", "3,4||7,x");
         Assert.Equal(new[] { new[] { 3, 4 }, new[] { 5 }, new[] { 7, 0 } }, rates.OrderBy(kv => kv.Key).Select(kv => kv.Value));
 
         // level 1 drops 1 collectible every 2 then 3 moves

@@ -1,9 +1,7 @@
 using System.Linq;
-using System.Reflection;
 using MBS;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The world map's tavern, mystery gift, reward popup, armoury, magic shop and coin shop.</summary>
@@ -13,20 +11,19 @@ public class MetaTests : GameTest
     static WMap OpenMap(int stages, int coins = 0, System.Action save = null)
     {
         Inventory.LoadInventory();
-        Inventory.StagesUnlocked = stages;
         Inventory.Coins = coins;
         Inventory.ShamusFirstWeapon = Inventory.ShamusFirstWUpgrade = false;
         save?.Invoke();
-        EngineHost.LoadScene("_1_WorldMap");
-        EngineHost.Run(5);
-        GameObject.Find("ButtonStart").GetComponent<Button>().onClick.Invoke();
+        OpenWorldMap(stages);
+        Click(GameObject.Find("ButtonStart"));
         WMap map = null;
-        Assert.True(RunUntil(() => (map = Object.FindObjectOfType<WMap>()) != null && Object.FindObjectsOfType<WMapTavern>().Any()));
+        Assert.True(RunUntil(() => (map = Find<WMap>()) != null && Object.FindObjectsOfType<WMapTavern>().Any()));
         EngineHost.Run(2);
         return map;
     }
 
-    static T Find<T>(System.Func<T, bool> which = null) where T : Object
+    // waits for a T (the one that passes which, if given) to be in the scene
+    static T WaitFor<T>(System.Func<T, bool> which = null) where T : Object
     {
         T found = null;
         Assert.True(RunUntil(() => (found = Object.FindObjectsOfType<T>().FirstOrDefault(which ?? (_ => true))) != null, 600), typeof(T).Name + " not found");
@@ -35,8 +32,8 @@ public class MetaTests : GameTest
 
     static GKSTavern EnterTavern(int level)
     {
-        Assert.True(PointerInput.Click(Find<WMapTavern>(t => t.GetComponentInParent<WMapArea>().level == level).gameObject));
-        return Find<GKSTavern>(t => t.CurrentLine != null);
+        Assert.True(PointerInput.Click(WaitFor<WMapTavern>(t => t.GetComponentInParent<WMapArea>().level == level).gameObject));
+        return WaitFor<GKSTavern>(t => t.CurrentLine != null);
     }
 
     // waits until the line waits for the player: a barkeep's line typed out in the bubble, a choice slid in
@@ -67,7 +64,7 @@ public class MetaTests : GameTest
         Shown(tavern, 614);
         Assert.Contains("reward:DefaultRewardedVideo", AdUtils.Shown);
         Assert.Equal(500, Inventory.Coins);
-        var popup = Find<PopupMysteryGiftReceive>();
+        var popup = WaitFor<PopupMysteryGiftReceive>();
         popup.OnCloseClicked();
         Assert.True(RunUntil(() => !popup.gameObject.activeSelf));
         int ended = 0;
@@ -106,12 +103,12 @@ public class MetaTests : GameTest
     public void MysteryGiftIsClaimedOnceTheTimerHasRunOutThenRefusedUntilItRunsOutAgain()
     {
         OpenMap(2);
-        var box = Find<TELROZOMysterboxSelect>();
+        var box = WaitFor<TELROZOMysterboxSelect>();
         EngineHost.Run(2);
         Assert.Equal(DB.COPY.map_mysterygift.copy, box.chest_text.text);
         Assert.True(PointerInput.Click(box.gameObject));
         // the first gift is coins: 2500 at level 0
-        var popup = Find<PopupMysteryGiftReceive>();
+        var popup = WaitFor<PopupMysteryGiftReceive>();
         Assert.Equal((2500, 1), (Inventory.Coins, Inventory.GiftCount));
         Assert.InRange(Inventory.MysteryTimer - GKSNTP.Instance.CurrentTime, DB.GAMEDATA[0].BonusBoxTimer - 2, DB.GAMEDATA[0].BonusBoxTimer);
         EngineHost.Run(2);
@@ -130,13 +127,12 @@ public class MetaTests : GameTest
     public void GiftWeightsFollowTheTierOfTheGiftsAlreadyGiven()
     {
         OpenMap(2);
-        var box = Find<TELROZOMysterboxSelect>();
-        MethodInfo Private(string name) => typeof(TELROZOMysterboxSelect).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
+        var box = WaitFor<TELROZOMysterboxSelect>();
         foreach (var (gifts, stat_percent) in new[] { (0, 0), (5, 10), (12, 15), (20, 40), (500, 50) })
         {
             Inventory.GiftCount = gifts;
-            Private("FetchProbabilityList").Invoke(box, null);
-            int stats = Enumerable.Range(0, 2000).Count(_ => (TELROZOMysterboxSelect.eTELROZOProbabilityOrder)Private("SelectGiftByprobability").Invoke(box, null) == TELROZOMysterboxSelect.eTELROZOProbabilityOrder.STAT);
+            Call(box, "FetchProbabilityList");
+            int stats = Enumerable.Range(0, 2000).Count(_ => (TELROZOMysterboxSelect.eTELROZOProbabilityOrder)Call(box, "SelectGiftByprobability") == TELROZOMysterboxSelect.eTELROZOProbabilityOrder.STAT);
             Assert.InRange(stats / 20.0, stat_percent - 3, stat_percent + 3);
         }
     }
@@ -167,20 +163,20 @@ public class MetaTests : GameTest
         Assert.Equal(1, Inventory.Weapons.Int("MACE"));
     }
 
-    static HEquipmentItem Card(string id) => Find<HEquipmentItem>(c => c.item?.ID == id);
+    static HEquipmentItem Card(string id) => WaitFor<HEquipmentItem>(c => c.item?.ID == id);
 
     [Fact]
     public void ArmouryBuysEquipsUpgradesSellsAndUnequipsWeaponsChargingOrPayingCoinsAndShortCoinsOpenTheCoinShop()
     {
         var map = OpenMap(3, 8000, () => { Inventory.Level = 3; Inventory.Weapons.Seti("RUSTYSWORD", 3); Inventory.ShamusFirstLvlUp = false; });
-        map.button_weapons.GetComponent<Button>().onClick.Invoke();
-        var armoury = Find<HEquipment>();
+        Click(map.button_weapons.gameObject);
+        var armoury = WaitFor<HEquipment>();
         Card("MACE").OnBuyClicked();
         Assert.Equal((500, 1), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
         Assert.Equal("MACE", HEquipment.equipped_weapon.ID);
         // RUSTYSWORD at level 3 sells for 500 + 4600 / 2
         Card("RUSTYSWORD").OnSellClicked();
-        Find<HEquipSell>().SellWeapon();
+        WaitFor<HEquipSell>().SellWeapon();
         Assert.Equal((3300, 0), (Inventory.Coins, Inventory.Weapons.Int("RUSTYSWORD")));
         armoury.upgrade_button.OnClicked();
         Assert.Equal(eEquipmentMode.Upgrade, armoury.state);
@@ -188,7 +184,7 @@ public class MetaTests : GameTest
         Assert.Equal((950, 2), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
         Card("MACE").OnUpgradeClicked();
         Assert.Equal((950, 2), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
-        Find<GKSIAP>().OnCloseClicked();
+        WaitFor<GKSIAP>().OnCloseClicked();
         armoury.equip_button.OnClicked();
         Card("MACE").OnUnequip();
         Assert.Equal("FISTS", HEquipment.equipped_weapon.ID);
@@ -228,11 +224,11 @@ public class MetaTests : GameTest
     public void MagicShopBuysSpellsIntoTheSlotsAndContinueSavesThemAndLeavesForTheBattle()
     {
         OpenMap(3, 6000, () => { Inventory.Add("Powerups", 1, "FIREBALLSTORM"); Inventory.Add("Powerups", 1, "BLIZZARD"); Inventory.Stock.Seti("FREEZE", 2); Inventory.ShamusPowerupGuidance = 4; });
-        Find<WMapArea>(a => a.level == 1).GetComponent<Button>().onClick.Invoke();
-        var start = Find<GKSSLevelStart>();
+        Click(WaitFor<WMapArea>(a => a.level == 1).gameObject);
+        var start = WaitFor<GKSSLevelStart>();
         Assert.True(RunUntil(() => start.parchment_animator.CurrentState == UIPanelSlide.eSlideState.Stay));
         start.OnToBattle();
-        var shop = Find<HPowerup>(h => h.gameObject.activeInHierarchy && h.powerup_item_view[0].powerup != null);
+        var shop = WaitFor<HPowerup>(h => h.gameObject.activeInHierarchy && h.powerup_item_view[0].powerup != null);
         var items = shop.powerup_item_view.Where(v => v.gameObject.activeSelf).ToArray();
         Assert.Equal(new[] { "BLIZZARD", "FIREBALLSTORM" }, items.Select(v => v.powerup.ID));
         items[1].Equip();
@@ -241,7 +237,7 @@ public class MetaTests : GameTest
         Assert.Equal(0, Inventory.Coins);
         Assert.Equal((2, 1), (Inventory.GetPowerupStock("FIREBALLSTORM"), Inventory.GetPowerupStock("BLIZZARD")));
         items[0].Equip();
-        Assert.NotNull(Find<GKSIAP>());
+        Assert.NotNull(WaitFor<GKSIAP>());
         shop.pagination.OnContinueClicked();
         Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
         Assert.Equal(new[] { "FIREBALLSTORM", "BLIZZARD" }, HPowerup.LoadPowerupsFromInventory().Select(p => p.ID));
@@ -256,11 +252,11 @@ public class MetaTests : GameTest
         Assert.True(Inventory.PayOrDoIAP(500));
         Assert.False(Inventory.PayOrDoIAP(2000));
         Assert.Equal(500, Inventory.Coins);
-        var shop = Find<GKSIAP>();
+        var shop = WaitFor<GKSIAP>();
         EngineHost.Run(2);
         Assert.Equal(DB.IAP.ToArray().Select(p => p.copy), shop.coins.Select(c => c.label_text.text));
         shop.OnPurchaseClicked(1);
-        var shamus = Find<GKSShamusDialogue>();
+        var shamus = WaitFor<GKSShamusDialogue>();
         Assert.True(RunUntil(() => shamus.CurrentLine?.id == DB.SHAMUSDATA[0].AppStoreError, 600));
         Assert.Equal(500, Inventory.Coins);
         AndroidInAppPurchaseManager.TestApprovesPurchases = true;

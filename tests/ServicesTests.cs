@@ -55,17 +55,11 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void DeveloperMenuOpensTheSaveEditorWhoseGodModeAndResetChangeTheSave()
+    public void SaveEditorsGodModeAndResetChangeTheSave()
     {
-        EngineHost.LoadScene("_1_WorldMap");
-        var menu = Object.FindObjectOfType<MainMenu>();
-        menu.DeveloperMode = true;
+        EngineHost.LoadScene("InGameDBFetching");
         EngineHost.Step();
-        Assert.True(menu.developerMenu.activeSelf);
-        PointerInput.Click(menu.developerMenu);
-        Assert.True(RunUntil(() => SceneIs("InGameDBFetching")));
         var editor = Object.FindObjectOfType<DebugDBAccess>();
-        EngineHost.Step();
 
         editor.GodMode();
         var saved = SavedFile();
@@ -168,8 +162,6 @@ public class ServicesTests : GameTest
     [Fact]
     public void ReturningToTheMapAwardsFirstBloodOnceAndSubmitsItToThePlatform()
     {
-        AchievementManager.Submitted.Clear();
-        TELROZOGoogleAnalithics.Calls.Clear();
         Host.Start();
         EngineHost.Step();
         Assert.True(AchievementManager.isReady);
@@ -224,7 +216,6 @@ public class ServicesTests : GameTest
     [Fact]
     public void RewardedVideoMutesTheGameAndAnswersItAndAdsFollowTheRemoveAdsEntitlement()
     {
-        AdUtils.Shown.Clear();
         Host.Start();
         EngineHost.Step();
         Assert.True(TELROZOSuperSonic.videos_available);
@@ -254,7 +245,6 @@ public class ServicesTests : GameTest
     [Fact]
     public void MenuScreensReachAnalytics()
     {
-        TELROZOGoogleAnalithics.Calls.Clear();
         EngineHost.LoadScene("_1_WorldMap");
         EngineHost.Step();
         PointerInput.Click(GameObject.Find("ButtonOptions"));
@@ -365,14 +355,13 @@ public class ServicesTests : GameTest
         var enemy = test.enemy_character.GetComponent<Renderer>();
         var effects = test.effects.transform;
         Assert.Equal(("GAF", true), (enemy.sortingLayerName, effects.GetChild(0).gameObject.activeSelf));
-        void Press(KeyCode key) { Input.SetKey(key, true); EngineHost.Step(); Input.SetKey(key, false); EngineHost.Step(); }
-        Press(KeyCode.L);
-        Press(KeyCode.S);
-        Press(KeyCode.E);
+        PressKey(KeyCode.L); EngineHost.Step();
+        PressKey(KeyCode.S); EngineHost.Step();
+        PressKey(KeyCode.E); EngineHost.Step();
         Assert.Equal(("GafOverlay", 1.2f, false, true), (enemy.sortingLayerName, test.enemy_character.transform.localScale.x, effects.GetChild(0).gameObject.activeSelf, effects.GetChild(1).gameObject.activeSelf));
-        Press(KeyCode.T);
+        PressKey(KeyCode.T); EngineHost.Step();
         Assert.True(RunUntil(() => EngineHost.Logs.Any(l => l.StartsWith("Warning: Triggered event running on frame")), 120));
-        Press(KeyCode.R);
+        PressKey(KeyCode.R); EngineHost.Step();
         EngineHost.Logs.Clear();
         EngineHost.Run(120);
         Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Warning: Triggered"));

@@ -12,22 +12,12 @@ public class WorldMapTests : GameTest
     static MainMenu Menu => Canvas.Find("_0_MenuScene").GetComponent<MainMenu>();
     static WMap Map => Canvas.Find("_1_WorldMap").GetComponent<WMap>();
     static WMapArea Node(int level) => GameObject.Find("Level_" + level).GetComponent<WMapArea>();
-    static void Press(string button, Transform under) => under.GetComponentsInChildren<Button>(true).First(b => b.name == button).onClick.Invoke();
-
-    /// <summary>The map scene as the player reaches it, on a save with this many stages unlocked.</summary>
-    static void OpenWorldMap(int stages, bool menu = true)
-    {
-        Inventory.StagesUnlocked = stages;
-        TELROZOLevel.load_main_menu = menu;
-        EngineHost.LoadScene("_1_WorldMap");
-        EngineHost.Run(5);
-    }
 
     [Fact]
     public void StartOnAFreshSavePlaysTheIntroThenLoadsTheFirstBattle()
     {
         OpenWorldMap(0);
-        Press("ButtonStart", Menu.transform);
+        Click(Menu, "ButtonStart");
         Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
         Assert.Equal(new[] { "Intro_Small.mp4" }, EngineHost.MoviesPlayed);
         Assert.Contains("_2_LoadScene", EngineHost.ScenesLoaded);
@@ -41,7 +31,7 @@ public class WorldMapTests : GameTest
         var (menu, map) = (Menu, Map);
         Assert.True(menu.gameObject.activeSelf);
         Assert.False(map.gameObject.activeSelf);
-        Press("ButtonStart", menu.transform);
+        Click(menu, "ButtonStart");
         Assert.True(RunUntil(() => map.gameObject.activeSelf));
         Assert.False(menu.gameObject.activeSelf);
         Assert.Equal(eBackButtonFocus.Map, BackButtonScanner.current_focus);
@@ -55,7 +45,7 @@ public class WorldMapTests : GameTest
         OpenWorldMap(0);
         foreach (var byClick in new[] { true, false })
         {
-            Press("ButtonCredits", Menu.transform);
+            Click(Menu, "ButtonCredits");
             EngineHost.Step();
             var credits = Object.FindObjectOfType<GSKCreditsScreen>();
             Assert.Equal(Canvas, credits.transform.parent.parent);
@@ -77,14 +67,14 @@ public class WorldMapTests : GameTest
         Menu.DeveloperMode = true;
         EngineHost.Step();
         Assert.True(Menu.developerMenu.activeSelf);
-        Menu.developerMenu.GetComponent<Button>().onClick.Invoke();
+        Click(Menu.developerMenu);
         Assert.True(RunUntil(() => SceneIs("InGameDBFetching"), 5));
     }
 
     static TELROZOSettingsWindow OpenOptions()
     {
         var open = Object.FindObjectsOfType<TELROZOSettingsWindow>();
-        Press("ButtonOptions", Menu.transform);
+        Click(Menu, "ButtonOptions");
         EngineHost.Step();
         return Object.FindObjectsOfType<TELROZOSettingsWindow>().Except(open).Single();
     }
@@ -101,7 +91,7 @@ public class WorldMapTests : GameTest
         Assert.Equal(0.3f, TELROZOAudioManager.GetVolume(eTELROZOAudioChannels.Ambient));
         Assert.Equal(0.6f, TELROZOAudioManager.GetVolume(eTELROZOAudioChannels.Hits));
         Assert.Equal(0.6f, TELROZOAudioManager.GetVolume(eTELROZOAudioChannels.Explosions));
-        Press("ButtonClose", options.transform);
+        Click(options, "ButtonClose");
         Assert.True(RunUntil(() => !options, 60));
         Assert.Equal(eBackButtonFocus.MainMenu, BackButtonScanner.current_focus);
 
@@ -119,12 +109,12 @@ public class WorldMapTests : GameTest
         int Shown() => options.button_positions[2].Buttons.Count(b => b.button_obj.gameObject.activeSelf);
         string Login() => options.login_text.GetComponent<TextMeshProUGUI>().text;
         Assert.Equal((4, "Login"), (Shown(), Login()));
-        Press("ButtonLoginOut", options.transform);
+        Click(options, "ButtonLoginOut");
         Assert.True(AchievementManager.isReady);
         Assert.Equal((5, "Logout"), (Shown(), Login()));
-        Press("ButtonAchievements", options.transform);
+        Click(options, "ButtonAchievements");
         Assert.Contains(EngineHost.Logs, l => l.StartsWith("Achievements:"));
-        Press("ButtonLoginOut", options.transform);
+        Click(options, "ButtonLoginOut");
         Assert.False(AchievementManager.isReady || Inventory.autoLoginGooglePlay);
         Assert.Equal((4, "Login"), (Shown(), Login()));
     }
@@ -133,7 +123,7 @@ public class WorldMapTests : GameTest
     public void ChoosingALanguageSavesItAndBackReturnsToTheMenuInThatLanguage()
     {
         OpenWorldMap(0);
-        Press("ButtonLanguage", OpenOptions().transform);
+        Click(OpenOptions(), "ButtonLanguage");
         Assert.True(RunUntil(() => SceneIs(WorldMapScene.Language), 90));
         EngineHost.Step();
         var screen = Object.FindObjectOfType<TELROZOLanguageScreen>();
@@ -161,9 +151,7 @@ public class WorldMapTests : GameTest
             EngineHost.QuitRequested = false;
             OpenWorldMap(3, menu);
             var window = options ? OpenOptions() : null;
-            Input.SetKey(KeyCode.Escape, true);
-            EngineHost.Step();
-            Input.SetKey(KeyCode.Escape, false);
+            PressKey(KeyCode.Escape);
             Assert.Equal(menu, EngineHost.QuitRequested);
             Assert.True(Menu.gameObject.activeSelf);
             Assert.False(Map.gameObject.activeSelf);
@@ -182,7 +170,7 @@ public class WorldMapTests : GameTest
         Assert.True(RunUntil(() => dimmer.color.a == 1, 60));
         foreach (var (w, left) in windows.Zip(new[] { 1, 0 }))
         {
-            Press("ButtonClose", w.transform);
+            Click(w, "ButtonClose");
             Assert.True(RunUntil(() => !w, 60));
             Assert.Equal(left, GKSModalBackground.popups_active);
             Assert.Equal(left == 0, RunUntil(() => dimmer.color.a == 0, 60));
@@ -208,7 +196,7 @@ public class WorldMapTests : GameTest
                 Assert.Equal(level == stages && level != 1, node.flag_animator.enabled && node.star_rating_sprite[0].activeSelf);
                 if (level == tavern) Assert.Equal(open && level <= stages, node.GetComponentInChildren<WMapTavern>().open_graphic.activeSelf);
                 if (open) continue;
-                node.GetComponent<Button>().onClick.Invoke();
+                Click(node.gameObject);
                 EngineHost.Step();
                 Assert.Equal((0, eBackButtonFocus.Map), (TELROZOLevel.selected_map, BackButtonScanner.current_focus));
             }
@@ -225,7 +213,7 @@ public class WorldMapTests : GameTest
     public void AnOpenStageSelectsTheLevelAndShowsTheLevelStartPopup()
     {
         OpenWorldMap(5, false);
-        Node(3).GetComponent<Button>().onClick.Invoke();
+        Click(Node(3).gameObject);
         EngineHost.Run(30);
         var popup = Object.FindObjectOfType<GKSSLevelStart>();
         Assert.Equal((3, 3), (TELROZOLevel.selected_map, TELROZOLevel.CurrentLevelInfo.ID));
