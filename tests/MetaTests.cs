@@ -53,23 +53,23 @@ public class MetaTests : GameTest
         Shown(tavern, 601);
         Assert.Equal(DB.DIALOGUE.ToArray().First(l => l.id == 600).Text, tavern.bubble.bubble_text.text);
         Assert.Equal(new[] { "An orc juice, please.", "Heard of any trouble?", "Just passing through." }, tavern.hero_responses_text.Select(t => t.text));
-        tavern.MakeChoice(0);
+        Click(tavern.hero_responses_obj[0].gameObject);
         Shown(tavern, 610);
         Assert.True(Inventory.HasAchievement(DBTypes.ACHIEVEMENTS.eID.Freshly_Squeezed_Orc_Juice));
-        tavern.ContinueSpeaking();
+        Click(tavern.continue_speaking_button);
         Shown(tavern, 612);
         Assert.Equal(new[] { true, true, false }, tavern.hero_responses_obj.Select(r => r.gameObject.activeSelf));
-        tavern.MakeChoice(0);
+        Click(tavern.hero_responses_obj[0].gameObject);
         // the bard's show is a rewarded video; its end awards the line's 500 coins in the reward popup
         Shown(tavern, 614);
         Assert.Contains("reward:DefaultRewardedVideo", AdUtils.Shown);
         Assert.Equal(500, Inventory.Coins);
         var popup = WaitFor<PopupMysteryGiftReceive>();
-        popup.OnCloseClicked();
+        Click(popup, "Close");
         Assert.True(RunUntil(() => !popup.gameObject.activeSelf));
         int ended = 0;
         tavern.OnDialogueEnded += (o, e) => ended++;
-        tavern.ContinueSpeaking();
+        Click(tavern.continue_speaking_button);
         Assert.True(RunUntil(() => !GKSTavern.tavern_open));
         Assert.True(tavern.HasEnded);
         Assert.Equal(1, ended);
@@ -90,9 +90,9 @@ public class MetaTests : GameTest
         tavern.SpeakNext();
         EngineHost.Run(30);
         Assert.Equal(601, tavern.CurrentLine.id);
-        tavern.MakeChoice(1);
+        Click(tavern.hero_responses_obj[1].gameObject);
         Shown(tavern, 621);
-        tavern.MakeChoice(0);
+        Click(tavern.hero_responses_obj[0].gameObject);
         Assert.True(tavern.HasEnded);
         Assert.Equal(eUDEAState.Idle, UDEA.State);
         Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
@@ -113,7 +113,7 @@ public class MetaTests : GameTest
         Assert.InRange(Inventory.MysteryTimer - GKSNTP.Instance.CurrentTime, DB.GAMEDATA[0].BonusBoxTimer - 2, DB.GAMEDATA[0].BonusBoxTimer);
         EngineHost.Run(2);
         Assert.Matches(@"^0(3:59:5\d|4:00:00)$", box.chest_text.text);
-        popup.OnCloseClicked();
+        Click(popup, "Close");
         Assert.False(popup.gameObject.activeSelf);
         Assert.True(PointerInput.Click(box.gameObject));
         EngineHost.Run(10);
@@ -153,7 +153,7 @@ public class MetaTests : GameTest
             data.Seti("qty", qty);
             var popup = PopupMysteryGiftReceive.SpawnInstance(data, false, false);
             Assert.True(popup.gameObject.activeSelf);
-            popup.OnCloseClicked();
+            Click(popup, "Close");
             Assert.False(popup.gameObject.activeSelf);
         }
         Inventory.LoadInventory();

@@ -48,6 +48,9 @@ static class Meta
         // three response slides, each with its text
         tavern.hero_responses_obj = Enumerable.Range(0, 3).Select(i => Host.UI<RectTransform>("Response" + i, tavern.hero_response_obj.transform)).ToArray();
         foreach (var slide in tavern.hero_responses_obj) Host.UI<TextMeshProUGUI>("Text", slide);
+        // a tap on a slide chooses its answer, one on the continue button speaks on
+        for (int i = 0; i < 3; i++) PersistentCall.On(tavern.hero_responses_obj[i].gameObject, tavern, nameof(tavern.MakeChoice), i);
+        PersistentCall.On(tavern.continue_speaking_button, tavern, nameof(tavern.ContinueSpeaking));
         tavern.top_level_modal.color = new Color(0, 0, 0, 0);
         tavern.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
         tavern.Focus = eBackButtonFocus.Undefined;
@@ -74,6 +77,7 @@ static class Meta
         // slot 0 the fallback, slot 1 the coin, then the spells by ID; one weapon picture a clip
         popup.all_item_sprites = new[] { "NONE", "COIN" }.Concat(DB.POWERUPS.ToArray().Select(p => p.ID)).Select(n => Resources.Load<Sprite>("PowerupIcons/" + n)).ToArray();
         popup.weapon_sprites = Host.Sprites("WeaponIcons/weapon_", 0, DB.WEAPONS.ToArray().Max(w => w.WeaponClipId));
+        PersistentCall.On(Host.Child("Close", popup.transform), popup, nameof(popup.OnCloseClicked));
     }
 
     [Prefab("Prefabs/HEquipSellPrefab")]
