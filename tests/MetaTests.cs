@@ -100,9 +100,9 @@ public class MetaTests : GameTest
     }
 
     [Fact]
-    public void MysteryGiftIsClaimedOnceTheTimerHasRunOutThenRefusedUntilItRunsOutAgain()
+    public void MysteryGiftIsClaimedOnceTheTimerHasRunOutAsksOnceForNotificationsThenRefusedUntilItRunsOutAgain()
     {
-        OpenMap(2);
+        OpenMap(2, 0, () => Inventory.Notifications = true);
         var box = WaitFor<TELROZOMysterboxSelect>();
         EngineHost.Run(2);
         Assert.Equal(DB.COPY.map_mysterygift.copy, box.chest_text.text);
@@ -113,6 +113,11 @@ public class MetaTests : GameTest
         Assert.InRange(Inventory.MysteryTimer - GKSNTP.Instance.CurrentTime, DB.GAMEDATA[0].BonusBoxTimer - 2, DB.GAMEDATA[0].BonusBoxTimer);
         EngineHost.Run(2);
         Assert.Matches(@"^0(3:59:5\d|4:00:00)$", box.chest_text.text);
+        // once it has come in, it asks for notifications; yes schedules the one sent on exit
+        Assert.True(RunUntil(() => AndroidDialog.Current != null, 120));
+        AndroidDialog.Current.Answer(AndroidDialogResult.YES);
+        EngineHost.Run(40);
+        Assert.True(GKSNTP.Instance.scheduleNotificationOnExit);
         Click(popup, "Close");
         Assert.False(popup.gameObject.activeSelf);
         Assert.True(PointerInput.Click(box.gameObject));
@@ -120,7 +125,17 @@ public class MetaTests : GameTest
         Assert.False(popup.gameObject.activeSelf);
         Assert.Equal((2500, 1), (Inventory.Coins, Inventory.GiftCount));
         Inventory.LoadInventory();
-        Assert.Equal((2500, 1), (Inventory.Coins, Inventory.GiftCount));
+        Assert.Equal((2500, 1, 1), (Inventory.Coins, Inventory.GiftCount, Inventory.NotificationPrompt));
+        // the prompt comes once more, the second of two
+        for (int i = 0; i < 8; i++)
+        {
+            Inventory.MysteryTimer = 0;
+            EngineHost.Run(2);
+            Assert.True(PointerInput.Click(box.gameObject));
+            EngineHost.Run(70);
+            Click(popup, "Close");
+        }
+        Assert.Equal(2, Inventory.NotificationPrompt);
     }
 
     [Fact]

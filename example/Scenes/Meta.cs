@@ -78,6 +78,8 @@ static class Meta
         popup.all_item_sprites = new[] { "NONE", "COIN" }.Concat(DB.POWERUPS.ToArray().Select(p => p.ID)).Select(n => Resources.Load<Sprite>("PowerupIcons/" + n)).ToArray();
         popup.weapon_sprites = Host.Sprites("WeaponIcons/weapon_", 0, DB.WEAPONS.ToArray().Max(w => w.WeaponClipId));
         PersistentCall.On(Host.Child("Close", popup.transform), popup, nameof(popup.OnCloseClicked));
+        // its opening clip asks for the notification permission once the popup has come in
+        ClipEvents.On(popup.gameObject.AddComponent<Animator>(), "", 1f, "RequestNotificationPermission");
     }
 
     [Prefab("Prefabs/HEquipSellPrefab")]
