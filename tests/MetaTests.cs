@@ -47,6 +47,9 @@ public class MetaTests : GameTest
     [Fact]
     public void TavernSpeaksInBubblesPaysForTheBardsShowAndTheClosedBarReturnsToTheMapWithTheNextStageOpen()
     {
+        // from the splash, which holds the video plug-in
+        Host.Start();
+        Assert.True(RunUntil(() => SceneIs("_1_WorldMap")));
         var map = OpenMap(2);
         var tavern = EnterTavern(2);
         Assert.Equal(3, Inventory.StagesUnlocked);
@@ -60,7 +63,8 @@ public class MetaTests : GameTest
         Shown(tavern, 612);
         Assert.Equal(new[] { true, true, false }, tavern.hero_responses_obj.Select(r => r.gameObject.activeSelf));
         Click(tavern.hero_responses_obj[0].gameObject);
-        // the bard's show is a rewarded video; its end awards the line's 500 coins in the reward popup
+        // the bard's show is a rewarded video, the game muted while it plays; its end awards the line's 500 coins in the reward popup
+        Assert.True(RunUntil(() => AudioListener.volume == 0f, 60));
         Shown(tavern, 614);
         Assert.Contains("reward:DefaultRewardedVideo", AdUtils.Shown);
         Assert.Equal(500, Inventory.Coins);

@@ -1,7 +1,8 @@
 // Stands in for the game's native ad service (AdUtils, reached over the Android bridge). Interstitials "show" at
 // once; a rewarded video plays to the end and answers the screen that registered last (the name passed to
 // loadInterstitialAdBetweenScreens) by message, as the native side did: rewardadgameoversuccess for the game-over
-// revive, rewardadsuccess for the double-coins video; the default placement raises the game's ad event instead.
+// revive, rewardadsuccess for the double-coins video; the default placement plays through the IronSource agent,
+// whose events TELROZOSuperSonic answers.
 // The remove-ads entitlement is never owned.
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,8 +46,8 @@ public static class AdUtils
     private static void PlayRewardVideo(string callback)
     {
         Shown.Add("reward:" + type);
-        // the default placement (the tavern's and Shamus' videos) answers through the game's ad event, as the video plug-in's closed event did
-        if (type == AdType.DefaultRewardedVideo) GameHook.Static("TELROZOEvents", "OnAdDisplayed");
+        // the default placement (the tavern's and Shamus' videos) is the video plug-in's
+        if (type == AdType.DefaultRewardedVideo) IronSource.Agent.showRewardedVideo();
         else GameHook.Send(receiver, callback, "ok");
     }
 }

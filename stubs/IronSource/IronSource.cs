@@ -19,7 +19,7 @@ public class IronSourceAgent
 
     public bool isRewardedVideoAvailable() { return AppKey != null; }
 
-    // Not called by the game itself (it shows videos through AdUtils); the host or a test plays one with it.
+    // AdUtils plays the default placement with it.
     public void showRewardedVideo(string placementName = "DefaultRewardedVideo")
     {
         if (!isRewardedVideoAvailable())
