@@ -178,6 +178,9 @@ public class PopupMysteryGiftReceive : MonoBehaviour, IBackButton
         {
             switch (data.String("reward").ToLower().Trim())
             {
+                case "stat":
+                    force_gift_type = eMysterygifts.PositiveStat;
+                    break;
                 case "coins":
                     force_gift_type = eMysterygifts.Coins;
                     force_item = data.Int("qty");

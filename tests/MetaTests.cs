@@ -104,7 +104,7 @@ public class MetaTests : GameTest
     }
 
     [Fact]
-    public void MysteryGiftIsClaimedOnceTheTimerHasRunOutAsksOnceForNotificationsThenRefusedUntilItRunsOutAgain()
+    public void MysteryGiftIsClaimedOnceTheTimerHasRunOutAsksOnceForNotificationsThenRefusedUntilItRunsOutAgainAndAStatRollGivesAStatPoint()
     {
         OpenMap(2, 0, () => Inventory.Notifications = true);
         var box = WaitFor<TELROZOMysterboxSelect>();
@@ -130,7 +130,9 @@ public class MetaTests : GameTest
         Assert.Equal((2500, 1), (Inventory.Coins, Inventory.GiftCount));
         Inventory.LoadInventory();
         Assert.Equal((2500, 1, 1), (Inventory.Coins, Inventory.GiftCount, Inventory.NotificationPrompt));
-        // the prompt comes once more, the second of two
+        // in the 50/50 tier a gift is coins or a stat point; the prompt comes once more, the second of two
+        Inventory.GiftCount = 500;
+        int stats = Inventory.LevelHP + Inventory.LevelAtt + Inventory.LevelDef;
         for (int i = 0; i < 8; i++)
         {
             Inventory.MysteryTimer = 0;
@@ -139,6 +141,9 @@ public class MetaTests : GameTest
             EngineHost.Run(70);
             Click(popup, "Close");
         }
+        int coin_gifts = (Inventory.Coins - 2500) / 2500;
+        Assert.InRange(coin_gifts, 0, 7);
+        Assert.True(Inventory.LevelHP + Inventory.LevelAtt + Inventory.LevelDef - stats >= 8 - coin_gifts);
         Assert.Equal(2, Inventory.NotificationPrompt);
     }
 
