@@ -61,7 +61,7 @@ public class ServicesTests : GameTest
         EngineHost.Step();
         var editor = Object.FindObjectOfType<DebugDBAccess>();
 
-        editor.GodMode();
+        Click(editor, "god_mode_button");
         var saved = SavedFile();
         Assert.Equal(500000, saved.GetFirstNodeOfType("Coins").Int("value"));
         var stats = saved.GetFirstNodeOfType("Stats");
@@ -90,12 +90,12 @@ public class ServicesTests : GameTest
         var editor = Object.FindObjectOfType<DebugDBAccess>();
         editor.username_input.text = " tester ";
         editor.SaveUserName();
-        editor.GetManyCoins();
+        Click(editor, "coins_button");
         Inventory.SelectedWeapon = "MACE";
         Inventory.SaveInventory();
         string uploaded = Inventory.inventory.ToString(true);
 
-        Object.FindObjectOfType<StoreDebugInfo>().SendInventory();
+        Click(editor, "send_save_button");
         var reply = new MBS.CML(string.Empty);
         reply.ParseFile(EngineHost.Logs.Last(l => l.StartsWith("Warning: [")).Substring(9));
         Assert.True(reply[0].Bool("success"));
@@ -131,7 +131,7 @@ public class ServicesTests : GameTest
         Inventory.SetLevelXP(5, 100);
         Inventory.SetLevelStars(5, 3);
         editor.stages_slider.value = 3;
-        editor.UnlockStages();
+        Click(editor, "stages_button");
         Assert.Equal((3, 50, 0, 0), (Inventory.StagesUnlocked, Inventory.LevelXP(2), Inventory.LevelXP(5), Inventory.LevelStars(5)));
 
         foreach (bool on in new[] { true, false })

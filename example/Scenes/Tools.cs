@@ -25,7 +25,13 @@ static class Tools
         foreach (var s in new[] { dba.att_slider, dba.def_slider, dba.hp_slider }) s.maxValue = 25;
         dba.fetch_button.onClick.AddListener(dba.FetchFromOnline);
         dba.backup_fetch_button.onClick.AddListener(dba.BackupCurrentAndFetch);
-        return new Component[] { dba, Host.Make<StoreDebugInfo>("StoreDebugInfo") };
+        var store = Host.Make<StoreDebugInfo>("StoreDebugInfo");
+        Button Tap(string name) => Host.Child(name, dba.transform).AddComponent<Button>();
+        Tap("god_mode_button").onClick.AddListener(dba.GodMode);
+        Tap("coins_button").onClick.AddListener(dba.GetManyCoins);
+        Tap("stages_button").onClick.AddListener(dba.UnlockStages);
+        Tap("send_save_button").onClick.AddListener(store.SendInventory);
+        return new Component[] { dba, store };
     }
 
     [Part("TileEditor")]
