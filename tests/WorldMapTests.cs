@@ -117,6 +117,17 @@ public class WorldMapTests : GameTest
         Click(options, "ButtonLoginOut");
         Assert.False(AchievementManager.isReady || Inventory.autoLoginGooglePlay);
         Assert.Equal((4, "Login"), (Shown(), Login()));
+
+        // the log-out, saved as the window closes, holds over the next start
+        Click(options, "ButtonClose");
+        Assert.True(RunUntil(() => !options, 60));
+        Restart();
+        Host.Start();
+        Assert.True(RunUntil(() => SceneIs("_1_WorldMap")));
+        EngineHost.Step();
+        options = OpenOptions();
+        Assert.False(AchievementManager.isReady);
+        Assert.Equal((4, "Login"), (Shown(), Login()));
     }
 
     [Fact]

@@ -7,16 +7,17 @@ using UnityEngine;
 
 internal static class GameHook
 {
-    // Calls the game's static method type.method(args); skipped when the type has a static Instance that is not there.
-    public static void Static(string typeName, string method, params object[] args)
+    // Calls the game's static method type.method(args) and returns what it returns; skipped (null) when the type has a
+    // static Instance that is not there.
+    public static object Static(string typeName, string method, params object[] args)
     {
         Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(x => x != null);
-        if (t == null) return;
+        if (t == null) return null;
         const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
         MemberInfo inst = (MemberInfo)t.GetField("Instance", all) ?? t.GetProperty("Instance", all);
         object i = inst is FieldInfo f ? f.GetValue(null) : (inst as PropertyInfo)?.GetValue(null);
-        if (inst != null && (i == null || (i is UnityEngine.Object o && o == null))) return;
-        t.GetMethod(method, all, args.Select(a => a.GetType()).ToArray())?.Invoke(null, args);
+        if (inst != null && (i == null || (i is UnityEngine.Object o && o == null))) return null;
+        return t.GetMethod(method, all, args.Select(a => a.GetType()).ToArray())?.Invoke(null, args);
     }
 
     // UnitySendMessage: the named object gets the message; if it is gone, the first live behaviour that has the method.
