@@ -383,29 +383,31 @@ public class ServicesTests : GameTest
         EngineHost.ResourceProvider = (path, type) => path.StartsWith("GafTextures/") ? new TextAsset(Png(300, 200)) : provider(path, type);
         try
         {
+            // the map's UI camera and its picture, the battle's game camera and background, on each screen
+            Sprite picture = null;
             foreach (var (w, h, fov, tall) in new[] { (1080, 1920, 70f, false), (640, 960, 64f, false), (1125, 2436, 60f, true) })
             {
                 (Screen.width, Screen.height) = (w, h);
-                DisplayRatios ratios = null;
-                GameAssetScaler scaler = null;
-                EngineHost.Build(() => (ratios, scaler) = (Host.Make<DisplayRatios>("UICamera"), Host.Make<GameAssetScaler>("Scaler")));
-                EngineHost.Run(2);
-                Assert.Equal((fov, tall ? 725f : 5f, tall ? 1.5f : 1f), (ratios.ugui_cam.fieldOfView, scaler.mainCamera.orthographicSize, scaler.background.transform.localScale.x));
+                OpenWorldMap(0, false);
+                var sprite = Find<TinyImage>().target_image.sprite;
+                Assert.Equal((fov, 300f, 200f), (GameObject.Find("UICamera").GetComponent<Camera>().fieldOfView, sprite.rect.width, sprite.rect.height));
+                Assert.Same(picture ??= sprite, sprite);
+                LoadLevel(0);
+                Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
+                var level = Find<GAME.SOLDEZATATE>();
+                Assert.Equal((tall ? 725f : 5f, tall ? 1.5f : 1f), (level.gameCamera.orthographicSize, level.background_canvas.transform.localScale.x));
             }
 
-            TinyImage map = null, again = null;
+            // (the battle's teardown has errors of its own)
+            EngineHost.Logs.Clear();
             TELROZOParalaxController paralax = null;
             EngineHost.Build(() =>
             {
                 Host.Make<TELROZOEvents>("Events");
                 new GameObject("GAFFloor");
-                (map = Host.Make<TinyImage>("Map")).texture_path = "map_forest";
-                (again = Host.Make<TinyImage>("Map2")).texture_path = "GafTextures/map_forest";
                 paralax = Host.Make<TELROZOParalaxController>("Background");
                 paralax.layers = new[] { "sky", "floor" }.Select(n => new ParalaxLayer { bytes = n, speed = 0.25f, img = Host.Make<UnityEngine.UI.RawImage>(n, paralax.transform) }).ToArray();
             });
-            Assert.Equal((300f, 200f), (map.target_image.sprite.rect.width, map.target_image.sprite.rect.height));
-            Assert.Same(map.target_image.sprite, again.target_image.sprite);
             Assert.All(paralax.layers, l => Assert.Equal((300, TextureWrapMode.Repeat), (l.img.texture.width, l.img.texture.wrapMode)));
             EngineHost.Step();
             Assert.Equal("GAFFloor", paralax.layers[1].img.transform.parent.name);

@@ -130,4 +130,15 @@ static class Battle
         floor.img = Host.Child("Floor", paralax.transform).AddComponent<RawImage>();
         paralax.layers = new[] { floor };
     }
+
+    // the fit to tall screens on the game camera: the camera, the battle background, the weakness and objective panels
+    [Part("_3_GameScene", Order = 1)]
+    static Component Display()
+    {
+        var level = Object.FindObjectOfType<GAME.SOLDEZATATE>();
+        var scaler = level.gameCamera.gameObject.AddComponent<GameAssetScaler>();
+        (scaler.mainCamera, scaler.background) = (level.gameCamera, level.background_canvas.gameObject);
+        (scaler.weaknesses, scaler.objectives) = (level.weaknesses.gameObject, level.objectives_obj.gameObject);
+        return scaler;
+    }
 }

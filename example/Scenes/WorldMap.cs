@@ -1,4 +1,4 @@
-// The `_1_WorldMap` scene (hub, modal dimmer, main menu, credits, map with its stage nodes), the options
+// The `_1_WorldMap` scene (hub, modal dimmer, UI camera, main menu, credits, map with its picture and stage nodes), the options
 // window prefab and the language scene: the objects the game's code looks up in them, blank placeholders.
 using System;
 using System.Linq;
@@ -19,6 +19,9 @@ public static class WorldMapScene
     static Component[] WorldMap()
     {
         var camera = Host.Make<Camera>("Main Camera");
+        // the canvases' camera, its view fitted to the screen's aspect
+        var ui_camera = Host.Make<Camera>("UICamera");
+        ui_camera.gameObject.AddComponent<DisplayRatios>().ugui_cam = ui_camera;
         var modal = Host.Make<GKSModalBackground>("ModalBackground");
         modal.gameObject.AddComponent<Image>();
         var audio = Host.Make<TELROZOAudioManager>("AudioManager");
@@ -47,6 +50,10 @@ public static class WorldMapScene
         map.overlay_canvas = overlay;
         map.map_content.SetParent(map.scroll_rect.transform, false);
         map.grid.transform.SetParent(map.map_content, false);
+        // the map's picture, decoded from its bytes under the stage nodes
+        var picture = Host.UI<TinyImage>("MapPicture", map.map_content);
+        picture.texture_path = "world_map";
+        picture.transform.SetAsFirstSibling();
         map.button_back.gameObject.AddComponent<Button>().onClick.AddListener(map.ShowMainMenu);
         map.button_weapons.gameObject.AddComponent<Button>().onClick.AddListener(map.ShowArmourEquipSscreen);
         for (int level = 0; level < DB.LEVEL_DATA.Length; level++) Node(map, level);
