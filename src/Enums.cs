@@ -126,15 +126,15 @@ public enum eUDEAState
     Active
 }
 
-/// <summary> Parsed by name from the level data's objectives. </summary>
+/// <summary> Parsed by name from the level data's objectives; the first four in the order of GoalPreview.goal_labels. </summary>
 public enum LevelObjectiveTypes
 {
-    CLEAR,
-    COLLECT,
-    MAXKILLS,
     MINKILLS,
-    MINMOVES,
-    MINTILES
+    CLEAR,
+    MINTILES,
+    MAXKILLS,
+    COLLECT,
+    MINMOVES
 }
 
 /// <summary> Dialogue events passed to Speak(int) in place of a line id; -1 ends the conversation. </summary>

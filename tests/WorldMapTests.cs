@@ -213,14 +213,15 @@ public class WorldMapTests : GameTest
     public void AnOpenStageSelectsTheLevelAndShowsTheLevelStartPopup()
     {
         OpenWorldMap(5, false);
-        Click(Node(3).gameObject);
+        Click(Node(4).gameObject);
         EngineHost.Run(30);
         var popup = Object.FindObjectOfType<GKSSLevelStart>();
-        Assert.Equal((3, 3), (TELROZOLevel.selected_map, TELROZOLevel.CurrentLevelInfo.ID));
+        Assert.Equal((4, 4), (TELROZOLevel.selected_map, TELROZOLevel.CurrentLevelInfo.ID));
         Assert.Equal(eTELROZOLevelNames._3_GameScene, TELROZOLevelLoader.level_to_load);
         Assert.Equal(eBackButtonFocus.LevelStart, BackButtonScanner.current_focus);
         Assert.Equal(UIPanelSlide.eSlideState.Stay, popup.parchment_animator.CurrentState);
-        Assert.Equal(string.Format(DB.COPY.level_start_title.copy, 4), popup.title_text.text);
+        Assert.Equal(string.Format(DB.COPY.level_start_title.copy, 5), popup.title_text.text);
+        Assert.Equal(new[] { "Collect 15", "Defeat max 2" }, popup.goals_parent.GetComponentsInChildren<GoalPreview>().Select(g => g.goal_text.text));
     }
 
     [Fact]
