@@ -20,6 +20,7 @@ public class HEquipSell : MonoBehaviour, IBackButton
 	int page_to_show;
 
     public eBackButtonFocus Focus;
+    private eBackButtonFocus PreviousFocus;
 	
 	/* This can be called to spawn a new sell window into the game scene */
 	
@@ -66,12 +67,14 @@ public class HEquipSell : MonoBehaviour, IBackButton
     private void DestroyWindow()
     {
         UnregisterBackButton();
+        BackButtonScanner.current_focus = PreviousFocus;
         slider.onFinshSlideOut -= DestroyWindow;
         Destroy(this.gameObject);
     }
 
 	// Use this for initialization
 	void Start () {
+		PreviousFocus = BackButtonScanner.current_focus;
 		BackButtonScanner.current_focus = Focus;
 		RegisterBackButton();
 		slider.onFinshSlideOut += DestroyWindow;

@@ -445,7 +445,8 @@ public class HPowerup : MonoBehaviour, IBackButton
 
         // A new slot is taken only while fewer than four are filled; when all are full nothing is
         // bought.
-        if (target_slot < 0 && SelectableSlot < 3)
+        bool new_slot = target_slot < 0;
+        if (new_slot && SelectableSlot < 3)
         {
             target_slot = ++SelectableSlot;
         }
@@ -453,9 +454,8 @@ public class HPowerup : MonoBehaviour, IBackButton
 
             if (!Inventory.PayOrDoIAP(GKSExtentionPOWERUPS.Cost(p)))
             {
-                // When payment fails the slot counter is stepped back, so the reserved slot is
-                // given up.
-                SelectableSlot--;
+                // When payment fails a slot reserved by this buy is given up.
+                if (new_slot) SelectableSlot--;
                 GKSGoogleAnalithics.CreateIAPEvent(eGALabels.From_Powerup_NAME, 1, p.ID);
                 return;
             }
