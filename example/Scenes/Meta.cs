@@ -20,19 +20,31 @@ static class Meta
         var box = Host.UI<TELROZOMysterboxSelect>("MysteryBox", GameObject.Find(eTELROZOLevelNames._1_WorldMap.ToString()).transform);
         box.mb = Host.Make<UIMysteryBoxReveal>("Reveal", box.transform);
 
-        // the armoury: four weapon cards under the item area, its two mode tabs
+        // the armoury: four weapon cards under the item area, each with its buy, equip, take-off, upgrade and sell
+        // buttons; its two mode tabs; the pages' back and continue buttons
         var armoury = Host.UI<HEquipment>(eTELROZOLevelNames.Config_0_WeaponEquip.ToString(), stores.transform);
         armoury.Focus = eBackButtonFocus.Undefined;
         armoury.items = Enumerable.Range(0, 4).Select(i => Host.UI<HEquipmentItem>("Item" + i, armoury.itemParent.transform)).ToArray();
+        foreach (var card in armoury.items)
+        {
+            PersistentCall.On(card.buy_obj, card, "OnBuyClicked");
+            PersistentCall.On(card.equip_button.gameObject, card, "OnEquip");
+            PersistentCall.On(card.unequip_button.gameObject, card, "OnUnequip");
+            PersistentCall.On(card.upgrade_button.gameObject, card, "OnUpgradeClicked");
+            PersistentCall.On(card.sell_button_obj, card, "OnSellClicked");
+        }
         armoury.weapon_icons = Host.Sprites("WeaponIcons/weapon_", 0, DB.WEAPONS.ToArray().Max(w => w.WeaponClipId) + 1);
         armoury.equip_button = Host.UI<UIEquipUpgradeSelect>("EquipTab", armoury.transform);
         armoury.upgrade_button = Host.UI<UIEquipUpgradeSelect>("UpgradeTab", armoury.transform);
         (armoury.equip_button.mode, armoury.upgrade_button.mode) = (eEquipmentMode.Equip, eEquipmentMode.Upgrade);
         (armoury.equip_button.partner, armoury.upgrade_button.partner) = (armoury.upgrade_button, armoury.equip_button);
+        foreach (var tab in new[] { armoury.equip_button, armoury.upgrade_button }) PersistentCall.On(tab.gameObject, tab, "OnClicked");
+        Host.Wire(armoury.pagination);
 
         var level_start = Host.UI<GKSSLevelStart>(eTELROZOLevelNames.PopupLevelStart.ToString(), stores.transform);
         level_start.parchment_animator = Host.UI<UIPanelSlide>("Parchment", level_start.transform);
         level_start.parchment_animator.start_hidden = true;
+        PersistentCall.On(Host.Child("ToBattle", level_start.parchment_animator.transform), level_start, "OnToBattle");
 
         var fade = Host.UI<UIFastFadeToScene>("FastFade", stores.transform);
         return new Component[] { pool, stores, armoury, level_start, fade };
@@ -81,6 +93,8 @@ static class Meta
     {
         sell.Focus = eBackButtonFocus.Background;
         sell.slider = HiddenSlide(sell);
+        PersistentCall.On(Host.Child("Sell", sell.transform), sell, "SellWeapon");
+        PersistentCall.On(Host.Child("Close", sell.transform), sell, "CloseWindow");
     }
 
     // a panel's RectTransform and its slide, hidden at first
@@ -97,15 +111,19 @@ static class Meta
     {
         shop.gameObject.AddComponent<RectTransform>();
         shop.Focus = eBackButtonFocus.Undefined;
+        // a loadout slot's tap takes its spell off; the pages' back and continue buttons
         shop.elements_prefab = Host.MakePrefab<UIPowerupElement>("PowerupElement");
+        PersistentCall.On(shop.elements_prefab.gameObject, shop.elements_prefab, "OnClicked");
+        Host.Wire(shop.pagination);
         shop.powerup_icons = Host.UI<UIPowerupIcons>("Icons", shop.transform);
         shop.powerup_item_parent.name = "ItemArea";
         // saved inactive: the map activates the copy it spawns, whose Awake then hides it on the map
         shop.gameObject.SetActive(false);
     }
 
+    // its button buys one (a button comes with its RectTransform)
     [Prefab("Prefabs/PowerupSelectPrefab")]
-    static void PowerupSelect(SSPowerupSelect item) => item.gameObject.AddComponent<RectTransform>();
+    static void PowerupSelect(SSPowerupSelect item) => PersistentCall.On(item.gameObject, item, "Equip");
 
     [Prefab("Prefabs/LevelStartGoalPrefab")]
     static void Goal(GoalPreview goal) => goal.gameObject.AddComponent<RectTransform>();
@@ -113,15 +131,18 @@ static class Meta
     [Prefab("Prefabs/GKSIAP")]
     static void CoinShop(GKSIAP shop)
     {
-        shop.Focus = eBackButtonFocus.Background;
+        // a popup's focus: the screens it opens over (the armoury, the magic shop, the game over) keep theirs
+        shop.Focus = eBackButtonFocus.MysteryGiftPopup;
         shop.slider = HiddenSlide(shop);
-        shop.close_button.gameObject.AddComponent<TELROZOSheetAudio>();
+        PersistentCall.On(shop.close_button.gameObject, shop, "OnCloseClicked");
+        shop.close_button.gameObject.AddComponent<TELROZOSheetAudio>().clip_id = "QUIT";
         // one offer a coin pack, each with its button
         shop.coins = DB.IAP.ToArray().Select(p => new GKSIAPDATA()).ToArray();
         for (int i = 0; i < shop.coins.Length; i++)
         {
             var offer = Host.UI<Button>("Pack" + i, shop.transform);
             Host.Wire(shop.coins[i], offer.gameObject);
+            PersistentCall.On(offer.gameObject, shop, "OnPurchaseClicked", i);
         }
     }
 }

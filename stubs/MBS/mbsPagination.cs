@@ -2,6 +2,7 @@
 // whose clicks (or a tab's SelectPage message) call the game's handlers.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace MBS
 {
@@ -20,6 +21,18 @@ namespace MBS
         public bool show_back_button { set { if (back_button != null) back_button.SetActive(value); } }
 
         public bool show_continue_button { set { if (continue_button != null) continue_button.SetActive(value); } }
+
+        // The plug-in's prefab gives its back and continue buttons these clicks.
+        void Awake()
+        {
+            Clicks(back_button, OnBackClicked);
+            Clicks(continue_button, OnContinueClicked);
+        }
+
+        static void Clicks(GameObject button, UnityEngine.Events.UnityAction call)
+        {
+            if (button != null) (button.GetComponent<Button>() ?? button.AddComponent<Button>()).onClick.AddListener(call);
+        }
 
         public void __createTabs(int count) { page_count = Math.Max(0, count); }
 
