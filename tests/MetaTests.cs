@@ -171,25 +171,33 @@ public class MetaTests : GameTest
         var map = OpenMap(3, 8000, () => { Inventory.Level = 3; Inventory.Weapons.Seti("RUSTYSWORD", 3); Inventory.ShamusFirstLvlUp = false; });
         Click(map.button_weapons.gameObject);
         var armoury = WaitFor<HEquipment>();
-        Card("MACE").OnBuyClicked();
+        Click(Card("MACE").buy_obj);
         Assert.Equal((500, 1), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
         Assert.Equal("MACE", HEquipment.equipped_weapon.ID);
-        // RUSTYSWORD at level 3 sells for 500 + 4600 / 2
-        Card("RUSTYSWORD").OnSellClicked();
-        WaitFor<HEquipSell>().SellWeapon();
+        // the sell window closed, then a sale: RUSTYSWORD at level 3 sells for 500 + 4600 / 2; the back key is the armoury's again
+        Click(Card("RUSTYSWORD").sell_button_obj);
+        var sell = WaitFor<HEquipSell>();
+        Click(sell, "Close");
+        Assert.True(RunUntil(() => !sell));
+        Click(Card("RUSTYSWORD").sell_button_obj);
+        Click(sell = WaitFor<HEquipSell>(), "Sell");
         Assert.Equal((3300, 0), (Inventory.Coins, Inventory.Weapons.Int("RUSTYSWORD")));
-        armoury.upgrade_button.OnClicked();
+        Assert.True(RunUntil(() => !sell));
+        Assert.Equal(armoury.Focus, BackButtonScanner.current_focus);
+        Click(armoury.upgrade_button.gameObject);
         Assert.Equal(eEquipmentMode.Upgrade, armoury.state);
-        Card("MACE").OnUpgradeClicked();
+        Click(Card("MACE").upgrade_button.gameObject);
         Assert.Equal((950, 2), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
-        Card("MACE").OnUpgradeClicked();
+        Click(Card("MACE").upgrade_button.gameObject);
         Assert.Equal((950, 2), (Inventory.Coins, Inventory.Weapons.Int("MACE")));
-        WaitFor<GKSIAP>().OnCloseClicked();
-        armoury.equip_button.OnClicked();
-        Card("MACE").OnUnequip();
+        var shop = WaitFor<GKSIAP>();
+        Assert.True(PointerInput.Click(shop.close_button.gameObject));
+        Assert.True(RunUntil(() => !shop));
+        Click(armoury.equip_button.gameObject);
+        Click(Card("MACE").unequip_button.gameObject);
         Assert.Equal("FISTS", HEquipment.equipped_weapon.ID);
-        Card("MACE").OnEquip();
-        armoury.pagination.OnBackClicked();
+        Click(Card("MACE").equip_button.gameObject);
+        Click(armoury.pagination.back_button);
         Assert.True(RunUntil(() => EngineHost.ScenesLoaded.Count == 3 && SceneIs("_1_WorldMap")));
         Inventory.LoadInventory();
         Assert.Equal(("MACE", 2, 950), (Inventory.SelectedWeapon, Inventory.Weapons.Int("MACE"), Inventory.Coins));
@@ -221,48 +229,66 @@ public class MetaTests : GameTest
     }
 
     [Fact]
-    public void MagicShopBuysSpellsIntoTheSlotsAndContinueSavesThemAndLeavesForTheBattle()
+    public void MagicShopBuysSpellsIntoTheSlotsTakesThemOffAndContinueSavesThemAndLeavesForTheBattle()
     {
-        OpenMap(3, 6000, () => { Inventory.Add("Powerups", 1, "FIREBALLSTORM"); Inventory.Add("Powerups", 1, "BLIZZARD"); Inventory.Stock.Seti("FREEZE", 2); Inventory.ShamusPowerupGuidance = 4; });
+        OpenMap(3, 6000, () => { foreach (var p in new[] { "FIREBALLSTORM", "BLIZZARD", "ACIDRAIN" }) Inventory.Add("Powerups", 1, p); Inventory.Stock.Seti("FREEZE", 2); Inventory.ShamusPowerupGuidance = 4; });
         Click(WaitFor<WMapArea>(a => a.level == 1).gameObject);
         var start = WaitFor<GKSSLevelStart>();
         Assert.True(RunUntil(() => start.parchment_animator.CurrentState == UIPanelSlide.eSlideState.Stay));
-        start.OnToBattle();
+        Click(start, "ToBattle");
         var shop = WaitFor<HPowerup>(h => h.gameObject.activeInHierarchy && h.powerup_item_view[0].powerup != null);
-        var items = shop.powerup_item_view.Where(v => v.gameObject.activeSelf).ToArray();
-        Assert.Equal(new[] { "BLIZZARD", "FIREBALLSTORM" }, items.Select(v => v.powerup.ID));
-        items[1].Equip();
-        items[1].Equip();
-        items[0].Equip();
+        var items = shop.powerup_item_view.Where(v => v.gameObject.activeSelf).ToDictionary(v => v.powerup.ID, v => v.gameObject);
+        Assert.Equal(new[] { "ACIDRAIN", "BLIZZARD", "FIREBALLSTORM" }, items.Keys);
+        foreach (var p in new[] { "FIREBALLSTORM", "FIREBALLSTORM", "BLIZZARD" }) Click(items[p]);
         Assert.Equal(0, Inventory.Coins);
         Assert.Equal((2, 1), (Inventory.GetPowerupStock("FIREBALLSTORM"), Inventory.GetPowerupStock("BLIZZARD")));
-        items[0].Equip();
+        // short of coins a spell already in a slot opens the coin shop and takes no slot: the next paid spell gets a new one
+        Click(items["BLIZZARD"]);
         Assert.NotNull(WaitFor<GKSIAP>());
-        shop.pagination.OnContinueClicked();
+        Inventory.Coins = 2000;
+        Click(items["ACIDRAIN"]);
+        Assert.Equal((1, 1), (Inventory.GetPowerupStock("BLIZZARD"), Inventory.GetPowerupStock("ACIDRAIN")));
+        // the first slot's tap takes its spell off, the others move up
+        Click(shop, "PowerupElement0");
+        Click(shop.pagination.continue_button);
         Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
-        Assert.Equal(new[] { "FIREBALLSTORM", "BLIZZARD" }, HPowerup.LoadPowerupsFromInventory().Select(p => p.ID));
-        Assert.Equal(0, Inventory.GetPowerupStock("FREEZE"));
+        Assert.Equal(new[] { "BLIZZARD", "ACIDRAIN" }, HPowerup.LoadPowerupsFromInventory().Select(p => p.ID));
+        Assert.Equal((0, 0), (Inventory.GetPowerupStock("FIREBALLSTORM"), Inventory.GetPowerupStock("FREEZE")));
     }
 
     [Fact]
-    public void CoinShopListsThePacksAnUnpaidPurchaseAddsNoCoinsAndSaysSoAPaidOneAddsThePacksCoins()
+    public void CoinShopOverTheGameOverListsThePacksAnUnpaidPurchaseSaysSoTheBackKeyClosesOnlyTheShopAPaidOneAddsThePacksCoins()
     {
-        OpenMap(2, 1000);
+        // a battle reached from the map, whose character pool lends the shop its guide
+        OpenWorldMap(1);
+        LoadLevel(0);
+        Assert.True(RunUntil(() => SceneIs("_3_GameScene")));
+        EngineHost.Run(60);
         GKSIAPAndroid.init();
-        Assert.True(Inventory.PayOrDoIAP(500));
-        Assert.False(Inventory.PayOrDoIAP(2000));
-        Assert.Equal(500, Inventory.Coins);
+        Inventory.Coins = 5;
+        TELROZOCharacterHero.currentHeroHealth = 0;
+        TELROZOEvents.OnHeroDied();
+        var over = WaitFor<TELROZOLevelGameOver>();
+        Click(over, "ReviveCoins");
         var shop = WaitFor<GKSIAP>();
         EngineHost.Run(2);
         Assert.Equal(DB.IAP.ToArray().Select(p => p.copy), shop.coins.Select(c => c.label_text.text));
-        shop.OnPurchaseClicked(1);
+        Click(shop, "Pack1");
         var shamus = WaitFor<GKSShamusDialogue>();
         Assert.True(RunUntil(() => shamus.CurrentLine?.id == DB.SHAMUSDATA[0].AppStoreError, 600));
-        Assert.Equal(500, Inventory.Coins);
+        Assert.Equal(5, Inventory.Coins);
+        PressKey(KeyCode.Escape);
+        Assert.True(RunUntil(() => !shop, 120));
+        EngineHost.Run(60);
+        Assert.True(over && SceneIs("_3_GameScene"));
+        Assert.Equal(over.Focus, BackButtonScanner.current_focus);
         AndroidInAppPurchaseManager.TestApprovesPurchases = true;
-        shop.OnPurchaseClicked(1);
+        Click(over, "ReviveCoins");
+        shop = WaitFor<GKSIAP>();
+        EngineHost.Run(2);
+        Click(shop, "Pack1");
         Assert.True(RunUntil(() => !shop, 1200));
         Inventory.LoadInventory();
-        Assert.Equal(500 + DB.IAP[1].reward, Inventory.Coins);
+        Assert.Equal(5 + DB.IAP[1].reward, Inventory.Coins);
     }
 }
