@@ -11,7 +11,8 @@ public enum eBackButtonFocus
     LevelStart,
     GamePlay,
     MysteryGiftPopup,
-    Credits
+    Credits,
+    CoinShop
 }
 
 /// <summary> Marks a screen that answers the back button. </summary>

@@ -180,6 +180,7 @@ public class PopupMysteryGiftReceive : MonoBehaviour, IBackButton
             {
                 case "stat":
                     force_gift_type = eMysterygifts.PositiveStat;
+                    stat_upgrades = data.Int("qty");
                     break;
                 case "coins":
                     force_gift_type = eMysterygifts.Coins;

@@ -137,8 +137,8 @@ static class Meta
     [Prefab("Prefabs/GKSIAP")]
     static void CoinShop(GKSIAP shop)
     {
-        // a popup's focus: the screens it opens over (the armoury, the magic shop, the game over) keep theirs
-        shop.Focus = eBackButtonFocus.MysteryGiftPopup;
+        // a focus of its own: the screens it opens over (the armoury, the magic shop, the game over) keep theirs
+        shop.Focus = eBackButtonFocus.CoinShop;
         shop.slider = HiddenSlide(shop);
         PersistentCall.On(shop.close_button.gameObject, shop, "OnCloseClicked");
         shop.close_button.gameObject.AddComponent<TELROZOSheetAudio>().clip_id = "QUIT";
