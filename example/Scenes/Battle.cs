@@ -123,6 +123,14 @@ static class Battle
         Rig(enemy, attacks, "effect");
     }
 
+    /// <summary>An enemy's special shot: a UI object, and so is its graphic.</summary>
+    [Prefab("EnemyProjectile")]
+    static void EnemyProjectile(GKSEnemyProjectile projectile)
+    {
+        projectile.gameObject.AddComponent<RectTransform>();
+        projectile.graphic.gameObject.AddComponent<RectTransform>();
+    }
+
     [Prefab("Backgrounds/Forest"), Prefab("Backgrounds/Tavern"), Prefab("Backgrounds/Plains"), Prefab("Backgrounds/Mountains"), Prefab("Backgrounds/Castle")]
     static void Background(TELROZOParalaxController paralax)
     {
