@@ -332,9 +332,9 @@ public class TELROZOCharacterEnemy : TELROZOCharacterBase {
 		if (this.state.CompareState (a_enemyState) && a_enemyState != eAnimationState.Hit && a_enemyState != eAnimationState.Idle) {
 			return;
 		}
-		// Once in Special or SpecialAlt no other state can be set here, so a special attack cannot
+		// Once in Special or SpecialAlt only the walk back can be set here, so a special attack cannot
 		// be cut short by a hit or death animation.
-		if (this.state.CompareState (eAnimationState.Special) || this.state.CompareState (eAnimationState.SpecialAlt)) {
+		if ((this.state.CompareState (eAnimationState.Special) || this.state.CompareState (eAnimationState.SpecialAlt)) && a_enemyState != eAnimationState.Walk) {
 			return;
 		}
 		// BADKNIGHT picks one of two death animations at random, each about half the time.

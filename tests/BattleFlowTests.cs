@@ -285,6 +285,32 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
+    public void TheYetisSpecialThrowsIceOnTheBoardThenItWalksBackAndChainsAreTakenAgain()
+    {
+        Inventory.LoadInventory();
+        Inventory.LevelHP = 100; // outlasts the nuke and the blows of two waves
+        Inventory.LevelAtt = 2;  // the yeti lives to its fourth attack, its special
+        EnterBattle(5);
+        GKSEnemyProjectile shot = null;
+        for (int i = 0; i < 30 && shot == null; i++)
+        {
+            DragAChain();
+            Assert.True(Play(() => (shot = Find<GKSEnemyProjectile>()) != null || Ready, 1500));
+        }
+        var yeti = TELROZOLevel.currentWaveEnemies.Single(e => e.enemyType == DB.ENEMIES.YETI);
+        Assert.True(yeti.performing_special_move);
+        Assert.True(Play(() => shot == null, 300)); // it lands
+        Assert.Equal(ENEMIES.eSpecialAttacks.ICE, shot.target_tile.InfectionType);
+        Assert.True(Play(() => Ready && TELROZOCharacterEnemy.standing_idle, 600));
+        Assert.True(yeti.state.CompareState(eAnimationState.Idle));
+        Assert.InRange(yeti.transform.position.x - yeti.startPosition.x, -5f, 5f); // back home
+        int moves = TELROZOLevel.RemainingMoves;
+        DragAChain();
+        Assert.True(Play(() => Ready, 1500));
+        Assert.Equal(moves - 1, TELROZOLevel.RemainingMoves);
+    }
+
+    [Fact]
     public void AKillScoresHealthAndOverkillAndClearingAWaveTargetsTheNextThenNone()
     {
         Inventory.LoadInventory();
