@@ -116,10 +116,13 @@ static class Battle
      Prefab("Enemies/enemy-dragon/enemy-dragon")]
     static void Enemy(TELROZOCharacterEnemy enemy)
     {
-        // the attack sequences hold the type's attackFrames
+        // the attack sequences hold the type's attackFrames: Attack its own blows (the first frame and those
+        // close after it, as the dragon's three), Special and SpecialAlt the frames further on (else the Attack's)
         var type = DB.ENEMIES.ToArray().First(e => e.Prefab.EndsWith("/" + enemy.name));
-        uint last = type.attackFrames.Length > 0 ? (uint)type.attackFrames.Max() + 10 : 30;
-        var attacks = new[] { "Attack", "Special", "SpecialAlt" }.Select(a => new GAFSequence(a, 1, last));
+        var frames = type.attackFrames.Select(f => (uint)f).DefaultIfEmpty(20u).ToArray();
+        int own = 1 + frames.Skip(1).TakeWhile((f, i) => f - frames[i] < 100).Count();
+        uint attack_end = frames[own - 1] + 10, last = frames[^1] + 10, special_start = own < frames.Length ? attack_end + 1 : 1;
+        var attacks = new[] { new GAFSequence("Attack", 1, attack_end), new GAFSequence("Special", special_start, last), new GAFSequence("SpecialAlt", special_start, last) };
         Rig(enemy, attacks, "effect");
     }
 
