@@ -516,6 +516,10 @@ public class TELROZOCharacterHero : MonoBehaviour {
     // Death is checked on every call, even with zero damage; it blocks the next wave and reads
     // enemyToHit for the achievement, so enemyToHit must be set before the hero can be hurt.
     if(0 >= currentHeroHealth) {
+      // the blows after the one that killed (an attack of several frames) count no other death
+      if(char_base.state.CompareState(eAnimationState.Die)) {
+        return;
+      }
       m_canRunToNextWave = false;
       
       Inventory.Deaths++;

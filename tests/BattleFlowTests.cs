@@ -311,6 +311,36 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
+    public void AFireImpStrikesOnceAndTheDragonsBlowsOnTheFallenHeroCountOneDeath()
+    {
+        Inventory.LoadInventory();
+        Inventory.LevelHP = 28;  // health 90: an imp's blow, then the dragon's second blow of three kills
+        Inventory.LevelAtt = 10; // the imps fall in a few turns and the dragon comes on
+        EnterBattle(6);
+        int deaths = Inventory.Deaths, health = TELROZOCharacterHero.currentHeroHealth;
+        var blows = new List<int>();
+        var imp_blows = new List<int>();
+        bool Blows()
+        {
+            if (TELROZOCharacterHero.currentHeroHealth != health) blows.Add(health - (health = TELROZOCharacterHero.currentHeroHealth));
+            return false;
+        }
+        // the turns the hero lives through: before the dragon comes on, one imp attacks (the others are struck down first)
+        for (int turn = 0; turn < 20; turn++)
+        {
+            blows.Clear();
+            DragAChain();
+            Assert.True(Play(() => Blows() || Ready || Find<TELROZOLevelGameOver>() != null, 1500));
+            if (health == 0) break;
+            imp_blows.AddRange(blows);
+        }
+        Assert.Equal(new[] { 15 }, imp_blows); // one blow
+        Assert.True(Play(() => Blows() || Find<TELROZOLevelGameOver>() != null && TELROZOCharacterEnemy.standing_idle, 900));
+        Assert.Equal(new[] { 40, 35 }, blows); // the dragon's third blow falls on the fallen hero
+        Assert.Equal(deaths + 1, Inventory.Deaths);
+    }
+
+    [Fact]
     public void AKillScoresHealthAndOverkillAndClearingAWaveTargetsTheNextThenNone()
     {
         Inventory.LoadInventory();
