@@ -168,8 +168,12 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void PauseStopsTimeKeepsTheVolumesResumesOnBackAndQuitsThroughTheLoaderToTheMap()
+    public void PauseStopsTimeKeepsTheVolumesResumesOnBackAndQuitsThroughTheLoaderToTheMapSubmittingAReplaysAchievement()
     {
+        Host.Start();
+        EngineHost.Step(); // the splash signs in to the achievements platform
+        Inventory.LoadInventory();
+        Inventory.SetLevelPlayed(1); // played before: this battle is a replay
         EnterBattle(1, false);
         var button = Find<PauseButton>().button.gameObject;
         Click(button);
@@ -193,6 +197,11 @@ public class BattleFlowTests : GameTest
         Click(Find<TELROZOPauseWindow>().transform.Find("QuitToMap").gameObject);
         Assert.True(RunUntil(() => SceneIs("_1_WorldMap"), 600));
         Assert.Contains("_2_LoadScene", EngineHost.ScenesLoaded);
+        // the battle's teardown awards the replay's achievement, reports and submits it, and raises no error
+        Assert.True(Inventory.HasAchievement(ACHIEVEMENTS.eID.Flash_Back));
+        Assert.Equal(new[] { "gks_achievement_flash_back" }, AchievementManager.Submitted);
+        Assert.Equal(new object[] { ACHIEVEMENTS.eID.Flash_Back }, TELROZOGoogleAnalithics.Calls.Where(c => c.method == "CreateAchievementEvent").Select(c => c.args[0]));
+        Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Error"));
     }
 
     [Fact]

@@ -9,10 +9,14 @@ using UnityEngine.UI;
 
 static class Battle
 {
+    // the scene's event hub, made after every other part (Order 2: after BattleFlow's, Order 1): the
+    // unload destroys it last, so that the level, the board and the scrolls still find it in their OnDestroy
+    [Part("_3_GameScene", Order = 2)]
+    static Component Hub() => Host.Hub("Events");
+
     [Part("_3_GameScene")]
     static IEnumerable<Component> Scene()
     {
-        var events = Host.Hub("Events");
         var overlay = Host.UI<Canvas>("OverlayCanvas");
         Host.UI<Transform>("Interface", overlay.transform);
         Host.UI<Transform>("PreGamePopups", overlay.transform);
@@ -46,7 +50,7 @@ static class Battle
         board.tile_audio = Enumerable.Range(1, 7).Select(i => Resources.Load<AudioClip>("Audio/tile_" + i)).ToArray();
         board.floating_item_prefab = FloatingItem();
         board.floating_text_prefab = Resources.Load<GameObject>("Prefabs/FloatingText");
-        return new Component[] { events, overlay, background, gaf, manager, stats, enemy_stats, damage, level, grid };
+        return new Component[] { overlay, background, gaf, manager, stats, enemy_stats, damage, level, grid };
     }
 
     /// <summary>The nuke prefab's fall animation, whose events drop it, blow it up and flash the screen white.</summary>
