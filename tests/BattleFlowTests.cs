@@ -168,8 +168,12 @@ public class BattleFlowTests : GameTest
     }
 
     [Fact]
-    public void PauseStopsTimeKeepsTheVolumesResumesOnBackAndQuitsThroughTheLoaderToTheMap()
+    public void PauseStopsTimeKeepsTheVolumesResumesOnBackAndQuitsThroughTheLoaderToTheMapSubmittingAReplaysAchievement()
     {
+        Host.Start();
+        EngineHost.Step(); // the splash signs in to the achievements platform
+        Inventory.LoadInventory();
+        Inventory.SetLevelPlayed(1); // played before: this battle is a replay
         EnterBattle(1, false);
         var button = Find<PauseButton>().button.gameObject;
         Click(button);
@@ -193,6 +197,11 @@ public class BattleFlowTests : GameTest
         Click(Find<TELROZOPauseWindow>().transform.Find("QuitToMap").gameObject);
         Assert.True(RunUntil(() => SceneIs("_1_WorldMap"), 600));
         Assert.Contains("_2_LoadScene", EngineHost.ScenesLoaded);
+        // the battle's teardown awards the replay's achievement, reports and submits it, and raises no error
+        Assert.True(Inventory.HasAchievement(ACHIEVEMENTS.eID.Flash_Back));
+        Assert.Equal(new[] { "gks_achievement_flash_back" }, AchievementManager.Submitted);
+        Assert.Equal(new object[] { ACHIEVEMENTS.eID.Flash_Back }, TELROZOGoogleAnalithics.Calls.Where(c => c.method == "CreateAchievementEvent").Select(c => c.args[0]));
+        Assert.DoesNotContain(EngineHost.Logs, l => l.StartsWith("Error"));
     }
 
     [Fact]
@@ -281,6 +290,62 @@ public class BattleFlowTests : GameTest
         hero.OnHeroTakeDamage(total + 1);
         Assert.Equal(0, TELROZOCharacterHero.currentHeroHealth);
         Assert.True(hero.char_base.state.CompareState(eAnimationState.Die));
+        Assert.Equal(deaths + 1, Inventory.Deaths);
+    }
+
+    [Fact]
+    public void TheYetisSpecialThrowsIceOnTheBoardThenItWalksBackAndChainsAreTakenAgain()
+    {
+        Inventory.LoadInventory();
+        Inventory.LevelHP = 100; // outlasts the nuke and the blows of two waves
+        Inventory.LevelAtt = 2;  // the yeti lives to its fourth attack, its special
+        EnterBattle(5);
+        GKSEnemyProjectile shot = null;
+        for (int i = 0; i < 30 && shot == null; i++)
+        {
+            DragAChain();
+            Assert.True(Play(() => (shot = Find<GKSEnemyProjectile>()) != null || Ready, 1500));
+        }
+        var yeti = TELROZOLevel.currentWaveEnemies.Single(e => e.enemyType == DB.ENEMIES.YETI);
+        Assert.True(yeti.performing_special_move);
+        Assert.True(Play(() => shot == null, 300)); // it lands
+        Assert.Equal(ENEMIES.eSpecialAttacks.ICE, shot.target_tile.InfectionType);
+        Assert.True(Play(() => Ready && TELROZOCharacterEnemy.standing_idle, 600));
+        Assert.True(yeti.state.CompareState(eAnimationState.Idle));
+        Assert.InRange(yeti.transform.position.x - yeti.startPosition.x, -5f, 5f); // back home
+        int moves = TELROZOLevel.RemainingMoves;
+        DragAChain();
+        Assert.True(Play(() => Ready, 1500));
+        Assert.Equal(moves - 1, TELROZOLevel.RemainingMoves);
+    }
+
+    [Fact]
+    public void AFireImpStrikesOnceAndTheDragonsBlowsOnTheFallenHeroCountOneDeath()
+    {
+        Inventory.LoadInventory();
+        Inventory.LevelHP = 28;  // health 90: an imp's blow, then the dragon's second blow of three kills
+        Inventory.LevelAtt = 10; // the imps fall in a few turns and the dragon comes on
+        EnterBattle(6);
+        int deaths = Inventory.Deaths, health = TELROZOCharacterHero.currentHeroHealth;
+        var blows = new List<int>();
+        var imp_blows = new List<int>();
+        bool Blows()
+        {
+            if (TELROZOCharacterHero.currentHeroHealth != health) blows.Add(health - (health = TELROZOCharacterHero.currentHeroHealth));
+            return false;
+        }
+        // the turns the hero lives through: before the dragon comes on, one imp attacks (the others are struck down first)
+        for (int turn = 0; turn < 20; turn++)
+        {
+            blows.Clear();
+            DragAChain();
+            Assert.True(Play(() => Blows() || Ready || Find<TELROZOLevelGameOver>() != null, 1500));
+            if (health == 0) break;
+            imp_blows.AddRange(blows);
+        }
+        Assert.Equal(new[] { 15 }, imp_blows); // one blow
+        Assert.True(Play(() => Blows() || Find<TELROZOLevelGameOver>() != null && TELROZOCharacterEnemy.standing_idle, 900));
+        Assert.Equal(new[] { 40, 35 }, blows); // the dragon's third blow falls on the fallen hero
         Assert.Equal(deaths + 1, Inventory.Deaths);
     }
 

@@ -9,10 +9,14 @@ using UnityEngine.UI;
 
 static class Battle
 {
+    // the scene's event hub, made after every other part (Order 2: after BattleFlow's, Order 1): the
+    // unload destroys it last, so that the level, the board and the scrolls still find it in their OnDestroy
+    [Part("_3_GameScene", Order = 2)]
+    static Component Hub() => Host.Hub("Events");
+
     [Part("_3_GameScene")]
     static IEnumerable<Component> Scene()
     {
-        var events = Host.Hub("Events");
         var overlay = Host.UI<Canvas>("OverlayCanvas");
         Host.UI<Transform>("Interface", overlay.transform);
         Host.UI<Transform>("PreGamePopups", overlay.transform);
@@ -46,7 +50,7 @@ static class Battle
         board.tile_audio = Enumerable.Range(1, 7).Select(i => Resources.Load<AudioClip>("Audio/tile_" + i)).ToArray();
         board.floating_item_prefab = FloatingItem();
         board.floating_text_prefab = Resources.Load<GameObject>("Prefabs/FloatingText");
-        return new Component[] { events, overlay, background, gaf, manager, stats, enemy_stats, damage, level, grid };
+        return new Component[] { overlay, background, gaf, manager, stats, enemy_stats, damage, level, grid };
     }
 
     /// <summary>The nuke prefab's fall animation, whose events drop it, blow it up and flash the screen white.</summary>
@@ -116,11 +120,22 @@ static class Battle
      Prefab("Enemies/enemy-dragon/enemy-dragon")]
     static void Enemy(TELROZOCharacterEnemy enemy)
     {
-        // the attack sequences hold the type's attackFrames
+        // the attack sequences hold the type's attackFrames: Attack its own blows (the first frame and those
+        // close after it, as the dragon's three), Special and SpecialAlt the frames further on (else the Attack's)
         var type = DB.ENEMIES.ToArray().First(e => e.Prefab.EndsWith("/" + enemy.name));
-        uint last = type.attackFrames.Length > 0 ? (uint)type.attackFrames.Max() + 10 : 30;
-        var attacks = new[] { "Attack", "Special", "SpecialAlt" }.Select(a => new GAFSequence(a, 1, last));
+        var frames = type.attackFrames.Select(f => (uint)f).DefaultIfEmpty(20u).ToArray();
+        int own = 1 + frames.Skip(1).TakeWhile((f, i) => f - frames[i] < 100).Count();
+        uint attack_end = frames[own - 1] + 10, last = frames[^1] + 10, special_start = own < frames.Length ? attack_end + 1 : 1;
+        var attacks = new[] { new GAFSequence("Attack", 1, attack_end), new GAFSequence("Special", special_start, last), new GAFSequence("SpecialAlt", special_start, last) };
         Rig(enemy, attacks, "effect");
+    }
+
+    /// <summary>An enemy's special shot: a UI object, and so is its graphic.</summary>
+    [Prefab("EnemyProjectile")]
+    static void EnemyProjectile(GKSEnemyProjectile projectile)
+    {
+        projectile.gameObject.AddComponent<RectTransform>();
+        projectile.graphic.gameObject.AddComponent<RectTransform>();
     }
 
     [Prefab("Backgrounds/Forest"), Prefab("Backgrounds/Tavern"), Prefab("Backgrounds/Plains"), Prefab("Backgrounds/Mountains"), Prefab("Backgrounds/Castle")]
