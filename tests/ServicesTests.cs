@@ -398,8 +398,6 @@ public class ServicesTests : GameTest
                 Assert.Equal((tall ? 725f : 5f, tall ? 1.5f : 1f), (level.gameCamera.orthographicSize, level.background_canvas.transform.localScale.x));
             }
 
-            // (the battle's teardown has errors of its own)
-            EngineHost.Logs.Clear();
             TELROZOParalaxController paralax = null;
             EngineHost.Build(() =>
             {
