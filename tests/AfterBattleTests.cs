@@ -68,7 +68,7 @@ public class AfterBattleTests : GameTest
         Inventory.Coins = 5;
         Click(over, "ReviveCoins");
         EngineHost.Run(30);
-        Find<GKSIAP>().OnPurchaseClicked(0);
+        Click(Find<GKSIAP>(), "Pack0");
         EngineHost.Run(30);
         Assert.Equal(5, Inventory.Coins);
         Assert.Equal(0, TELROZOCharacterHero.currentHeroHealth);
