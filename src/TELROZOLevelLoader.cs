@@ -37,6 +37,8 @@ public class TELROZOLevelLoader : MonoBehaviour
 		// so the rotation carries across loads, and entries must be numbered from 1 without gaps.
 		loadingText.GetComponent<TMPro.TextMeshProUGUI>().text = DB.COPY["loading_" + loadingTextCounter.ToString()].copy;
 		loadingText.SetActive(show_text);
+		// Hiding the text lasts for only one load.
+		show_text = true;
 		loadingTextCounter = loadingTextCounter + 1;
 		
 		if(loadingTextCounter > loadingTextsCount)
@@ -60,9 +62,6 @@ public class TELROZOLevelLoader : MonoBehaviour
 
 		async = SceneManager.LoadSceneAsync(lTemp.ToString());
 		yield return async;
-
-		// Hiding the text lasts for only one load.
-		show_text = true;
 	}
 
 	private void DetermineReplayStatus()

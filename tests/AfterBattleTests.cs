@@ -184,8 +184,13 @@ public class AfterBattleTests : GameTest
         Assert.Equal("Intro_Small.mp4", EngineHost.LastMovie);
         Assert.Equal(DB.COPY["end_of_game_screen"].copy, end.the_text.text);
         Click(end, "MainMenu");
+        EngineHost.Step();
+        Assert.False(Find<TELROZOLevelLoader>().loadingText.activeSelf); // no hint on the way back from the end, for that load only
         Assert.True(RunUntil(() => SceneIs("_1_WorldMap") && Find<MainMenu>() != null));
         Assert.Equal("_2_LoadScene", EngineHost.ScenesLoaded[^2]);
+        LoadLevel(0);
+        EngineHost.Step();
+        Assert.True(Find<TELROZOLevelLoader>().loadingText.activeSelf);
     }
 
     [Fact]
