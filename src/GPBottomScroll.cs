@@ -196,7 +196,7 @@ public class GPBottomScroll : MonoBehaviour
         else
         {
             Inventory.Stock.Remove(powerup.ID);
-            Inventory.ClearPowerupSlot(_id);
+            Inventory.ClearPowerupSlot(powerup.ID);
         }
 
         parent_object.SpawnPowerup(this);

@@ -118,6 +118,12 @@ public class BattleFlowTests : GameTest
         Inventory.LoadInventory();
         Inventory.SetPowerup(0, "BERSERKER");
         Inventory.SetPowerupStock("BERSERKER", 2);
+        foreach (var (slot, spell, stock) in new[] { (1, "LIGHTSHIELD", 1), (2, "FREEZE", 3) })
+        {
+            DB.POWERUPS[spell].Unlock();
+            Inventory.SetPowerup(slot, spell);
+            Inventory.SetPowerupStock(spell, stock);
+        }
         EnterBattle(0);
         Assert.True(Inventory.HasNode("BERSERKER")); // the guide showed the new spell, and it is recorded
         var scroll = GPPowerupManager.scrolls[0];
@@ -140,8 +146,14 @@ public class BattleFlowTests : GameTest
         EngineHost.Step();
         Assert.Single(hero.CurrentEffects());
         Assert.Null(scroll.powerup);
-        Assert.Equal("", Inventory.GetPowerup(0));
+        Assert.Equal("LIGHTSHIELD", Inventory.GetPowerup(0)); // the saved slots close up
         Assert.False(Inventory.Stock.defined.ContainsKey("BERSERKER"));
+
+        // scroll 1's spell used up next leaves its own slot: the third spell moves up with its stock
+        Assert.True(Play(() => Ready && hero.state.CompareState(eAnimationState.Idle) && !TELROZOSpecialEffects.powerup_in_play, 300));
+        Click(GPPowerupManager.scrolls[1].open_tile);
+        Assert.Null(GPPowerupManager.scrolls[1].powerup);
+        Assert.Equal(("FREEZE", "", 3), (Inventory.GetPowerup(0), Inventory.GetPowerup(1), Inventory.GetPowerupStock("FREEZE")));
     }
 
     [Fact]
