@@ -121,16 +121,16 @@ public class AfterBattleTests : GameTest
     }
 
     [Fact]
-    public void ResultsCountScoreAndMovesIntoStarsPayTheGoldAndTheVideoPaysItAgain()
+    public void ResultsCountTheScoreNotTheMovesIntoStarsPayTheGoldAndTheVideoPaysItAgain()
     {
         IntoBattle(0);
-        var results = ToResults(Win(100, 5000, 3));
-        Assert.Equal(("8,000", 2, 0), (results.score_text.text, Inventory.LevelStars(0), TELROZOLevel.remainingMoves));
-        Assert.Equal((3300, 800), (GKSLevelVictory.gold_bonus, Inventory.Coins));
+        var results = ToResults(Win(100, 160, 3));
+        Assert.Equal(("160", 2, 0), (results.score_text.text, Inventory.LevelStars(0), TELROZOLevel.remainingMoves));
+        Assert.Equal((300, 800), (GKSLevelVictory.gold_bonus, Inventory.Coins));
         Click(results, "VideoDoubler");
         EngineHost.Run(60);
         Assert.Contains("reward:X2Coin", AdUtils.Shown);
-        Assert.Equal(4100, Inventory.Coins);
+        Assert.Equal(1100, Inventory.Coins);
         Click(results, "continue_button");
         Assert.True(RunUntil(() => SceneIs("_1_WorldMap")));
         Assert.Equal("_2_LoadScene", EngineHost.ScenesLoaded[^2]);
@@ -140,7 +140,7 @@ public class AfterBattleTests : GameTest
     public void StarsAreEarnedAtTheirScoresSavedOnlyIfMoreAndSkippingGivesTheSameTotals()
     {
         IntoBattle(0);
-        foreach (var (score, moves, saved, text, stars) in new[] { (5000, 3, 0, "8,000", 2), (3999, 0, 0, "3,999", 0), (4000, 5, 0, "9,000", 3), (9500, 0, 3, "9,500", 3), (4500, 0, 3, "4,500", 3) })
+        foreach (var (score, moves, saved, text, stars) in new[] { (160, 3, 0, "160", 2), (139, 0, 0, "139", 0), (175, 5, 0, "175", 3), (1500, 0, 3, "1,500", 3), (140, 0, 3, "140", 3) })
             foreach (bool skip in new[] { false, true })
             {
                 Inventory.SetLevelStars(0, saved);
@@ -221,7 +221,7 @@ public class AfterBattleTests : GameTest
 
         Assert.True(RunUntil(() => guide.bubble.bubble_text.text == Line(401) && guide.arrow.gameObject.activeSelf));
         Assert.Equal((moves - 1, false), (TELROZOLevel.remainingMoves, guide.hand.gameObject.activeSelf));
-        Assert.Equal(GameObject.Find("Objectives").transform.position + new Vector3(-10, -guide.arrow_y_offset), guide.arrow.position);
+        Assert.Equal(GameObject.Find("Objectives").transform.position + new Vector3(255, -guide.arrow_y_offset), guide.arrow.position);
         Click(guide, "full_screen_advance_obj");
         Assert.True(RunUntil(() => guide.bubble.bubble_text.text == Line(402), 300));
         Click(guide, "full_screen_advance_obj");

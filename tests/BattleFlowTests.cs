@@ -110,6 +110,17 @@ public class BattleFlowTests : GameTest
         Assert.Equal(2, TELROZOLevel.KillCount);
         Assert.True(TELROZOLevel.isGameOver);
         Assert.True(Play(() => State == GameState.GAME_OVER, 10));
+
+        // the results count the score (no moves left to count: the game has no move limit), show Continue and save the stars won
+        int score = TELROZOLevel.currentScore;
+        var victory = Find<VictoryScreen>();
+        Click(victory.continue_button);
+        EngineHost.Run(10);
+        Click(victory.continue_button);
+        Assert.True(Play(() => Find<GKSLevelVictory>() is GKSLevelVictory r && r.continue_button.activeSelf, 1200));
+        Assert.Equal(score.FormattedCurrency(), Find<GKSLevelVictory>().score_text.text);
+        Assert.Equal(DB.LEVEL_DATA[0].StarRequirements.Count(s => s <= score), Inventory.LevelStars(0));
+        Assert.InRange(Inventory.LevelStars(0), 1, 3); // a won stage's score reaches its first star
     }
 
     [Fact]

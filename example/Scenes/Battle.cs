@@ -32,6 +32,7 @@ static class Battle
         var damage = Host.Make<GKSDamageTextDisplay>("DamageText", overlay.transform);
 
         var level = Host.Make<GAME.SOLDEZATATE>("GameLogic");
+        level.use_level_turns_system = false; // the game has no move limit
         level.background_canvas = background;
         level.gaf_canvas = gaf;
         level.nuke_prefab = Host.MakePrefab<GAME.NukeBehavior>("NukePrefab");
