@@ -53,6 +53,14 @@ public class TELROZODialogueBubble : UDEA
         StartCoroutine(OpenBubble(CurrentLine));
     }
 
+    /// <summary>
+    /// A line's action, as the guide's: the guide speaks line "turn" after "count" more moves.
+    /// </summary>
+    void ScheduleShamus(MBS.cmlData data)
+    {
+        GAME.SOLDEZATATEBASE.Instance.ScheduleShamus(data.Int("count"), data.Int("turn"));
+    }
+
     IEnumerator OpenBubble(DBTypes.DIALOGUE fields)
     {
         if (!bubble.teletyping)

@@ -205,8 +205,7 @@ public class AfterBattleTests : GameTest
             EngineHost.Step();
             Input.SetMouseButton(0, false);
         }
-        level.ScheduleShamus(1, 400);
-        Drag((0, 0), (1, 1), (2, 1));
+        Drag((0, 0), (1, 1), (2, 1)); // the opening talk scheduled the guide's lesson for after the first move
         Assert.True(RunUntil(() => Find<GKSShamusDialogue>() != null && level.IsIdle));
         var guide = Find<GKSShamusDialogue>();
         Assert.True(RunUntil(() => guide.bubble.bubble_text.text == Line(400), 300));

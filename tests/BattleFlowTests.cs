@@ -39,13 +39,15 @@ public class BattleFlowTests : GameTest
         return cond();
     }
 
-    /// <summary>The player's drag over a path of three touching tiles (diagonals count) of an element: press, move over, release.</summary>
+    /// <summary>The player's drag over a path of three touching tiles (diagonals count) of an element, or as many as the
+    /// guide's lesson asks for: press, move over, release.</summary>
     static int DragAChain()
     {
         var grid = TELROZOJewelsPanel.grid;
+        int length = GKSShamusDialogue.tutorial_active ? GKSShamusDialogue.required_chain_length : 3;
         List<GKSTile> Walk(List<GKSTile> path)
         {
-            if (path.Count == 3) return path;
+            if (path.Count == length) return path;
             var last = path[path.Count - 1];
             for (int c = last.grid_index_col - 1; c <= last.grid_index_col + 1; c++)
                 for (int r = last.grid_index_row - 1; r <= last.grid_index_row + 1; r++)

@@ -171,8 +171,10 @@ public class BoardTests : GameTest
         foreach (var (count, tile, special) in new[] { (6, "FIRE", null), (7, "FIRE", "ROW_COL_BLAST"), (7, "SHIELD", "ROW_COL_BLAST"), (50, "ICE", "COL_BLAST") })
             Assert.Equal(special, GKSBOARDSTATE.getSpecialTileForTileCount(count, DB.TILES[tile])?.ID);
 
-        EnterBattle(0);                                                 // level 0 is below GAMEDATA.SpecialsStartAt
-        Drag((0, 4), (1, 4), (2, 4), (3, 4), (4, 4), (5, 5), (6, 6));
+        EnterBattle(1);                                                 // level 1 is below GAMEDATA.SpecialsStartAt
+        var seven = new[] { (0, 4), (1, 4), (2, 4), (3, 4), (4, 4), (5, 5), (6, 6) };
+        foreach (var (c, r) in seven) TELROZOJewelsPanel.SetTileAt(c, r, DB.TILES.FIRE).Refresh();
+        Drag(seven);
         Settle();
         Assert.DoesNotContain(TELROZOJewelsPanel.grid.Cast<GKSTile>(), t => t.isSpecial);
 

@@ -15,7 +15,7 @@ namespace DBTypes
         {
             _rows = new DIALOGUE[] {
                 Line(10, "SPIDER", "Ssss... fresh meat wanders into my woods!", 11, "Bubble"),
-                Line(11, "KNIGHT", "I am the Good Knight. Out of my way, spider!", -1, "Bubble"),
+                Line(11, "KNIGHT", "I am the Good Knight. Out of my way, spider!", -1, "Bubble,ScheduleShamus:count=1;turn=400"),
                 Line(20, "KNIGHT", "One down! Chain three or more matching tiles to attack.", -1, "Bubble"),
                 Line(30, "KNIGHT", "Gems! I'll drop them to the bottom row to pick them up.", -1, "Bubble"),
                 Line(40, "TROLL", "Who let you into my cellar?", 41, "Bubble"),
