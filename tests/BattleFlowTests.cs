@@ -39,13 +39,15 @@ public class BattleFlowTests : GameTest
         return cond();
     }
 
-    /// <summary>The player's drag over a path of three touching tiles (diagonals count) of an element: press, move over, release.</summary>
+    /// <summary>The player's drag over a path of three touching tiles (diagonals count) of an element, or as many as the
+    /// guide's lesson asks for: press, move over, release.</summary>
     static int DragAChain()
     {
         var grid = TELROZOJewelsPanel.grid;
+        int length = GKSShamusDialogue.tutorial_active ? GKSShamusDialogue.required_chain_length : 3;
         List<GKSTile> Walk(List<GKSTile> path)
         {
-            if (path.Count == 3) return path;
+            if (path.Count == length) return path;
             var last = path[path.Count - 1];
             for (int c = last.grid_index_col - 1; c <= last.grid_index_col + 1; c++)
                 for (int r = last.grid_index_row - 1; r <= last.grid_index_row + 1; r++)
@@ -110,6 +112,17 @@ public class BattleFlowTests : GameTest
         Assert.Equal(2, TELROZOLevel.KillCount);
         Assert.True(TELROZOLevel.isGameOver);
         Assert.True(Play(() => State == GameState.GAME_OVER, 10));
+
+        // the results count the score (no moves left to count: the game has no move limit), show Continue and save the stars won
+        int score = TELROZOLevel.currentScore;
+        var victory = Find<VictoryScreen>();
+        Click(victory.continue_button);
+        EngineHost.Run(10);
+        Click(victory.continue_button);
+        Assert.True(Play(() => Find<GKSLevelVictory>() is GKSLevelVictory r && r.continue_button.activeSelf, 1200));
+        Assert.Equal(score.FormattedCurrency(), Find<GKSLevelVictory>().score_text.text);
+        Assert.Equal(DB.LEVEL_DATA[0].StarRequirements.Count(s => s <= score), Inventory.LevelStars(0));
+        Assert.InRange(Inventory.LevelStars(0), 1, 3); // a won stage's score reaches its first star
     }
 
     [Fact]
@@ -118,6 +131,12 @@ public class BattleFlowTests : GameTest
         Inventory.LoadInventory();
         Inventory.SetPowerup(0, "BERSERKER");
         Inventory.SetPowerupStock("BERSERKER", 2);
+        foreach (var (slot, spell, stock) in new[] { (1, "LIGHTSHIELD", 1), (2, "FREEZE", 3) })
+        {
+            DB.POWERUPS[spell].Unlock();
+            Inventory.SetPowerup(slot, spell);
+            Inventory.SetPowerupStock(spell, stock);
+        }
         EnterBattle(0);
         Assert.True(Inventory.HasNode("BERSERKER")); // the guide showed the new spell, and it is recorded
         var scroll = GPPowerupManager.scrolls[0];
@@ -140,8 +159,14 @@ public class BattleFlowTests : GameTest
         EngineHost.Step();
         Assert.Single(hero.CurrentEffects());
         Assert.Null(scroll.powerup);
-        Assert.Equal("", Inventory.GetPowerup(0));
+        Assert.Equal("LIGHTSHIELD", Inventory.GetPowerup(0)); // the saved slots close up
         Assert.False(Inventory.Stock.defined.ContainsKey("BERSERKER"));
+
+        // scroll 1's spell used up next leaves its own slot: the third spell moves up with its stock
+        Assert.True(Play(() => Ready && hero.state.CompareState(eAnimationState.Idle) && !TELROZOSpecialEffects.powerup_in_play, 300));
+        Click(GPPowerupManager.scrolls[1].open_tile);
+        Assert.Null(GPPowerupManager.scrolls[1].powerup);
+        Assert.Equal(("FREEZE", "", 3), (Inventory.GetPowerup(0), Inventory.GetPowerup(1), Inventory.GetPowerupStock("FREEZE")));
     }
 
     [Fact]
