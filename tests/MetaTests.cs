@@ -104,6 +104,17 @@ public class MetaTests : GameTest
     }
 
     [Fact]
+    public void TavernsLeaveButtonThrowsTheKnightOutToTheMap()
+    {
+        var map = OpenMap(2);
+        var tavern = EnterTavern(2);
+        Shown(tavern, 601);
+        Click(tavern.GetComponentInChildren<mbsPagination>().back_button);
+        Assert.True(RunUntil(() => !GKSTavern.tavern_open));
+        Assert.True(map.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void MysteryGiftIsClaimedOnceTheTimerHasRunOutAsksOnceForNotificationsThenRefusedUntilItRunsOutAgainAndAStatRollGivesAStatPoint()
     {
         OpenMap(2, 0, () => Inventory.Notifications = true);
