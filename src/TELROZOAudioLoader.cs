@@ -49,6 +49,7 @@ public class TELROZOAudioLoader : MonoBehaviour {
 	public AudioClip[] clips; //Make sure the music in this array has no spaces in the names and there are no duplicate names
 	Dictionary<string,int> audio_clip_index;
     static float original_volume; //default master audio volume
+    static IEnumerator fade; //the fade FadeAudio started last
     static bool appclosing = false;
     
     void OnApplicationQuit(){
@@ -180,10 +181,11 @@ public class TELROZOAudioLoader : MonoBehaviour {
 	}
 	
 	IEnumerator PlayAgain (float delay, int audio_source = 0) {
+	    AudioClip clip = audio[audio_source].clip;
 	    
-	    // Keeps repeating until StopPlaying sets the clip to null; that is the only exit.
-	    while (null != audio[audio_source].clip) {
-	        audio[audio_source].PlayOneShot(audio[audio_source].clip);
+	    // Keeps repeating until StopPlaying sets the clip to null or Play sets another clip on the source.
+	    while (null != clip && clip == audio[audio_source].clip) {
+	        audio[audio_source].PlayOneShot(clip);
 	        yield return new WaitForSeconds(delay);
 	    }
 	    
@@ -201,12 +203,16 @@ public class TELROZOAudioLoader : MonoBehaviour {
 		    audio[audio_source].Stop ();
 		}
         audio[audio_source].loop = false;
-        // Clearing the clip also ends any PlayAgain coroutine running on this source.
+        // Clearing (or replacing) the clip also ends any PlayAgain coroutine running on this source.
         audio[audio_source].clip = null;
 	}
 	
 	public static void FadeAudio (float fade_speed = 3.0f, bool fade_out = true) {
-       Instance.StartCoroutine(Instance.DoAudioFade(fade_speed, fade_out));
+       // A new fade replaces one still running, so the two never pull the volume both ways.
+       if (null != fade)
+           Instance.StopCoroutine(fade);
+       fade = Instance.DoAudioFade(fade_speed, fade_out);
+       Instance.StartCoroutine(fade);
     }
     
     public IEnumerator DoAudioFade (float fade_speed = 3.0f, bool fade_out = true) {

@@ -87,7 +87,11 @@ public class TELROZOAudioManager : MonoBehaviour
 
     public static float GetVolume(eTELROZOAudioChannels source)
     {
-        // Returns the volume of the first source on the channel, or 0 when there is none.
+        // Returns the volume of the first source on the channel, or 0 when there is none or no
+        // manager.
+        if (null == Instance)
+            return 0f;
+
         foreach (TELROZOAudio audio in Instance.audios)
         {
             if (audio.channel == source)
@@ -110,9 +114,10 @@ public class TELROZOAudioManager : MonoBehaviour
             if (audio.channel == source)
             {
                 audio.PlayClipImmediately(clip, volume, repeat_performance);
-                // Sets every source on the channel to the given volume, including the -1 default
-                // when no volume is passed.
-                SetVolume(source, volume);
+                // Sets every source on the channel to the given volume; with the -1 default the
+                // channel keeps its own volume.
+                if (volume >= 0)
+                    SetVolume(source, volume);
             }
         }
     }

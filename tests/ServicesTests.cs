@@ -418,5 +418,40 @@ public class ServicesTests : GameTest
         }
         finally { (Screen.width, Screen.height) = (width, height); }
     }
+
+    [Fact]
+    public void ARepeatingClipEndsWhenItsSourcePlaysAnotherAndANewFadeReplacesOneStillRunning()
+    {
+        EngineHost.LoadScene("_1_WorldMap");
+        var loader = TELROZOAudioLoader.Instance;
+        EngineHost.Step();
+        loader.clips.First(c => c.name == "click").length = 0.05f;
+        loader.Play("XPCOUNTER", 2);
+        EngineHost.Run(3);
+        loader.Play("CLICK", 2);
+        EngineHost.Run(10);
+        Assert.False(RunUntil(() => loader.audio[2].isPlaying, 30)); // the counter's repeats ended with it
+
+        int faded = 0;
+        TELROZOEvents.Instance.onAudioFadedIn += () => faded++;
+        TELROZOAudioLoader.FadeAudio(3f, true);
+        EngineHost.Run(5);
+        TELROZOAudioLoader.FadeAudio(3f, false);
+        Assert.True(RunUntil(() => faded == 1, 60));
+        Assert.Equal(1f, AudioListener.volume);
+    }
+
+    [Fact]
+    public void AMapPictureWhoseCachedSpriteWasDestroyedIsDecodedAgain()
+    {
+        var provider = EngineHost.ResourceProvider;
+        EngineHost.ResourceProvider = (path, type) => path.StartsWith("GafTextures/") ? new TextAsset(Png(300, 200)) : provider(path, type);
+        OpenWorldMap(0, false);
+        Object.Destroy(Find<TinyImage>().target_image.sprite);
+        OpenWorldMap(0, false);
+        var sprite = Find<TinyImage>().target_image.sprite;
+        Assert.True(sprite != null && sprite.rect.width == 300f);
+        Assert.DoesNotContain(EngineHost.Logs, l => l.Contains("Check texture name spelling"));
+    }
 }
 
