@@ -267,11 +267,14 @@ public class TELROZOSettingsWindow : MonoBehaviour, IBackButton{
 
     void ShowSettingsVideo()
     {
+        // Once only, so a later fade-out (the language button's) does not play the movie again.
+        fader.onFadedOut -= ShowSettingsVideo;
         StartCoroutine(JustShowtheVideo());
     }
 
     IEnumerator JustShowtheVideo()
     {
+        float _listener_volume = AudioListener.volume;
         float _cur_volume = TELROZOAudioManager.GetVolume(eTELROZOAudioChannels.Ambient);
 
         while (_cur_volume  > 0.0f)
@@ -284,8 +287,8 @@ public class TELROZOSettingsWindow : MonoBehaviour, IBackButton{
                 _cur_volume = 0;
             }
 
-            // This changes the global listener volume, not the ambient channel, so the channel
-            // level read afterward still holds the target.
+            // This changes the global listener volume, not the ambient channel, so the listener is
+            // brought back afterward to the volume it had before the movie.
             AudioListener.volume = _cur_volume;
             yield return new WaitForEndOfFrame();
         }
@@ -298,7 +301,7 @@ public class TELROZOSettingsWindow : MonoBehaviour, IBackButton{
             fader.FadeIn();
         }
 
-        float _target_volume = TELROZOAudioManager.GetVolume(eTELROZOAudioChannels.Ambient);
+        float _target_volume = _listener_volume;
         _cur_volume = 0.0f;
 
         while (_cur_volume < _target_volume)
