@@ -8,7 +8,7 @@ using System;
 
 /// <summary>
 /// Tutorial guide overlay; only one instance is kept alive, and the static Instance and
-/// tutorial_active flag are cleared again in OnDestroy.
+/// tutorial_active flag are cleared again in OnDestroy of the guide that is Instance.
 /// </summary>
 public class GKSShamusDialogue : UDEA, ISuperSonicAdHander {
     public static bool              tutorial_active = false;
@@ -128,8 +128,11 @@ public class GKSShamusDialogue : UDEA, ISuperSonicAdHander {
     {
       GKSAudioLoader.Instance.Play(shamus_done_sound, 1);
     }
-    Instance = null;
-    tutorial_active = false;
+    // A newer guide may already have taken over; its Instance and tutorial flag are left alone.
+    if (Instance == this) {
+      Instance = null;
+      tutorial_active = false;
+    }
     // GKSEvents may already be destroyed during scene teardown, so unsubscribing is skipped then.
     if (null == GKSEvents.Instance) {
       return;
@@ -423,7 +426,7 @@ public class GKSShamusDialogue : UDEA, ISuperSonicAdHander {
         }
         slide_speed = 2.0f;
         HideOrShow(hand, true);
-        StartCoroutine(SlideHand(slide_speed));
+        StartCoroutine("SlideHand", slide_speed);
       }
     }
     full_screen_advance_obj.SetActive(false);
@@ -541,7 +544,7 @@ public class GKSShamusDialogue : UDEA, ISuperSonicAdHander {
   }
 
   public void HideContinueButton(MBS.cmlData data) {
-    HPowerup._instance.continue_button_obj.SetActive(data.Bool("hide"));
+    HPowerup._instance.continue_button_obj.SetActive(!data.Bool("hide"));
   }
   
   public void HideArrow() {

@@ -326,4 +326,16 @@ public class MetaTests : GameTest
         Inventory.LoadInventory();
         Assert.Equal(5 + DB.IAP[1].reward, Inventory.Coins);
     }
+
+    [Fact]
+    public void AGuideSpawnedOverAnOlderOneStaysInChargeAfterTheOldOneIsGone()
+    {
+        OpenMap(3);
+        var old = GKSShamusDialogue.SpawnInstance(DB.SHAMUSDATA[0].BuyGold);
+        EngineHost.Run(5);
+        var guide = GKSShamusDialogue.SpawnInstance(DB.SHAMUSDATA[0].FirstWeapon);
+        EngineHost.Run(5);
+        Assert.True(!old && guide);
+        Assert.Equal((guide, true), (GKSShamusDialogue.Instance, GKSShamusDialogue.tutorial_active));
+    }
 }
