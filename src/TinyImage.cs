@@ -31,7 +31,7 @@ public class TinyImage : MonoBehaviour {
         texture.Apply();
 
         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100.0f);
-        map_graphics.Add(texture_path, sprite);
+        map_graphics[texture_path] = sprite;
         target_image.sprite = sprite;
       }
       catch {

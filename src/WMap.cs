@@ -132,6 +132,9 @@ public class WMap : MonoBehaviour, IBackButton {
 		Inventory.MapPos = scroll_rect.verticalNormalizedPosition;
 		Inventory.SaveInventory ();
 		UnregisterBackButton ();
+		if (null != TELROZOEvents.Instance) {
+			TELROZOEvents.Instance.onSelectScene -= ShowScene;
+		}
 	}
 	void ShowUnlockedIcons()
 	{

@@ -60,9 +60,8 @@ public class WMapArea : MonoBehaviour {
 		int current_star_level = 0;
 		if (level >= DB.LEVEL_DATA.Length) {
 			locked_icon.SetActive (!state);
-			// Out-of-range nodes stay locked and are pointed at stage 0 so the lookups below stay
-			// in bounds.
-			level = 0;
+			// Out-of-range nodes stay locked and keep their level; the lookups below run only for
+			// open nodes, so they stay in bounds.
 		} else {
 			// Tavern stages are always open.
 			state = (level <= Inventory.StagesUnlocked || DB.LEVEL_DATA [level].TavernDialogue > 0);

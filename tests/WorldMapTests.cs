@@ -259,4 +259,30 @@ public class WorldMapTests : GameTest
         Assert.Equal(0.25f, Map.scroll_rect.verticalNormalizedPosition);
         Assert.Equal(0.25f * Map.map_content.sizeDelta.y, WMap.scroll_pos_y);
     }
+
+    [Fact]
+    public void TheIntroMovieFromTheOptionsGivesTheSoundBackAtFullVolume()
+    {
+        OpenWorldMap(0);
+        var options = OpenOptions();
+        options.music_vol.value = 0.3f;
+        Click(options, "ButtonIntroMovie");
+        Assert.True(RunUntil(() => EngineHost.MoviesPlayed.Contains("Intro_Small.mp4"), 120));
+        EngineHost.Run(120);
+        Assert.Equal((1f, 0.3f), (AudioListener.volume, TELROZOAudioManager.GetVolume(eTELROZOAudioChannels.Ambient)));
+    }
+
+    [Fact]
+    public void ANodePastTheStageTableStaysLockedWhenTheMapRefreshes()
+    {
+        OpenWorldMap(3, false);
+        var node = Node(5);
+        node.level = DB.LEVEL_DATA.Length;
+        Call(node, "Awake"); // as the scene makes such a node
+        TELROZOEvents.OnSelectScene(eTELROZOLevelNames._1_WorldMap);
+        Assert.True(node.locked_icon.activeSelf);
+        Click(node.gameObject);
+        EngineHost.Step();
+        Assert.Equal(eBackButtonFocus.Map, BackButtonScanner.current_focus);
+    }
 }
