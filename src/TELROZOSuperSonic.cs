@@ -33,6 +33,10 @@ public class TELROZOSuperSonic : MonoBehaviour
 
             original_volume = AudioListener.volume;
         }
+        else if (Instance != this)
+        {
+            Destroy(this.gameObject);
+        }
     }
     public static bool ShowRewardsVideo(string placement = "DefaultRewardedVideo")
     {
