@@ -89,13 +89,12 @@ public class GKSGenericBubble : MonoBehaviour {
     {
         if (teletyping)
         {
-            // The elapsed time is scaled by characters_per_second * 60 and then divided by
-            // characters_per_second, so the rate works out to 60 characters per second whatever
-            // the field holds. Example: at dt 0.1, with 50 cps, 0.1 * 3000 = 300, and 300 / 50
-            // gives 6 characters.
+            // The elapsed time is scaled by characters_per_second * 60 and then divided by 60, so
+            // the text reveals at characters_per_second. Example: at dt 0.1, with 50 cps,
+            // 0.1 * 3000 = 300, and 300 / 60 gives 5 characters.
             text_showing_for += Time.deltaTime * (characters_per_second * 60.0f);
             //do the wait bit
-            current_character_count = (int)((float)text_showing_for / (float)characters_per_second);
+            current_character_count = (int)((float)text_showing_for / 60.0f);
 
             if (current_character_count > last_character_count)
             {

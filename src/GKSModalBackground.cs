@@ -39,8 +39,10 @@ public class GKSModalBackground : MonoBehaviour {
 	// cleaning anytihng that might have been left incorrect from last level
 	void OnLevelWasLoad(Scene sceneLoaded, LoadSceneMode mode)
 	{
-		// Clears counts left over when popups were open during a scene change.
-		GKSModalBackground.popups_active = 0;
+		// Clears counts left over when popups were open during a scene change; an additive load
+		// keeps the popups that are open.
+		if (LoadSceneMode.Single == mode)
+			GKSModalBackground.popups_active = 0;
 	}
 	#endregion Event Subscription
 
