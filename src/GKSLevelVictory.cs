@@ -201,6 +201,7 @@ public class GKSLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButton
 
     private void OnDestroy()
     {
+        UnregisterBackButton();
         BackButtonScanner.current_focus = eBackButtonFocus.NONE;
         GKSAudioLoader.Instance.StopPlaying();
         GKSAudioLoader.Instance.StopPlaying(1);
@@ -391,10 +392,11 @@ public class GKSLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButton
         }
 
         // Applies the whole moves bonus at once, at the same 1000 per move that CountDownMovesLeft
-        // uses, so skipping gives the same total as letting the counter run.
+        // uses, so skipping gives the same total and gold as letting the counter run.
         int moves_left_bonus = GKSLevel.remainingMoves * 1000;
         cur_points = GKSLevel.currentScore;
         cur_points = cur_points + moves_left_bonus;
+        gold_bonus += moves_left_bonus;
         score_text.text = cur_points.FormattedCurrency();
 
         // Checks every remaining threshold here, because AddPointToScore grants only one star per
@@ -468,6 +470,8 @@ public class GKSLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButton
             }
             GKSLevel.remainingMoves = 0;
             gold_bonus += down_to;
+            // The shower credited gold_bonus before the moves bonus, so the bonus is credited here.
+            Inventory.Coins += down_to;
             // The moves bonus can add stars after AddPoint saved them, so they are saved again here.
             if (star_count > Inventory.LevelStars(GKSLevel.CurrentLevelInfo.ID)) Inventory.SetLevelStars(GKSLevel.CurrentLevelInfo.ID, star_count);
             GKSAudioLoader.Instance.StopPlaying();
@@ -585,8 +589,8 @@ public class GKSLevelVictory : MonoBehaviour, ISuperSonicAdHander, IBackButton
         BackButtonScanner.current_focus = Focus;
 
         // Coins are credited when the shower starts, before any coin lands and whether or not the
-        // shower plays. A second call after a rewarded video credits gold_bonus again; that second
-        // credit is the doubling.
+        // shower plays; a moves bonus added later is credited by CountDownMovesLeft. A second call
+        // after a rewarded video credits gold_bonus again; that second credit is the doubling.
         Inventory.Coins += gold_bonus;
         // Integer division, so any remainder of gold_bonus below 50 is never shown in the running
         // tally. The last coin to land writes the exact total instead, so the final label stays

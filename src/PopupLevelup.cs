@@ -204,6 +204,11 @@ public class PopupLevelup : MonoBehaviour
 
 	public void SelectStat(int stat_index)
 	{
+		// One stat is chosen per screen; the buttons stay off through the count-up and the load.
+		foreach (Button button in this.stat_buttons)
+		{
+			button.interactable = false;
+		}
 		this.selected_stat = stat_index;
 		switch (this.selected_stat)
 		{

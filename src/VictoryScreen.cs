@@ -20,6 +20,7 @@ public class VictoryScreen : MonoBehaviour, IBackButton {
 
 	float xp_earned;
 	float xp_progress;
+	IEnumerator count_down;
 	float CounterDecrement { get; set; }
 
 	/// <summary>
@@ -47,10 +48,14 @@ public class VictoryScreen : MonoBehaviour, IBackButton {
 		// We don't want multiple instances of this.
 		VictoryScreen[] temp = FindObjectsOfType<VictoryScreen> ();
 		// Keeps the first instance found and destroys the rest, so the rewards below are not
-		// granted twice.
+		// granted twice: a destroyed one stops here.
 		if (temp.Length > 1) {
 			for (int i = 1; i < temp.Length; i++) {
 				Destroy (temp [i].gameObject);
+			}
+			if (temp [0] != this) {
+				UnregisterBackButton ();
+				return;
 			}
 		}
 
@@ -139,7 +144,7 @@ public class VictoryScreen : MonoBehaviour, IBackButton {
 	public void StartTrumpets()
 	{
 		trumpets_animator.enabled = true;
-		StartCoroutine (CountDown ());
+		StartCoroutine (count_down = CountDown ());
 	}
 
 	IEnumerator CountDown()
@@ -208,7 +213,9 @@ public class VictoryScreen : MonoBehaviour, IBackButton {
 	IEnumerator SkipToTheEnd()
 	{
 		TELROZOAudioLoader.Instance.StopPlaying (0);
-		StopCoroutine (CountDown());
+		if (null != count_down) {
+			StopCoroutine (count_down);
+		}
 
 		yield return 5;
 		while (xp_earned > 0) {

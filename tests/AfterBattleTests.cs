@@ -157,6 +157,59 @@ public class AfterBattleTests : GameTest
     }
 
     [Fact]
+    public void WithTheTurnsSystemOnTheMovesBonusCountsIntoTheSavedStarsAndTheCreditedGoldSkippedOrNot()
+    {
+        IntoBattle(0);
+        GAME.SOLDEZATATEBASE.Instance.use_level_turns_system = true;
+        foreach (bool skip in new[] { false, true })
+        {
+            (Inventory.Coins, GKSLevelVictory.gold_bonus) = (0, 300);
+            Inventory.SetLevelStars(0, 0);
+            (TELROZOLevel.currentScore, TELROZOLevel.remainingMoves) = (100, 3);
+            TELROZOEvents.OnShowResults();
+            EngineHost.Step();
+            var results = Find<GKSLevelVictory>();
+            if (skip) Click(results, "star_screen_skip_button");
+            Assert.True(RunUntil(() => results.continue_button.activeSelf));
+            Assert.Equal(("3,100", 3, 3300, 3300), (results.score_text.text, Inventory.LevelStars(0), GKSLevelVictory.gold_bonus, Inventory.Coins));
+            Object.Destroy(results.gameObject);
+            EngineHost.Step();
+        }
+    }
+
+    [Fact]
+    public void TwoVictoryScreensAtOnceCreditTheXpOnceAndOneStays()
+    {
+        IntoBattle(0);
+        (TELROZOLevel.level_xp, TELROZOLevel.currentScore, TELROZOLevel.remainingMoves, TELROZOLevel.total_overkill) = (400, 100, 0, 0);
+        for (int i = 0; i < 2; i++)
+        {
+            TELROZOLevel.isGameOver = false;
+            TELROZOEvents.OnVictory();
+        }
+        EngineHost.Run(2);
+        Assert.Equal((400, 400), (Inventory.XP, Inventory.LevelXP(0)));
+        Assert.Single(Object.FindObjectsOfType<VictoryScreen>());
+    }
+
+    [Fact]
+    public void LevelUpIgnoresASecondStatTappedDuringTheCountUp()
+    {
+        IntoBattle(0);
+        Click(ToResults(Win(2500, 100, 0)), "continue_button");
+        Assert.True(RunUntil(() => Find<PopupLevelup>() != null, 120));
+        var popup = Find<PopupLevelup>();
+        Assert.True(RunUntil(() => popup.stat_buttons[0].interactable, 120));
+        string def = popup.def_textpro.text;
+        Assert.True(UnityEngine.EventSystems.PointerInput.Click(popup.stat_buttons[0].gameObject));
+        EngineHost.Step();
+        UnityEngine.EventSystems.PointerInput.Click(popup.stat_buttons[1].gameObject);
+        EngineHost.Run(60);
+        Assert.Equal((1, 0, def), (Inventory.LevelAtt, Inventory.LevelDef, popup.def_textpro.text));
+        Assert.True(RunUntil(() => SceneIs("_1_WorldMap")));
+    }
+
+    [Fact]
     public void LevelUpSavesThePointOnTheChosenStatThenLoadsTheMap()
     {
         IntoBattle(0);
