@@ -115,7 +115,10 @@ public class PopupMysteryGiftReceive : MonoBehaviour, IBackButton
         {
             _instance.show_timer = timer;
             _instance.gameObject.SetActive(true);
+            // What an earlier forced gift set is cleared, so this gift is drawn afresh.
             _instance.force_item = -1;
+            _instance.force_gift_type = eMysterygifts.Random;
+            _instance.stat_upgrades = 1;
 
             if (data != null)
                 _instance.ForceItem(data);
@@ -742,6 +745,12 @@ public class PopupMysteryGiftReceive : MonoBehaviour, IBackButton
         }
 
         temp_bonus = -1;
+
+        // No weapon past the first is open at the player's level, so this pass fails.
+        if (weapons_available_to_me.Count == 0)
+        {
+            return counter;
+        }
 
         for (int x = 0; x < 10; x++)
         {

@@ -174,7 +174,7 @@ public class TELROZOMysterboxSelect : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData data)
     {
-        Debug.Log("timer " + timer + "  GKSNTP.Instance.isTimeAvailable: " + GKSNTP.Instance.isTimeAvailable + " updating_timer " + updating_timer
+        Debug.Log("timer " + timer + "  GKSNTP.Instance.isTimeAvailable: " + ((bool)GKSNTP.Instance && GKSNTP.Instance.isTimeAvailable) + " updating_timer " + updating_timer
             + " gift_owed: " + gift_owed);
 
 
@@ -194,8 +194,7 @@ public class TELROZOMysterboxSelect : MonoBehaviour, IPointerClickHandler
             FetchProbabilityList();
             eTELROZOProbabilityOrder _type = SelectGiftByprobability();
             cmlData param = new cmlData();
-            // The very first gift is always reported as coins. The rolled type still decides qty,
-            // so a first STAT roll shows coins with qty 1.
+            // The very first gift is always reported as coins, with a coin amount whatever the roll.
             if (Inventory.GiftCount == 0)
             {
                 param.Set("reward", "coins");
@@ -204,7 +203,7 @@ public class TELROZOMysterboxSelect : MonoBehaviour, IPointerClickHandler
             {
                 param.Set("reward", (_type == eTELROZOProbabilityOrder.STAT ? "stat" : "coins"));
             }
-            param.Seti("qty", (_type == eTELROZOProbabilityOrder.STAT ? 1 : PopupMysteryGiftReceive.GetCoins()));
+            param.Seti("qty", (param.String("reward") == "stat" ? 1 : PopupMysteryGiftReceive.GetCoins()));
             PopupMysteryGiftReceive box = PopupMysteryGiftReceive.SpawnInstance(param);
             box.transform.SetParent(GameObject.Find("PreGamePopups").transform);
 
@@ -219,7 +218,7 @@ public class TELROZOMysterboxSelect : MonoBehaviour, IPointerClickHandler
 
             sunburst_object.SetActive(false);
         }
-        else if ((timer > 0) && (GKSNTP.Instance.isTimeAvailable ))
+        else if ((timer > 0) && ((bool)GKSNTP.Instance) && (GKSNTP.Instance.isTimeAvailable ))
         {
             TELROZOAudioLoader.Instance.Play(locked_sound);
         }

@@ -198,6 +198,25 @@ public class MetaTests : GameTest
         Assert.Equal(1, Inventory.Weapons.Int("MACE"));
     }
 
+    [Fact]
+    public void AfterAForcedStatGiftAPlainStatGiftAddsOneLevelAndGiftsWithoutDataAreDrawnAfreshEvenWithNoWeaponOpen()
+    {
+        OpenMap(2);
+        foreach (var (reward, qty) in new[] { ("att", 3), ("stat", 0) })
+        {
+            var data = new cmlData();
+            data.Set("reward", reward);
+            data.Seti("qty", qty);
+            int levels = Inventory.LevelHP + Inventory.LevelAtt + Inventory.LevelDef;
+            Click(PopupMysteryGiftReceive.SpawnInstance(data, false, false), "Close");
+            Assert.InRange(Inventory.LevelHP + Inventory.LevelAtt + Inventory.LevelDef - levels, qty == 0 ? 1 : qty, qty == 0 ? 2 : qty + 1);
+        }
+        // at level 1 no weapon past the first is open, so a weapon draw gives way to another gift
+        int coins = Inventory.Coins;
+        for (int i = 0; i < 10; i++) Click(PopupMysteryGiftReceive.SpawnInstance(null, false, false), "Close");
+        Assert.True(Inventory.Coins > coins);
+    }
+
     static HEquipmentItem Card(string id) => WaitFor<HEquipmentItem>(c => c.item?.ID == id);
 
     [Fact]
