@@ -718,7 +718,8 @@ public class Inventory
 	public static int Lives
 	{
 		set { inventory.Seti(LIVES, value); }
-		get { return DB.GAMEDATA[0].MaxLives; }
+		// A save that has never stored a count has full lives.
+		get { return null == inventory.GetFirstNodeOfType(LIVES) ? DB.GAMEDATA[0].MaxLives : inventory.Valuei(LIVES); }
 	}
 
 	public static int LevelAtt
