@@ -320,13 +320,16 @@ public class TELROZOLevelGameOver : MonoBehaviour, ISuperSonicAdHander, IBackBut
             }
 
             // Handlers are attached before the video is requested so a quick callback is not
-            // missed. They are removed in OnAdCleanup, and OnAdClosed removes itself.
+            // missed. They are removed in OnAdCleanup, and OnAdClosed removes itself; a video that
+            // does not show removes them all.
             OnAdResponseSetup();
 
 
             if (!TELROZOSuperSonic.ShowRewardsVideo(AdUtils.AdType.Restart.ToString()))
             {
                 Debug.LogError("Did not show any video");
+                OnAdCleanup();
+                TELROZOEvents.Instance.onAdClosed -= OnAdClosed;
                 return;
             }
 
@@ -402,7 +405,9 @@ public class TELROZOLevelGameOver : MonoBehaviour, ISuperSonicAdHander, IBackBut
         // OnAdCleanup.
         TELROZOEvents.Instance.onAdClosed -= OnAdClosed;
 
-        if (video_ad_success)
+        // OnAdDisplayed has already revived when the video played; the close revives only a game
+        // still over.
+        if (video_ad_success && TELROZOLevel.isGameOver)
         {
             TELROZOAudioLoader.Instance.Play("REVIVE", 0);
             OnRevived();
