@@ -267,9 +267,8 @@ public class HEquipment : MonoBehaviour, IBackButton
         {
             stat_att.outlineColor = outline_down;
             stat_att.color = downgraded_color;
-            // Only attack gets a minus prefix, so a lower attack shows as a dash before the value
-            // while lower defense and health show without one.
-            prefixAtt = "-";
+            // The total is shown as it is, as defense and health are; the colour marks it lower.
+            prefixAtt = " ";
         }
         else if (att2 > att)
         {

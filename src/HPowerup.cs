@@ -411,8 +411,8 @@ public class HPowerup : MonoBehaviour, IBackButton
 				// shop during guidance.
 				Focus = eBackButtonFocus.NONE;
                 back_button.SetActive(false);
-                // The second key is read because the first key is the "id" entry skipped in Init.
-                DBTypes.POWERUPS p_up = DB.POWERUPS[Inventory.Powerups.Keys[1]];
+                // Each step reads the next key; the first key is the "id" entry skipped in Init.
+                DBTypes.POWERUPS p_up = DB.POWERUPS[Inventory.Powerups.Keys[current_count + 1]];
                 shamus = FindObjectOfType<GKSShamusDialogue>();
 
                 if (null == shamus)

@@ -51,18 +51,19 @@ public class StoreDebugInfo : MonoBehaviour
 		}else{
 			Debug.Log(w.text);
 
-			int pos = w.text.IndexOf("<br />");
+			string text = w.text;
+			int pos = text.IndexOf("<br />");
 			if( pos >= 0 )
 			{
-				string error1 = w.text.Substring(pos);
-				w.text.Remove(pos);
+				string error1 = text.Substring(pos);
+				text = text.Remove(pos);
 				Debug.Log(error1);
 			}
 
 			if( null != response )
 			{
 				MBS.CML res = new MBS.CML(string.Empty);
-				res.ParseFile( w.text );
+				res.ParseFile( text );
 				response( res );
 			}
 		}
