@@ -519,7 +519,10 @@ public class TELROZOJewelsPanel : MonoBehaviour
 	private void	ForcePreGameReshuffle ()
 	{
 		IsolateAvailableTiles();
-		while (true)
+		// Capped at 10 rounds as OnCheckForNoMoreChains: a board that can never hold a chain (too
+		// few candidates) is left to that check once the tiles settle.
+		int		recursion_Safety = 0;
+		while (recursion_Safety++ < 10)
 		{
 			ShuffleCount = 0;
 			while (ShuffleCount < max_shuffles)

@@ -192,6 +192,41 @@ public class BoardTests : GameTest
     }
 
     [Fact]
+    public void ABombWithNoNeighbourToClearStillGoesOffAndTheBoardTakesInputAgain()
+    {
+        EnterBattle(5);                                                 // (1,1) is solid
+        TELROZOJewelsPanel.SetTileAt(0, 0, DB.TILES.AREA_BLAST).Refresh();
+        foreach (var (c, r) in new[] { (1, 0), (0, 1) }) TELROZOJewelsPanel.SetTileAt(c, r, DB.TILES.GEM).Refresh();
+        int moves = TELROZOLevel.RemainingMoves;
+        Press(0, 0);
+        Release();
+        Settle();
+        Assert.Equal(moves - 1, TELROZOLevel.RemainingMoves);
+        Assert.DoesNotContain(TELROZOJewelsPanel.grid.Cast<GKSTile>(), t => t.isSpecial);
+        Assert.Equal((DB.TILES.GEM, DB.TILES.GEM), (At(1, 0).tile_type, At(0, 1).tile_type));
+    }
+
+    [Fact]
+    public void APreGameReshuffleOfABoardThatCanHoldNoChainGivesUpAndTheBattleGoesOn()
+    {
+        var data = DB.LEVEL_DATA[2];                                    // reshuffled on every play
+        var authored = data.Tiles;
+        data.Tiles = Enumerable.Range(0, 49).SelectMany(i => new[] { i < 2 ? "FIRE" : "SOLID", "0" }).ToArray();
+        try
+        {
+            var entered = System.Threading.Tasks.Task.Run(() =>
+            {
+                LoadLevel(2);
+                return RunUntil(() => TELROZOGoogleAnalithics.Calls.Any(c => c.method == "LogScreen" && (string)c.args[0] == "Level_Start_002"), 600);
+            });
+            Assert.True(entered.Wait(TimeSpan.FromSeconds(30)) && entered.Result);
+        }
+        finally { data.Tiles = authored; }
+        Assert.Equal(new[] { TILES.eTileType.NORMAL, TILES.eTileType.NORMAL }, new[] { At(0, 0), At(1, 0) }.Select(t => t.tile_type.TileType));
+        Assert.Equal(47, TELROZOJewelsPanel.grid.Cast<GKSTile>().Count(t => t.tile_type == DB.TILES.SOLID));
+    }
+
+    [Fact]
     public void AMoveWearsDownTheIceItTouchesSpreadsSlimeAndCountsTheNukeDown()
     {
         EnterBattle(5);

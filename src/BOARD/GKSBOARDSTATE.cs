@@ -968,8 +968,8 @@ namespace BOARD
 				}
 			}
 			yield return new WaitForEndOfFrame();
-			// Destruction starts here only if this bomb added a neighbour.
-			if (num > 0)
+			// Destruction starts here if this bomb queued itself or added a neighbour.
+			if (num > 0 || !added_already)
 			{
 				StartTileDestruction();
 			}
