@@ -268,20 +268,21 @@ public class GKSTileEditor : MonoBehaviour {
     }
 
     /// <summary>
-    /// The level is cleared for every kind, but only slime and fire also clear the infection type.
-    /// Fire needs fire_tile to have been spawned.
+    /// Only slime and fire have an overlay: they clear the level and the infection type, and ice
+    /// and stone are left as they are. Fire needs fire_tile to have been spawned.
     /// </summary>
     public void DestroyMonsterOverlay()
     {
-        infectionLevel = 0;
         switch (InfectionType)
         {
             case DBTypes.ENEMIES.eSpecialAttacks.SLIME:
+                infectionLevel = 0;
                 infection_type = DBTypes.ENEMIES.eSpecialAttacks.NONE;
                 destroyMonster();
                 Refresh();
                 break;
             case DBTypes.ENEMIES.eSpecialAttacks.FIRE:
+                infectionLevel = 0;
                 infection_type = DBTypes.ENEMIES.eSpecialAttacks.NONE;
                 fire_tile.DestroyTile();
                 break;
@@ -351,6 +352,8 @@ public class GKSTileEditor : MonoBehaviour {
     /// </summary>
     public void spawnFire()
     {
+        // A fire spawned again replaces the overlay it had.
+        if (null != fire_tile) fire_tile.DestroyTile();
         fire_tile = (UIFireTile)Instantiate(Resources.Load<UIFireTile>("Prefabs/FireTileOverlay"));
 
         fire_tile.transform.SetParent(this.transform);

@@ -181,7 +181,7 @@ public class GKSTileEditorManager : MonoBehaviour
             {
                 // its not a special tile, initial the index to zero
                 index = 0;
-                tile.tile_type.TileType = DBTypes.TILES.eTileType.SPECIAL;
+                tile.tile_type = special_tiles[index];
             }
             else
             {
@@ -193,8 +193,8 @@ public class GKSTileEditorManager : MonoBehaviour
                 }
             }
 
-            tile.tile_type.TileType = DBTypes.TILES.eTileType.SPECIAL;
             tile.tile_type = special_tiles[index];
+            tile.tile_type.TileType = DBTypes.TILES.eTileType.SPECIAL;
             tile.SelectTile(special_tiles[index]);
         }
         else if (keyState == KeyState.C) {
@@ -202,7 +202,7 @@ public class GKSTileEditorManager : MonoBehaviour
             {
                 // its not a collectable tile, initial the index to zero
                 index = 0;
-                tile.tile_type.TileType = DBTypes.TILES.eTileType.COLLECTABLE;
+                tile.tile_type = collectable_tiles[index];
             }
             else
             {
@@ -214,8 +214,8 @@ public class GKSTileEditorManager : MonoBehaviour
                 }
             }
 
-            tile.tile_type.TileType = DBTypes.TILES.eTileType.COLLECTABLE;
             tile.tile_type = collectable_tiles[index];
+            tile.tile_type.TileType = DBTypes.TILES.eTileType.COLLECTABLE;
             tile.SelectTile(collectable_tiles[index]);
         }
         else if (keyState == KeyState.Z)
@@ -647,10 +647,10 @@ public class GKSTileEditorManager : MonoBehaviour
         return null;
     }
 
-    public static GKSTileEditor SetTileAt(int row, int col, DBTypes.TILES tileType)
+    public static GKSTileEditor SetTileAt(int col, int row, DBTypes.TILES tileType)
     {
         if (row >= 0 && row < rows && col >= 0 && col < cols) { 
-            GKSTileEditor tile = GetTileAt(row, col);            
+            GKSTileEditor tile = GetTileAt(col, row);            
              tile.tile_type      = tileType;
 
             return tile;

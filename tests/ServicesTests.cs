@@ -345,6 +345,32 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
+    public void TileEditorControlAndCClicksLeaveTheKindOfTheTileTheyReplace()
+    {
+        var kinds = DB.TILES.ToArray().Select(t => t.TileType).ToArray();
+        try
+        {
+            EngineHost.LoadScene("TileEditor");
+            EngineHost.Step();
+            var grid = GKSTileEditorManager.grid;
+            var replaced = new[] { grid[0, 0].tile_type, grid[1, 0].tile_type };
+            foreach (var (col, key) in new[] { (0, KeyCode.LeftControl), (1, KeyCode.C) })
+            {
+                Input.SetKey(key, true);
+                EngineHost.Step();
+                EngineHost.SendMouse(grid[col, 0].gameObject, "OnMouseDown");
+                Input.SetKey(key, false);
+            }
+            Assert.Equal((DB.TILES.AREA_BLAST, DB.TILES.NUKE), (grid[0, 0].tile_type, grid[1, 0].tile_type));
+            Assert.All(replaced, t => Assert.Equal(DBTypes.TILES.eTileType.NORMAL, t.TileType));
+        }
+        finally
+        {
+            for (int i = 0; i < kinds.Length; i++) DB.TILES[i].TileType = kinds[i];
+        }
+    }
+
+    [Fact]
     public void SortingLayerDebugRunsItsKeysAndWindowWithoutError()
     {
         EngineHost.LoadScene("SortingLayers");
