@@ -82,13 +82,15 @@ public class GKSHintSystem : MonoBehaviour
 
         int count = 0;
         // Only positions reached through neighbours are collected; the start tile is not added
-        // unless a neighbour leads back to it.
+        // unless a neighbour leads back to it, so it is removed on its own below.
+        MPosition start = all_positions[0];
         _FetchAChain(ref count, tile, ref positions);
         
         for (int j = 0; j < positions.Count; j++)
         {
             all_positions.Remove(positions[j]);
         }
+        all_positions.Remove(start);
     }
 
     /// <summary>

@@ -238,12 +238,12 @@ public class GKSLevelObjectives : MonoBehaviour {
     public void UpdateCounter(int amt)
     {
         // MAXKILLS never adds to achieved through this method. Other types stop adding once they
-        // reach i_param, but a single large amount can still overshoot it.
+        // reach i_param, and a single large amount stops at it.
         if (objective != LevelObjectiveTypes.MAXKILLS)
         {
             if (achieved < i_param)
             {
-                achieved += amt;
+                achieved = Mathf.Min(achieved + amt, i_param);
             }
         }
 

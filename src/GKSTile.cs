@@ -829,7 +829,11 @@ public class GKSTile : MonoBehaviour {
                 {
                     decreaseInfectionLevel();
                 }
-                SpawnShards(InfectionType);
+                // The last level's hit spawns its shards and clears the infection itself.
+                if (isInfected)
+                {
+                    SpawnShards(InfectionType);
+                }
                 break;
         }
     }
@@ -984,8 +988,8 @@ public class GKSTile : MonoBehaviour {
         {
             // Rows with a pending colDelay hold their tiles in place, but the tile still reports
             // not ready. A negative row skips the delay lookup, which would otherwise index out of
-            // range.
-            if(grid_index_row >= 0 && GKSBOARDSTATE.Instance.colDelay[grid_index_row] <= 0)
+            // range, and moves on as in MoveLeftTo and MoveRightTo.
+            if(grid_index_row < 0 || GKSBOARDSTATE.Instance.colDelay[grid_index_row] <= 0)
             {
                 float next_posy = rectTransform.anchoredPosition.y - decrement;
                 rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, next_posy);

@@ -20,19 +20,20 @@ public class MPosition: IDisposable
 
     public static bool operator ==(MPosition v1, MPosition v2)
     {
-        return v1.col == v2.col && v1.row == v2.row;
+        // A null side equals only another null.
+        return (object)v1 == null ? (object)v2 == null : v1.Equals(v2);
     }
 
     public static bool operator !=(MPosition v1, MPosition v2)
     {
-        return v1.col != v2.col || v1.row != v2.row;
+        return !(v1 == v2);
     }
 
     public override bool Equals(object obj)
     {
         MPosition test = obj as MPosition;
         // The cast to object makes this a reference null check instead of the overloaded == above,
-        // which reads the fields of both sides.
+        // which calls back into Equals.
         return (object)test != null && col == test.col && row == test.row;
     }
 

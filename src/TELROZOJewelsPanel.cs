@@ -325,11 +325,11 @@ public class TELROZOJewelsPanel : MonoBehaviour
 		return null;
 	} // GetTileAt()
 
-	static public TELROZOTile SetTileAt(int row, int col, TILES tileType)
+	static public TELROZOTile SetTileAt(int col, int row, TILES tileType)
 	{
 		if (row >= 0 && row < rows && col >= 0 && col < cols)
 		{
-			TELROZOTile	tile = GetTileAt(row, col);
+			TELROZOTile	tile = GetTileAt(col, row);
 			tile.tile_type = tileType;
 			return tile;
 		}
