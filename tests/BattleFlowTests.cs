@@ -484,4 +484,21 @@ public class BattleFlowTests : GameTest
         Assert.Equal(53, TELROZOCharacterHero.TotalHealth);
         Assert.Equal(37, NukeBehavior.CalculateNukeDamage(true));
     }
+
+    [Fact]
+    public void ASecondFreezeFallsOnTheSkeletonNotYetFrozen()
+    {
+        Inventory.LoadInventory();
+        DB.POWERUPS.FREEZE.Unlock();
+        Inventory.SetPowerup(0, "FREEZE");
+        Inventory.SetPowerupStock("FREEZE", 2);
+        EnterBattle(4, false); // two skeletons in the wave
+        var skeletons = TELROZOLevel.currentWaveEnemies.ToArray();
+        Click(GPPowerupManager.scrolls[0].open_tile);
+        Assert.True(Play(() => Ready && TELROZOCharacterHero.Instance.char_base.state.CompareState(eAnimationState.Idle) && !TELROZOSpecialEffects.powerup_in_play, 300));
+        Click(GPPowerupManager.scrolls[0].open_tile);
+        EngineHost.Step();
+        Assert.All(skeletons, s => Assert.True(s.IsInflictedWith(DB.POWERUPS.FREEZE)));
+    }
+
 }

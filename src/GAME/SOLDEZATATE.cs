@@ -1209,7 +1209,7 @@ namespace GAME
                     for (int n = 0; n < TELROZOLevel.currentWaveEnemies.Count; ++n) {
                         TELROZOCharacterEnemy enemy3 = TELROZOLevel.currentWaveEnemies[n];
                         if (null != enemy3 && !enemy3.isDead) {
-                            if (null == enemy)
+                            if (null == enemy || !enemy3.IsInflictedWith(powerup))
                                 enemy = enemy3;
                             if (!enemy3.IsInflictedWith(powerup))
                                 break;
