@@ -355,7 +355,6 @@ public class TELROZOCharacterEnemy : TELROZOCharacterBase {
 			base.transform.SetParent (GameObject.Find ("GAFDead").transform);
 			base.transform.SetAsLastSibling ();
 			this.ZDepth = TELROZOCharacterBase.z_depth + 500f;
-			TELROZOEvents.OnEnemyKilled (this);
 			break;
 		case eAnimationState.Walk:
 			base.transform.SetAsLastSibling ();

@@ -501,4 +501,16 @@ public class BattleFlowTests : GameTest
         Assert.All(skeletons, s => Assert.True(s.IsInflictedWith(DB.POWERUPS.FREEZE)));
     }
 
+    [Fact]
+    public void AKillIsReportedOnce()
+    {
+        Inventory.LoadInventory();
+        Inventory.LevelAtt = 20; // a chain of 3 kills the first spider
+        EnterBattle(0, false);
+        var spider = TELROZOLevel.currentlyTargetedEnemy;
+        DragAChain();
+        Assert.True(Play(() => spider.isDead, 600));
+        Assert.Single(spider.GetComponentsInChildren<GKSDeathChunks>()); // one kill event, one burst of chunks
+    }
+
 }

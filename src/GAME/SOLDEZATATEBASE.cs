@@ -441,7 +441,8 @@ namespace GAME
             chunks.transform.SetParent(enemy.transform, true);
             chunks.death_chunks_to_use = enemy.enemyType.DeathChunks;
 
-            // Guards against the same enemy being recorded twice when the kill event repeats.
+            // Guards against the same enemy being recorded twice, as the wave's house cleaning records
+            // the dead too.
             if (!GKSLevel.deadEnemies.Contains(enemy))
             {
                 GKSLevel.deadEnemies.Add(enemy);
