@@ -791,7 +791,7 @@ if(damageToDealEnemy < 0){
   private void OnHeroMeleeAttackStarts() {
     if(null != TELROZOLevel.currentlyTargetedEnemy && !TELROZOLevel.currentlyTargetedEnemy.isDead) {
       // Same calculation as DetermineTotalEnemyDamage, but defense is subtracted for every tile
-      // type, the result is not clamped at zero, and the weapon bonus is limited to element tiles.
+      // type and the weapon bonus is limited to element tiles.
       damageToDealEnemy = (null == TELROZOLevel.currentlyTargetedEnemy ? 0 : TELROZOLevel.PointsFromTiles[current_tile_type_index]);
 
       ManagePowerupBoostValues(current_tile_type_index.TileEnum());
@@ -800,6 +800,9 @@ if(damageToDealEnemy < 0){
       // queued damage.
       enemyToHit = TELROZOLevel.currentlyTargetedEnemy;
       damageToDealEnemy -= enemyToHit.Defense;
+      if(damageToDealEnemy < 0) {
+        damageToDealEnemy = 0;
+      }
 
       // apply weapon bonus
       if(null != HEquipment.equipped_weapon && 

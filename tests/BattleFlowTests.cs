@@ -513,4 +513,25 @@ public class BattleFlowTests : GameTest
         Assert.Single(spider.GetComponentsInChildren<GKSDeathChunks>()); // one kill event, one burst of chunks
     }
 
+    [Fact]
+    public void TheHerosBlowOnAnEnemyOfGreaterDefenceIsNothingNotBelowZero()
+    {
+        var data = DB.LEVEL_DATA[1];
+        var defense = data.EnemyDefense;
+        try
+        {
+            data.EnemyDefense = new[] { 1000, 0 }; // the blob shrugs off any chain
+            Inventory.LoadInventory();
+            EnterBattle(1, false);
+            var blob = TELROZOLevel.currentlyTargetedEnemy;
+            DragAChain();
+            Assert.True(Play(() => TELROZOCharacterHero.Instance.ActualDamageToDeal?.Count > 0, 600));
+            Assert.Equal(0, TELROZOCharacterHero.damageToDealEnemy);
+            Assert.All(TELROZOCharacterHero.Instance.ActualDamageToDeal, d => Assert.True(d >= 0));
+            Assert.True(Play(() => Ready, 1500));
+            Assert.Equal(blob.Health, blob.currentHealth);
+        }
+        finally { data.EnemyDefense = defense; }
+    }
+
 }
