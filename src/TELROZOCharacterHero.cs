@@ -514,7 +514,7 @@ public class TELROZOCharacterHero : MonoBehaviour {
     } // no 0 checked
 
     // Death is checked on every call, even with zero damage; it blocks the next wave and reads
-    // enemyToHit for the achievement, so enemyToHit must be set before the hero can be hurt.
+    // enemyToHit, once a melee attack has set it, for the achievement.
     if(0 >= currentHeroHealth) {
       // the blows after the one that killed (an attack of several frames) count no other death
       if(char_base.state.CompareState(eAnimationState.Die)) {
@@ -524,7 +524,9 @@ public class TELROZOCharacterHero : MonoBehaviour {
       
       Inventory.Deaths++;
 
-      TELROZOAchievements.DeathByEnemy(TELROZOCharacterHero.enemyToHit.enemyType);
+      if(null != TELROZOCharacterHero.enemyToHit) {
+        TELROZOAchievements.DeathByEnemy(TELROZOCharacterHero.enemyToHit.enemyType);
+      }
 
       ChangeState(eAnimationState.Die);
 

@@ -534,4 +534,19 @@ public class BattleFlowTests : GameTest
         finally { data.EnemyDefense = defense; }
     }
 
+    [Fact]
+    public void TheBlobStrikingFirstFellsTheHeroWhoHasNotStruckYet()
+    {
+        Inventory.LoadInventory();
+        EnterBattle(1, false);
+        int deaths = Inventory.Deaths;
+        TELROZOCharacterHero.currentHeroHealth = 1;
+        var blob = TELROZOLevel.currentlyTargetedEnemy;
+        blob.currentEnemyDamageToDealToHero = blob.CurrentAttackDamage;
+        blob.performAttack();
+        Assert.True(Play(() => TELROZOCharacterHero.currentHeroHealth == 0, 600));
+        Assert.True(TELROZOCharacterHero.Instance.char_base.state.CompareState(eAnimationState.Die));
+        Assert.Equal(deaths + 1, Inventory.Deaths);
+    }
+
 }
