@@ -209,11 +209,11 @@ public class TELROZOLevelData: TELROZOTriggers
     /// <returns> the expected attack damage of the enemy attack_rate</returns>
     public int EnemyAttackDamage(int level_index, int attack_rate)
     {
-        // This returns attack_rate itself when it appears in the enemy's list, otherwise the first
-        // entry.
-        for (int i = 0; i < ead[level_index].Length; i++)
+        // This returns the damage at the position of attack_rate in the enemy's rates, otherwise the
+        // first entry.
+        for (int i = 0; i < ead[level_index].Length && i < ear[level_index].Length; i++)
         {
-            if (ead[level_index][i] == attack_rate)
+            if (ear[level_index][i] == attack_rate)
             {
                 return ead[level_index][i];
             }

@@ -549,4 +549,27 @@ public class BattleFlowTests : GameTest
         Assert.Equal(deaths + 1, Inventory.Deaths);
     }
 
+    [Fact]
+    public void AnEnemysDamageFollowsItsAttackRateInTheSheet()
+    {
+        var data = DB.LEVEL_DATA[1];
+        var saved = (data.EnemyAttackRate, data.EnemyAttackDamage);
+        try
+        {
+            (data.EnemyAttackRate, data.EnemyAttackDamage) = ("1,2|5", "10,12|0"); // one move, blow of 10; then two moves, 12
+            Inventory.LoadInventory();
+            Inventory.LevelHP = 20;
+            EnterBattle(1, false);
+            var blows = new List<int>();
+            for (int turn = 0; turn < 3; turn++)
+            {
+                int hp = TELROZOCharacterHero.currentHeroHealth;
+                DragAChain();
+                Assert.True(Play(() => Ready, 1500));
+                blows.Add(hp - TELROZOCharacterHero.currentHeroHealth);
+            }
+            Assert.Equal(new[] { 10, 0, 12 }, blows);
+        }
+        finally { (data.EnemyAttackRate, data.EnemyAttackDamage) = saved; }
+    }
 }
