@@ -106,7 +106,7 @@ public class GKSCharacterPool : MonoBehaviour
     {
         if (scale_down)
         {
-            StartCoroutine(ReturnAfterScale(which));
+            which.GetComponent<GKSCharacterBase>().StartCoroutine(ReturnAfterScale(which));
             return;
         }
         which.SetParent(Instance.transform);
