@@ -510,6 +510,7 @@ public partial class GKSCharacterBase : MonoBehaviour
 				
 		float waitTime = 0.02f;
 		float duration = 0;
+		float started = Time.time;
 		int tintPosition = 0;
 		float tintAmount = 0.8f;
 
@@ -544,9 +545,8 @@ public partial class GKSCharacterBase : MonoBehaviour
 			//move to next frame
 			tintPosition++;
 			if (tintPosition >= tint.Length) tintPosition = 0;
-			// Duration grows by frame time, not by the 0.02 s wait, so the number of colour steps
-			// depends on frame rate.
-			duration += Time.deltaTime; 
+			// Duration is the time passed since the flash began, whatever the frame rate.
+			duration = Time.time - started; 
 		}
 
 		//Restore Color 

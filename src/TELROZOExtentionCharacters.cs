@@ -107,9 +107,8 @@ public static class TELROZOExtentionCharacters {
         TELROZOSpecialEffects[] effects = enemy.CurrentEffects();
         if (null != effects) {
             for (int i = 0; i < effects.Length; i++) {
-                // Compares array references, not contents, so the first effect whose colour array
-                // is a separate object is returned.
-                if (effects[i].powerup.TintColor != result) {
+                // The first effect with a real tint (a colour array not all zeros) is returned.
+                if (null != effects[i].powerup.TintColor && Array.Exists(effects[i].powerup.TintColor, c => c != 0)) {
                     return (effects[i].powerup.TintColor);
                 }
             }

@@ -554,6 +554,13 @@ public class TELROZOLevelData: TELROZOTriggers
         }
         else
         {
+            foreach (TELROZOLevelObjectives old in objectives)
+            {
+                if (null != old)
+                {
+                    GameObject.Destroy(old.gameObject);
+                }
+            }
             objectives.Clear();
         }
 

@@ -403,8 +403,8 @@ public partial class TELROZOSpecialEffects : MonoBehaviour
 					}
 					else
 					{
-						// safeguard incase they are not evenly spaced multiple of 2
-						middle.x += (character.transform.position.x - middle.x)/2f;
+						// a running mean, so the centre is the enemies' midpoint however many they are
+						middle.x += (character.transform.position.x - middle.x)/count;
 					}
 				}
 			}

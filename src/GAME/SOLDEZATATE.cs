@@ -824,7 +824,7 @@ namespace GAME
             // Advances to the next tile type and clears the count of the melee type just used
             // (types 0-3 only).
             ++waiting_to_attack;
-            if (waiting_to_attack < 4 && waiting_to_attack > 0)
+            if (waiting_to_attack <= 4 && waiting_to_attack > 0)
                 Instance.currentAttackCount[waiting_to_attack - 1] = 0;
 
             if (TELROZOLevel.LevelStatus == LevelStatusTypes.SUCCESS) {

@@ -485,6 +485,8 @@ namespace GAME
             // A negative index skips the capture.
             if (screenshot_index >= 0)
             {
+                if (null != GKSScreenshots.screenshots[screenshot_index])
+                    Destroy(GKSScreenshots.screenshots[screenshot_index]);
                 GKSScreenshots.screenshots[screenshot_index] = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
                 GKSScreenshots.screenshots[screenshot_index].ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
                 GKSScreenshots.screenshots[screenshot_index].Apply();
