@@ -514,7 +514,7 @@ public class TELROZOCharacterHero : MonoBehaviour {
     } // no 0 checked
 
     // Death is checked on every call, even with zero damage; it blocks the next wave and reads
-    // enemyToHit for the achievement, so enemyToHit must be set before the hero can be hurt.
+    // enemyToHit, once a melee attack has set it, for the achievement.
     if(0 >= currentHeroHealth) {
       // the blows after the one that killed (an attack of several frames) count no other death
       if(char_base.state.CompareState(eAnimationState.Die)) {
@@ -524,7 +524,9 @@ public class TELROZOCharacterHero : MonoBehaviour {
       
       Inventory.Deaths++;
 
-      TELROZOAchievements.DeathByEnemy(TELROZOCharacterHero.enemyToHit.enemyType);
+      if(null != TELROZOCharacterHero.enemyToHit) {
+        TELROZOAchievements.DeathByEnemy(TELROZOCharacterHero.enemyToHit.enemyType);
+      }
 
       ChangeState(eAnimationState.Die);
 
@@ -791,7 +793,7 @@ if(damageToDealEnemy < 0){
   private void OnHeroMeleeAttackStarts() {
     if(null != TELROZOLevel.currentlyTargetedEnemy && !TELROZOLevel.currentlyTargetedEnemy.isDead) {
       // Same calculation as DetermineTotalEnemyDamage, but defense is subtracted for every tile
-      // type, the result is not clamped at zero, and the weapon bonus is limited to element tiles.
+      // type and the weapon bonus is limited to element tiles.
       damageToDealEnemy = (null == TELROZOLevel.currentlyTargetedEnemy ? 0 : TELROZOLevel.PointsFromTiles[current_tile_type_index]);
 
       ManagePowerupBoostValues(current_tile_type_index.TileEnum());
@@ -800,6 +802,9 @@ if(damageToDealEnemy < 0){
       // queued damage.
       enemyToHit = TELROZOLevel.currentlyTargetedEnemy;
       damageToDealEnemy -= enemyToHit.Defense;
+      if(damageToDealEnemy < 0) {
+        damageToDealEnemy = 0;
+      }
 
       // apply weapon bonus
       if(null != HEquipment.equipped_weapon && 

@@ -484,4 +484,92 @@ public class BattleFlowTests : GameTest
         Assert.Equal(53, TELROZOCharacterHero.TotalHealth);
         Assert.Equal(37, NukeBehavior.CalculateNukeDamage(true));
     }
+
+    [Fact]
+    public void ASecondFreezeFallsOnTheSkeletonNotYetFrozen()
+    {
+        Inventory.LoadInventory();
+        DB.POWERUPS.FREEZE.Unlock();
+        Inventory.SetPowerup(0, "FREEZE");
+        Inventory.SetPowerupStock("FREEZE", 2);
+        EnterBattle(4, false); // two skeletons in the wave
+        var skeletons = TELROZOLevel.currentWaveEnemies.ToArray();
+        Click(GPPowerupManager.scrolls[0].open_tile);
+        Assert.True(Play(() => Ready && TELROZOCharacterHero.Instance.char_base.state.CompareState(eAnimationState.Idle) && !TELROZOSpecialEffects.powerup_in_play, 300));
+        Click(GPPowerupManager.scrolls[0].open_tile);
+        EngineHost.Step();
+        Assert.All(skeletons, s => Assert.True(s.IsInflictedWith(DB.POWERUPS.FREEZE)));
+    }
+
+    [Fact]
+    public void AKillIsReportedOnce()
+    {
+        Inventory.LoadInventory();
+        Inventory.LevelAtt = 20; // a chain of 3 kills the first spider
+        EnterBattle(0, false);
+        var spider = TELROZOLevel.currentlyTargetedEnemy;
+        DragAChain();
+        Assert.True(Play(() => spider.isDead, 600));
+        Assert.Single(spider.GetComponentsInChildren<GKSDeathChunks>()); // one kill event, one burst of chunks
+    }
+
+    [Fact]
+    public void TheHerosBlowOnAnEnemyOfGreaterDefenceIsNothingNotBelowZero()
+    {
+        var data = DB.LEVEL_DATA[1];
+        var defense = data.EnemyDefense;
+        try
+        {
+            data.EnemyDefense = new[] { 1000, 0 }; // the blob shrugs off any chain
+            Inventory.LoadInventory();
+            EnterBattle(1, false);
+            var blob = TELROZOLevel.currentlyTargetedEnemy;
+            DragAChain();
+            Assert.True(Play(() => TELROZOCharacterHero.Instance.ActualDamageToDeal?.Count > 0, 600));
+            Assert.Equal(0, TELROZOCharacterHero.damageToDealEnemy);
+            Assert.All(TELROZOCharacterHero.Instance.ActualDamageToDeal, d => Assert.True(d >= 0));
+            Assert.True(Play(() => Ready, 1500));
+            Assert.Equal(blob.Health, blob.currentHealth);
+        }
+        finally { data.EnemyDefense = defense; }
+    }
+
+    [Fact]
+    public void TheBlobStrikingFirstFellsTheHeroWhoHasNotStruckYet()
+    {
+        Inventory.LoadInventory();
+        EnterBattle(1, false);
+        int deaths = Inventory.Deaths;
+        TELROZOCharacterHero.currentHeroHealth = 1;
+        var blob = TELROZOLevel.currentlyTargetedEnemy;
+        blob.currentEnemyDamageToDealToHero = blob.CurrentAttackDamage;
+        blob.performAttack();
+        Assert.True(Play(() => TELROZOCharacterHero.currentHeroHealth == 0, 600));
+        Assert.True(TELROZOCharacterHero.Instance.char_base.state.CompareState(eAnimationState.Die));
+        Assert.Equal(deaths + 1, Inventory.Deaths);
+    }
+
+    [Fact]
+    public void AnEnemysDamageFollowsItsAttackRateInTheSheet()
+    {
+        var data = DB.LEVEL_DATA[1];
+        var saved = (data.EnemyAttackRate, data.EnemyAttackDamage);
+        try
+        {
+            (data.EnemyAttackRate, data.EnemyAttackDamage) = ("1,2|5", "10,12|0"); // one move, blow of 10; then two moves, 12
+            Inventory.LoadInventory();
+            Inventory.LevelHP = 20;
+            EnterBattle(1, false);
+            var blows = new List<int>();
+            for (int turn = 0; turn < 3; turn++)
+            {
+                int hp = TELROZOCharacterHero.currentHeroHealth;
+                DragAChain();
+                Assert.True(Play(() => Ready, 1500));
+                blows.Add(hp - TELROZOCharacterHero.currentHeroHealth);
+            }
+            Assert.Equal(new[] { 10, 0, 12 }, blows);
+        }
+        finally { (data.EnemyAttackRate, data.EnemyAttackDamage) = saved; }
+    }
 }

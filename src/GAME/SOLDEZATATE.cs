@@ -824,7 +824,7 @@ namespace GAME
             // Advances to the next tile type and clears the count of the melee type just used
             // (types 0-3 only).
             ++waiting_to_attack;
-            if (waiting_to_attack < 4 && waiting_to_attack > 0)
+            if (waiting_to_attack <= 4 && waiting_to_attack > 0)
                 Instance.currentAttackCount[waiting_to_attack - 1] = 0;
 
             if (TELROZOLevel.LevelStatus == LevelStatusTypes.SUCCESS) {
@@ -1209,7 +1209,7 @@ namespace GAME
                     for (int n = 0; n < TELROZOLevel.currentWaveEnemies.Count; ++n) {
                         TELROZOCharacterEnemy enemy3 = TELROZOLevel.currentWaveEnemies[n];
                         if (null != enemy3 && !enemy3.isDead) {
-                            if (null == enemy)
+                            if (null == enemy || !enemy3.IsInflictedWith(powerup))
                                 enemy = enemy3;
                             if (!enemy3.IsInflictedWith(powerup))
                                 break;

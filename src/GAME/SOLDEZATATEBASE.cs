@@ -441,7 +441,8 @@ namespace GAME
             chunks.transform.SetParent(enemy.transform, true);
             chunks.death_chunks_to_use = enemy.enemyType.DeathChunks;
 
-            // Guards against the same enemy being recorded twice when the kill event repeats.
+            // Guards against the same enemy being recorded twice, as the wave's house cleaning records
+            // the dead too.
             if (!GKSLevel.deadEnemies.Contains(enemy))
             {
                 GKSLevel.deadEnemies.Add(enemy);
@@ -484,6 +485,8 @@ namespace GAME
             // A negative index skips the capture.
             if (screenshot_index >= 0)
             {
+                if (null != GKSScreenshots.screenshots[screenshot_index])
+                    Destroy(GKSScreenshots.screenshots[screenshot_index]);
                 GKSScreenshots.screenshots[screenshot_index] = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
                 GKSScreenshots.screenshots[screenshot_index].ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
                 GKSScreenshots.screenshots[screenshot_index].Apply();
