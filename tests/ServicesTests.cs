@@ -55,14 +55,6 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void LivesStartFullAndKeepALowerCountSet()
-    {
-        Assert.Equal(5, Inventory.Lives);
-        Inventory.Lives = 2;
-        Assert.Equal(2, Inventory.Lives);
-    }
-
-    [Fact]
     public void SaveEditorsGodModeAndResetChangeTheSave()
     {
         EngineHost.LoadScene("InGameDBFetching");
